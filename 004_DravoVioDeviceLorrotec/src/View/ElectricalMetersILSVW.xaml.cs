@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+
+using DravoVio.Util;
+
+namespace DravoVio.Device.Lorrotec.View
+{
+    /// <summary>
+    /// Interaction logic for ElectricalMetersILSVW.xaml
+    /// </summary>
+    public partial class ElectricalMetersILSVW : LViewLorrotec
+    {
+        #region Attribute
+
+        /// <summary>
+        /// Registers polled while this page is shown. They match the first part of
+        /// ElectricalMetersVW, without the V2xxxx group.
+        /// </summary>
+        static readonly List<string> _pageVars = new List<string>()
+        {
+            "V10023", "V12000", "V12031", "V12010", "V12011", "V12020", "V12021", 
+        
+            "V10000", "V10003", "V10006", "V10001", "V10004", "V10007",
+            "V10002", "V10005", "V10008", "V10010", "V10013", "V10016",
+            "V10011", "V10014","V10017", "V10012", "V10015", "V10018",
+            "V10019", "V10020","V10022", "V10025", "V10026", "V10021",
+        };
+        #endregion
+
+        #region Constructor
+        public ElectricalMetersILSVW()
+        {
+            InitializeComponent();
+            this.Loaded += new RoutedEventHandler(View_Loaded);
+            this.Unloaded += new RoutedEventHandler(View_Unloaded);
+        }
+        #endregion
+
+        /// <summary>
+        /// Polling runs only while the page is visible: Loaded starts it for this page's variables
+        /// and Unloaded stops it. The DataContext must be an LDeviceLorrotec.
+        /// </summary>
+        private void View_Loaded(object sender, RoutedEventArgs e)
+        {
+            LDeviceLorrotec dev = this.DataContext as LDeviceLorrotec;
+            dev.StartScada(_pageVars);
+        }
+
+        private void View_Unloaded(object sender, RoutedEventArgs e)
+        {
+            LDeviceLorrotec dev = this.DataContext as LDeviceLorrotec;
+            dev.StopScada();
+        }
+
+        #region LViewIF Member
+        public static List<string> PageVars
+        {
+            get { return _pageVars; }
+        }
+        #endregion
+    }
+}
