@@ -75,7 +75,7 @@ namespace DravoVio.Device
     public LDeviceIF CreateDevice(int index)
     {
       //Device 생성
-      LDeviceIF dev = (LDeviceIF)_addon.CreateInstance(0);
+      LDeviceIF dev = (LDeviceIF)_addon.CreateInstance(index);
 
       //Device 추가
       AddDevice(dev);
