@@ -64,7 +64,12 @@ namespace DravoVio.Util
                     Type[] types;
                     try
                     {
-                        types = Assembly.LoadFrom(file).GetExportedTypes();
+                        types = Assembly.LoadFrom(file).GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        // Types that can't be loaded here are skipped, the others still count.
+                        types = e.Types;
                     }
                     catch (Exception)
                     {
@@ -73,7 +78,7 @@ namespace DravoVio.Util
 
                     foreach (Type t in types)
                     {
-                        if (t.IsClass && !t.IsAbstract && t.GetInterface(_interfaceName) != null)
+                        if (t != null && t.IsPublic && t.IsClass && !t.IsAbstract && t.GetInterface(_interfaceName) != null)
                         {
                             addons.Add(new LAddon(t));
                         }
