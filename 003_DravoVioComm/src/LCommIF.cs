@@ -12,6 +12,8 @@ namespace DravoVio.Comm
         Receiving,      // đang nhận dữ liệu
         Received,       // đã nhận dữ liệu xong
         Free,           // bỏ trống
+        CONNECTED = Connected,          // name the Modbus devices use
+        DISCONNECTED = NotConnect,      // name the Modbus devices use
     }
 
     /// <summary>

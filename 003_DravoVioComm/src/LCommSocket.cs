@@ -18,6 +18,7 @@ namespace DravoVio.Comm
             NOT_CONNECT,        // không giao tiếp được với máy chủ
             NOT_SEND,           // không gửi được dữ liệu
             NOT_RECV,           // không nhận được dữ liệu
+            SUCCESS = OK,       // name the LORROTEC device uses for OK
         }
 
         public enum CommType
