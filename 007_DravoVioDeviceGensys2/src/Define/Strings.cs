@@ -1,4 +1,3 @@
-using DravoVio.Device.Gensys2.CREConfigObjects;
 using System;
 
 namespace DravoVio.Device.Gensys2.Define

@@ -1,4 +1,3 @@
-using DravoVio.Device.Gensys2.Data;
 using DravoVio.Device.Gensys2.Define;
 using System;
 using System.Collections.Generic;

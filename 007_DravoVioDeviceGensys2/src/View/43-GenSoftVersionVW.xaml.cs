@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using DravoVio.Util;
 using DravoVio.Device;
 using DravoVio.Widget;
-using DravoVio.Device.Gensys2.Data;
 using DravoVio.Device.Gensys2.Define;
 using System.Data;
 

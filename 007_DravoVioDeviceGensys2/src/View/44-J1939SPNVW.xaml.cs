@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using DravoVio.Util;
 using DravoVio.Device;
 using DravoVio.Widget;
-using DravoVio.Device.Gensys2.Data;
 using DravoVio.Device.Gensys2.Define;
 using System.Timers;
 using System.Data;

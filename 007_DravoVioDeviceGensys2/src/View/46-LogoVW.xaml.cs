@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using DravoVio.Device.Gensys2.Data;
 using DravoVio.Device.Gensys2.Define;
 
 namespace DravoVio.Device.Gensys2.View

@@ -7,7 +7,6 @@ using DravoVio.Device.Gensys2;
 using System.Windows.Data;
 using DravoVio.Util;
 using System.Timers;
-using DravoVio.Device.Gensys2.Struc;
 using System.Diagnostics;
 
 namespace DravoVio.Device.Gensys2.View

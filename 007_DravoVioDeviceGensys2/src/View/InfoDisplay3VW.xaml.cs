@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using DravoVio.Device.Gensys2.Define;
 using DravoVio.Util;
 using DravoVio.Widget;
-using LLibrary = DravoVio.Device.Gensys2.LLibrary;
 
 namespace DravoVio.Device.Gensys2.View
 {

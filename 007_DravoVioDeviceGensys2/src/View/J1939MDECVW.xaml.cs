@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DravoVio.Device.Gensys2.Define;
 using DravoVio.Widget;
-using LLibrary = DravoVio.Device.Gensys2.LLibrary;
 
 namespace DravoVio.Device.Gensys2.View
 {

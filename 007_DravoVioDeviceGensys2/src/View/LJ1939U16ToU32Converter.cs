@@ -8,7 +8,6 @@ using System.Timers;
 using DravoVio.Util;
 using DravoVio.Device;
 using DravoVio.Widget;
-using DravoVio.Device.Gensys2.Data;
 using DravoVio.Device.Gensys2.Define;
 using System.Diagnostics;
 

@@ -3,7 +3,6 @@ using System.Windows.Data;
 using System.Globalization;
 using DravoVio.Device;
 using DravoVio.Device.Gensys2.Define;
-using DravoVio.Device.Gensys2.Data;
 using System.Windows;
 
 namespace DravoVio.Device.Gensys2.View

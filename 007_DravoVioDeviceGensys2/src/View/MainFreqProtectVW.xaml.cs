@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using DravoVio.Device.Gensys2.Define;
 using DravoVio.Widget;
 using DravoVio.Util;
-using LLibrary = DravoVio.Device.Gensys2.LLibrary;
 using System.Data;
 
 namespace DravoVio.Device.Gensys2.View

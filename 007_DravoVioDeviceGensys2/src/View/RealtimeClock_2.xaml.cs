@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DravoVio;
-using DravoVio.Device.Define;
 using DravoVio.Device.Gensys2.Define;
 
 namespace DravoVio.Device.Gensys2.View

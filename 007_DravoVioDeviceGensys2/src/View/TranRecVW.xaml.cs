@@ -1,4 +1,3 @@
-using DravoVio.Device.Gensys2.Control;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,9 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Data;
-using DravoVio.Device.Gensys2.Logic;
 using DravoVio.Device.Gensys2.Define_Firmware;
-using DravoVio.Device.Gensys2.Config;
 
 namespace DravoVio.Device.Gensys2.View
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Data;
-using DravoVio.Device.Gensys2.Logic;
 using DravoVio.Device.Gensys2.Define_Firmware;
 
 namespace DravoVio.Device.Gensys2.View
