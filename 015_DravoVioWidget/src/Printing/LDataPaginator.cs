@@ -5,7 +5,7 @@ using System.Data;
 using System.Windows.Controls;
 using System.Windows;
 
-namespace DravoVio.Device.Gensys2
+namespace DravoVio.Widget.Printing
 {
     /// <summary>
     /// Lays out parameter rows as pages; the table needs Display, Name, Value and Unit columns.
@@ -31,6 +31,8 @@ namespace DravoVio.Device.Gensys2
         private int pageCount = 0;
 
         private int rowsPerPage = 0;
+
+        private PageRange pageRange;
 
         #endregion
 
@@ -66,6 +68,26 @@ namespace DravoVio.Device.Gensys2
             this.brush = brush;
             this.pen = pen;
             PaginateData();
+        }
+
+        /// <summary>
+        /// Prints an LDataTable with the look the device printouts share: Arial 14, a one-inch
+        /// margin, lilac title bars and frames.
+        /// </summary>
+        public LDataPaginator(LDataTable data, Size pageSize)
+            : this(data, new Typeface("Arial"), 14, 96, pageSize, new SolidColorBrush(Color.FromRgb(198, 190, 214)), null)
+        {
+            pen = new Pen(brush, 3);
+        }
+
+        /// <summary>
+        /// The pages to print, numbered from 1 as in the print dialog. Left unset, every page is
+        /// printed.
+        /// </summary>
+        public PageRange PageRange
+        {
+            get { return pageRange; }
+            set { pageRange = value; }
         }
         #endregion
 
@@ -118,7 +140,12 @@ namespace DravoVio.Device.Gensys2
 
         public override int PageCount
         {
-            get { return pageCount; }
+            get
+            {
+                if (pageRange.PageFrom <= 0)
+                    return pageCount;
+                return Math.Max(0, Math.Min(pageRange.PageTo, pageCount) - pageRange.PageFrom + 1);
+            }
         }
 
         public override IDocumentPaginatorSource Source
@@ -129,6 +156,10 @@ namespace DravoVio.Device.Gensys2
         //actual method to render text handled by GetPage
         public override DocumentPage GetPage(int pageNumber)
         {
+            // Within a page range, page 0 is the range's first page.
+            if (pageRange.PageFrom > 0)
+                pageNumber += pageRange.PageFrom - 1;
+
             FormattedText ft = GetFormattedText("A");
 
             // Columns: name at the margin, display text ten letter widths on, value right-aligned
