@@ -22,6 +22,7 @@ using DravoVio.Util;
 using DravoVio.Device.Gensys2.Define;
 using DravoVio.Device.Gensys2.Define_Firmware;
 using DravoVio.Device.Gensys2.View;
+using DravoVio.Widget.Printing;
 
 namespace DravoVio.Device.Gensys2
 {

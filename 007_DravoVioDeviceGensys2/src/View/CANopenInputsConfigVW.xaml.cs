@@ -1,6 +1,3 @@
-using DravoVio.Base.DravoVioDevice.LVar;
-using DravoVio.Base.DravoVioDevice.LVW;
-using DravoVio.Base.Types;
 using System;
 using System.Collections.Generic;
 using System.Data;

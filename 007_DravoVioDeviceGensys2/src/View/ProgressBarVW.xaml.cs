@@ -132,7 +132,7 @@ namespace DravoVio.Device.Gensys2.View
                 if (progressValue == 100)
                     LabStatus.Content = _dev.Lang["Waiting for response"].Value + "...";
 
-            } while (comm.Http.State != LCommEthernet.ConnState.cIdle);
+            } while (comm.Http.State != LCommEthernet.ConnState.NotConnect);
 
             if (comm.Http.HttpRespond == null)
             {
@@ -182,7 +182,7 @@ namespace DravoVio.Device.Gensys2.View
                 i++;
                 progressValue = (byte)comm.GetVariable(_progress);
             }
-            while (i <= 50 && comm.Http.State != LCommEthernet.ConnState.cRespond);
+            while (i <= 50 && comm.Http.State != LCommEthernet.ConnState.Receiving);
 
             LabStatus.Content = _dev.Lang["Downloading"].Value + "...";
             do
@@ -206,7 +206,7 @@ namespace DravoVio.Device.Gensys2.View
                     break;
                 }
 
-            } while (comm.Http.State != LCommEthernet.ConnState.cIdle);
+            } while (comm.Http.State != LCommEthernet.ConnState.NotConnect);
 
             
 

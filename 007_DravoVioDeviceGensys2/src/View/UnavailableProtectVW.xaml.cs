@@ -48,7 +48,7 @@ namespace DravoVio.Device.Gensys2.View
       dt.Columns.Add("Unit", System.Type.GetType("System.String"));
 
       // Two blank rows of four empty cells lead the table.
-      for (I32 i = 0; i < 2; i++)
+      for (int i = 0; i < 2; i++)
       {
         dt.Rows.Add(new Object[] { "", "", "", "" });
       }
