@@ -19,11 +19,18 @@ namespace DravoVio.Tests.Comm
             return ether;
         }
 
-        private static string TempFile(string name, string text)
+        private readonly string _dir = Directory.CreateTempSubdirectory().FullName;
+
+        public override void Dispose()
         {
-            string dir = Directory.CreateTempSubdirectory().FullName;
-            File.WriteAllText(Path.Combine(dir, name), text);
-            return Path.Combine(dir, name);
+            base.Dispose();
+            Directory.Delete(_dir, true);
+        }
+
+        private string TempFile(string name, string text)
+        {
+            File.WriteAllText(Path.Combine(_dir, name), text);
+            return Path.Combine(_dir, name);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace DravoVio.Tests.Comm
             get { return StandIn.Device; }
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             StandIn.Dispose();
         }
