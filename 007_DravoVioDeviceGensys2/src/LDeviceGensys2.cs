@@ -36,22 +36,9 @@ namespace DravoVio.Device.Gensys2
         public const string NAMESPACE = "DravoVio.Device.Gensys2";
 
         /// <summary>
-        /// Limits of the CANopen modules: digital inputs and outputs as the configuration pages
-        /// hold them, analog inputs and outputs per controller.
+        /// Print colour (R, G, B)
         /// </summary>
-        public const int MAX_CANOPEN_DI = 40;
-        public const int MAX_CANOPEN_DO = 16;
-        public const int MAX_CANOPEN_AI = 20;
-        public const int MAX_CANOPEN_AO = 8;
-
-        /// <summary>
-        /// First CANopen module variable (node number) and the step to the next module: node, DI,
-        /// DO, AI, AO.
-        /// </summary>
-        private const int CANOPEN_FIRST_VAR = 4140;
-        private const int CANOPEN_MODULES = 5;
-
-        private static readonly Color PRINT_COLOR = Color.FromRgb(198, 190, 214);
+        private const byte PRINT_R = 198, PRINT_G = 190, PRINT_B = 214;
         private const string PRINT_FONT_FAMILY = "Arial";
         private const int PRINT_FONT_SIZE = 14;
 
@@ -252,7 +239,7 @@ namespace DravoVio.Device.Gensys2
             _config = new LConfigGensys2(displayName);
             _protocol = new LProtocolGensys2();
             _appearance = new LAppearanceGensys2(this);
-            _importExport = new LImportExportGensys2(this);
+            _importExport = new LImportExportGensys2();
 
             if (_setting == null)
             {
@@ -545,7 +532,7 @@ namespace DravoVio.Device.Gensys2
             {
                 case LCommType.SCADA_ONE:
                 case LCommType.SCADA_UNIT:
-                    return DownloadScada(type, list);
+                    return _data.Download(_protocol, type, list);
                 case LCommType.FAULTALARM:
                 case LCommType.LOGGING:
                     if (list.Count == 0)
@@ -562,39 +549,6 @@ namespace DravoVio.Device.Gensys2
             }
         }
 
-        private bool DownloadScada(LCommType type, List<string> list)
-        {
-            List<LVarParameter> vars = new List<LVarParameter>();
-            List<int> nums = new List<int>();
-            foreach (string name in list)
-            {
-                LVarParameter v = _data[name] as LVarParameter;
-                if (v != null)
-                {
-                    vars.Add(v);
-                    nums.Add(v.Num);
-                }
-            }
-            if (nums.Count == 0)
-                return true;
-
-            Dictionary<int, ushort> cells = _protocol.ReadCells(type == LCommType.SCADA_UNIT ? LType.TYPEDEF : LType.PARAM, nums);
-            if (cells == null)
-                return false;
-
-            foreach (LVarParameter v in vars)
-            {
-                ushort cell;
-                if (!cells.TryGetValue(v.Num, out cell))
-                    continue;
-                if (type == LCommType.SCADA_UNIT)
-                    _data.SetUnitCode(v, cell);
-                else
-                    v.SetRaw(cell);
-            }
-            return true;
-        }
-
         /// <summary>
         /// The alarm ("Alarm"), fault ("Fault") or event ("Log") list of the device; null when not
         /// answered.
@@ -607,27 +561,7 @@ namespace DravoVio.Device.Gensys2
             _blocDevice = false;
             if (text == null)
                 return null;
-            return DeformatFaultAlarmLog(text);
-        }
-
-        /// <summary>
-        /// One LLog per line matching LOG_PATTERN ("dd/mm/yy hh:mm:ss LABEL Vnnnn=value").
-        /// </summary>
-        public static List<LLog> DeformatFaultAlarmLog(string text)
-        {
-            List<LLog> logs = new List<LLog>();
-            foreach (Match m in Regex.Matches(text, LLoggingGensys2.LOG_PATTERN))
-            {
-                logs.Add(new LLog()
-                {
-                    Date = m.Groups[1].Value,
-                    Time = m.Groups[2].Value,
-                    Label = m.Groups[3].Value.Trim(),
-                    Variable = m.Groups[4].Value,
-                    Value = m.Groups[5].Value
-                });
-            }
-            return logs;
+            return LLoggingGensys2.Deformat(text);
         }
 
         private static void FillLog(QuantumBitDesigns.Core.ObservableList<LLog> target, List<LLog> logs)
@@ -682,7 +616,9 @@ namespace DravoVio.Device.Gensys2
                     ListSDFiles();
                     break;
                 default:
-                    DeviceHTTPPage(name);
+                    // The list the page cleared is read again
+                    if (DeviceHTTPPage(name))
+                        DownloadData(LCommType.FAULTALARM, new List<string> { name == "m911.html" ? "Alarm" : name == "m910.html" ? "Fault" : "Log", "" });
                     break;
             }
         }
@@ -693,12 +629,9 @@ namespace DravoVio.Device.Gensys2
         /// </summary>
         public string DownloadHTTPFile(string name)
         {
-            if (!SendPasswordBeforeTransfer())
+            if (!ConnState)
                 return null;
-            string text = _protocol.HttpGet(LProtocolGensys2.HttpPath(name));
-            if (text == null || text.Contains("password name"))
-                return null;
-            return text;
+            return _protocol.HttpDownload(name, _config.Password);
         }
 
         /// <summary>
@@ -719,27 +652,15 @@ namespace DravoVio.Device.Gensys2
         }
 
         /// <summary>
-        /// Asks the device page name (e.g. "m911.html"); the list it clears is read again.
+        /// Asks the device page name (e.g. "m911.html"); false when refused.
         /// </summary>
         public bool DeviceHTTPPage(string page)
         {
-            if (!SendPasswordBeforeTransfer())
+            if (DownloadHTTPFile(page) == null)
             {
                 SetStatusErr(Lang["Access denied"].Value);
                 return false;
             }
-            string text = _protocol.HttpGet(LProtocolGensys2.HttpPath(page));
-            if (text == null || text.Contains("password name"))
-            {
-                SetStatusErr(Lang["Access denied"].Value);
-                return false;
-            }
-            if (page == "m911.html")
-                DownloadData(LCommType.FAULTALARM, new List<string> { "Alarm", "" });
-            else if (page == "m910.html")
-                DownloadData(LCommType.FAULTALARM, new List<string> { "Fault", "" });
-            else if (page == "m3008.html")
-                DownloadData(LCommType.FAULTALARM, new List<string> { "Log", "" });
             return true;
         }
 
@@ -749,10 +670,8 @@ namespace DravoVio.Device.Gensys2
         public bool ListSDFiles()
         {
             ListFilesSDCard = new List<LItem>();
-            if (!SendPasswordBeforeTransfer())
-                return false;
-            string text = _protocol.HttpGet(LProtocolGensys2.HttpPath("ListSDFiles"));
-            if (text == null || text.Contains("password name"))
+            string text = DownloadHTTPFile("ListSDFiles");
+            if (text == null)
                 return false;
             int i = 0;
             foreach (string line in text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries))
@@ -761,17 +680,11 @@ namespace DravoVio.Device.Gensys2
         }
 
         /// <summary>
-        /// Starts the firmware update from the SD card file number index (1-based): the number
-        /// travels as one byte after "filenumber=".
+        /// Starts the firmware update from the SD card file number index (1-based).
         /// </summary>
         public bool UpdateFirmwareFromSDCard(int index)
         {
-            if (index < 1 || index > ListFilesSDCard.Count || index > 255)
-                return false;
-            if (!SendPasswordBeforeTransfer())
-                return false;
-            string rep = _protocol.HttpPost(LProtocolGensys2.HttpPath("UpdateSD"), "filenumber=" + (char)index);
-            if (rep == null)
+            if (index < 1 || index > ListFilesSDCard.Count || !ConnState || !_protocol.UpdateFromSD(index, _config.Password))
             {
                 SetStatusErr(Lang["Update failed"].Value);
                 return false;
@@ -785,21 +698,7 @@ namespace DravoVio.Device.Gensys2
         /// </summary>
         public bool ResetFactorySettings()
         {
-            if (!SendPasswordBeforeTransfer())
-                return false;
-            string text = _protocol.HttpGet(LProtocolGensys2.HttpPath("Reset"));
-            return text != null && !text.Contains("password name");
-        }
-
-        /// <summary>
-        /// The HTTP pages need the password too; the device answers OK_&lt;level&gt;.
-        /// </summary>
-        private bool SendPasswordBeforeTransfer()
-        {
-            if (!ConnState)
-                return false;
-            string rep = _protocol.HttpPost(LProtocolGensys2.HttpPath("Password"), "cre=" + _config.Password);
-            return rep != null && rep.StartsWith("OK_") && rep != "OK_0";
+            return DownloadHTTPFile("Reset") != null;
         }
 
         #endregion
@@ -822,10 +721,10 @@ namespace DravoVio.Device.Gensys2
             switch (type)
             {
                 case LCommType.CONFIG:
-                    ok = WriteDataConfig(obj as List<string>);
+                    ok = ConnectedStatusWithPassword && _data.Upload(_protocol, obj as List<string>);
                     break;
                 case LCommType.PASSWORD:
-                    ok = WriteDataPassword(obj as List<string>);
+                    ok = _protocol.WritePassword(obj as List<string>);
                     break;
                 case LCommType.FILE:
                 case LCommType.LOGO:
@@ -843,51 +742,15 @@ namespace DravoVio.Device.Gensys2
             return ok;
         }
 
-        private bool WriteDataConfig(List<string> names)
-        {
-            if (names == null || !ConnectedStatusWithPassword)
-                return false;
-            List<KeyValuePair<int, ushort>> values = new List<KeyValuePair<int, ushort>>();
-            List<KeyValuePair<int, ushort>> rights = new List<KeyValuePair<int, ushort>>();
-            foreach (string name in names)
-            {
-                LVarParameter v = _data["V" + name.Substring(1)] as LVarParameter;
-                if (v == null)
-                    continue;
-                if (name.StartsWith("W"))
-                    rights.Add(new KeyValuePair<int, ushort>(v.Num, (ushort)(v.EquaModif == "Y" ? 1 : 0)));
-                else if (name.StartsWith("V"))
-                    values.Add(new KeyValuePair<int, ushort>(v.Num, v.GetRaw()));
-            }
-            if (values.Count > 0 && !_protocol.WriteCells(LName.REG1_BLOCK0, values))
-                return false;
-            if (rights.Count > 0 && !_protocol.WriteCells(LName.REG2_BLOCK0, rights))
-                return false;
-            return true;
-        }
-
-        private bool WriteDataPassword(List<string> pwd)
-        {
-            if (pwd == null || pwd.Count < 2 || pwd[0].Length < 2 || pwd[1].Length > 8)
-                return false;
-            int num;
-            if (!int.TryParse(pwd[0].Substring(1), out num))
-                return false;
-            return _protocol.WriteTexts(new List<KeyValuePair<int, string>> { new KeyValuePair<int, string>(num, pwd[1]) });
-        }
-
         /// <summary>
         /// Sends a configuration (FILE) or logo (LOGO) file; the device's answer (compile result),
         /// or null.
         /// </summary>
         public string UploadFile(LCommType type, string path)
         {
-            if (path == null || !File.Exists(path) || !SendPasswordBeforeTransfer())
+            if (path == null || !File.Exists(path) || !ConnState)
                 return null;
-            string rep = _protocol.HttpUpload(LProtocolGensys2.HttpPath(type == LCommType.LOGO ? "UploadLogo" : "UploadFile"), path);
-            if (rep == null || rep.Contains("password name"))
-                return null;
-            return rep;
+            return _protocol.UploadFile(type == LCommType.LOGO, path, _config.Password);
         }
 
         /// <summary>
@@ -1076,7 +939,7 @@ namespace DravoVio.Device.Gensys2
             DataTable dt = GetPrintPages();
             if (dt == null)
                 return;
-            Brush brush = new SolidColorBrush(PRINT_COLOR);
+            Brush brush = new SolidColorBrush(Color.FromRgb(PRINT_R, PRINT_G, PRINT_B));
             Pen pen = new Pen(brush, 3);
             PrintDialog pd = new PrintDialog();
             LDataPaginator paginator = new LDataPaginator(dt, new Typeface(PRINT_FONT_FAMILY), PRINT_FONT_SIZE, 96,
@@ -1099,7 +962,7 @@ namespace DravoVio.Device.Gensys2
         {
             if (dt == null)
                 return;
-            Brush brush = new SolidColorBrush(PRINT_COLOR);
+            Brush brush = new SolidColorBrush(Color.FromRgb(PRINT_R, PRINT_G, PRINT_B));
             Pen pen = new Pen(brush, 3);
             PrintDialog pdialog = new PrintDialog();
             pdialog.UserPageRangeEnabled = true;
@@ -1114,7 +977,7 @@ namespace DravoVio.Device.Gensys2
 
         public static void PrintLog(DataTable dt, string title)
         {
-            Brush brush = new SolidColorBrush(PRINT_COLOR);
+            Brush brush = new SolidColorBrush(Color.FromRgb(PRINT_R, PRINT_G, PRINT_B));
             Pen pen = new Pen(brush, 3);
             PrintDialog pdialog = new PrintDialog();
             if (pdialog.ShowDialog() != true)
@@ -1171,249 +1034,116 @@ namespace DravoVio.Device.Gensys2
 
         #endregion
 
-        #region Variables
+        #region Variables and rules (LDataGensys2)
 
-        /// <summary>
-        /// The variable number typed in a display slot if the variable exists, else the slot's
-        /// previous number.
-        /// </summary>
         public int CheckVar(int varNo, string oldText)
         {
-            if (IsVarExist(varNo))
-                return varNo;
-            return Convert.ToInt32(oldText);
+            return _data.CheckVar(varNo, oldText);
         }
 
-        /// <summary>
-        /// True when value is the number of a variable of the table.
-        /// </summary>
         public bool IsVarExist(object value)
         {
-            double d;
-            if (value == null || !double.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out d))
-                return false;
-            if (d < 0 || d > 9999 || d != Math.Floor(d))
-                return false;
-            return _data[string.Format("V{0:D4}", (int)d)] != null;
+            return _data.IsVarExist(value);
         }
 
-        /// <summary>
-        /// Label of the variable numbered value, empty for 0 or an unknown number.
-        /// </summary>
         public string BitfieldConfigHelper(object value)
         {
-            if (!IsVarExist(value) || Convert.ToDouble(value, CultureInfo.InvariantCulture) == 0)
-                return "";
-            return _data[string.Format("V{0:D4}", Convert.ToInt32(value, CultureInfo.InvariantCulture))].Label;
-        }
-
-        private int GetInt(int num)
-        {
-            LVariableIF v = _data[string.Format("V{0:D4}", num)];
-            return v == null ? 0 : Convert.ToInt32(v.Value, CultureInfo.InvariantCulture);
-        }
-
-        private void SetInt(int num, int value)
-        {
-            LVariableIF v = _data[string.Format("V{0:D4}", num)];
-            if (v != null)
-                v.Value = value;
-        }
-
-        #endregion
-
-        #region CANopen
-
-        /// <summary>
-        /// Sum over the five modules of the count at offset (1 DI, 2 DO, 3 AI, 4 AO).
-        /// </summary>
-        private int CANopenCount(int offset)
-        {
-            int n = 0;
-            for (int m = 0; m < CANOPEN_MODULES; m++)
-                n += GetInt(CANOPEN_FIRST_VAR + 5 * m + offset);
-            return n;
+            return _data.BitfieldConfigHelper(value);
         }
 
         public int getCurrentNumberOfCANopenInputSet()
         {
-            return CANopenCount(1);
+            return _data.getCurrentNumberOfCANopenInputSet();
         }
 
         public int getCurrentNumberOfCANopenOutputSet()
         {
-            return CANopenCount(2);
+            return _data.getCurrentNumberOfCANopenOutputSet();
         }
 
-        /// <summary>
-        /// All CANopen inputs and outputs, digital and analog.
-        /// </summary>
         public int GetNbrCANopenIO()
         {
-            return CANopenCount(1) + CANopenCount(2) + CANopenCount(3) + CANopenCount(4);
+            return _data.GetNbrCANopenIO();
         }
 
         public bool IsMaxCANOpenDIReached()
         {
-            return CANopenCount(1) >= MAX_CANOPEN_DI;
+            return _data.IsMaxCANOpenDIReached();
         }
 
         public bool IsMaxCANOpenDOReached()
         {
-            return CANopenCount(2) >= MAX_CANOPEN_DO;
+            return _data.IsMaxCANOpenDOReached();
         }
 
         public bool IsMaxCANOpenAIReached()
         {
-            return CANopenCount(3) >= MAX_CANOPEN_AI;
+            return _data.IsMaxCANOpenAIReached();
         }
 
         public bool IsMaxCANOpenAOReached()
         {
-            return CANopenCount(4) >= MAX_CANOPEN_AO;
+            return _data.IsMaxCANOpenAOReached();
         }
 
-        #endregion
-
-        #region Recompute rules
-
-        /// <summary>
-        /// CAN protocol (V1855) from the engine settings: an MTU engine (V4034) with an MDEC ECU
-        /// (V4068) uses MTU MDEC, another J1939 engine J1939, no engine CANopen.
-        /// </summary>
         public void MAJCANopenJ1939Protocol()
         {
-            int engine = GetInt(Variable.D1_J1939_ENGINE_MODEL);
-            int protocol;
-            if (engine == Constante.J1939_MTU && GetInt(Variable.D1_J1939_ECU_MODEL) == Constante.ECU_MTU_MDEC)
-                protocol = Constante.CAN_PROTOCOL_MTU_MDEC;
-            else if (engine != Constante.J1939_NONE)
-                protocol = Constante.CAN_PROTOCOL_J1939;
-            else
-                protocol = Constante.CAN_PROTOCOL_CANOPEN;
-            SetInt(Variable.D1_OPT4_PROTOCOL, protocol);
-            MAJJ1939MTUMDECLabels();
+            _data.MAJCANopenJ1939Protocol();
         }
 
-        /// <summary>
-        /// The CANopen fault output function is offered only while CANopen modules are set.
-        /// </summary>
         public void MAJCANopenFaultOutputFunction()
         {
-            EnableFunction("CANopenFault", GetNbrCANopenIO() > 0);
+            _data.MAJCANopenFaultOutputFunction();
         }
 
-        /// <summary>
-        /// Labels of the MDEC protections are shown only for an MTU MDEC protocol.
-        /// </summary>
         public void MAJJ1939MTUMDECLabels()
         {
-            EnableFunction("MTUMDECFault", GetInt(Variable.D1_OPT4_PROTOCOL) == Constante.CAN_PROTOCOL_MTU_MDEC);
+            _data.MAJJ1939MTUMDECLabels();
         }
 
-        /// <summary>
-        /// Earth fault protection uses the mains measurement: off (V1464 = 0) disables it.
-        /// </summary>
         public void MAJEarthFaultProtection()
         {
-            EnableFunction("EarthFault", GetInt(1464) != 0);
+            _data.MAJEarthFaultProtection();
         }
 
-        /// <summary>
-        /// The marine mains electrical fault output exists only on marine hardware.
-        /// </summary>
         public void MAJMainsElectFaultMarine()
         {
-            EnableFunction("MainsElectFault", _config.HwTypeInRange.IndexOf("MARINE") >= 0 && GetInt(1846) != 0);
+            _data.MAJMainsElectFaultMarine(_config.HwTypeInRange.IndexOf("MARINE") >= 0);
         }
 
-        /// <summary>
-        /// kW measured through the CAN bus (V1464 = 2) needs the CANopen protocol.
-        /// </summary>
         public void MAJ_kW_Measurements()
         {
-            if (GetInt(1464) == 2 && GetInt(Variable.D1_OPT4_PROTOCOL) != Constante.CAN_PROTOCOL_CANOPEN)
-                SetInt(1464, 0);
+            _data.MAJ_kW_Measurements();
         }
 
         public void MAJ_CAN_bus_kW_Measure()
         {
-            MAJ_kW_Measurements();
+            _data.MAJ_kW_Measurements();
         }
 
-        /// <summary>
-        /// Protection outputs: the output functions of the protections follow the CANopen outputs
-        /// set.
-        /// </summary>
         public void MAJProtectionsOutputsFunctions()
         {
-            EnableFunction("CANopenOutput", getCurrentNumberOfCANopenOutputSet() > 0);
+            _data.MAJProtectionsOutputsFunctions();
         }
 
-        /// <summary>
-        /// One input serves one filling only: the input (V4085 fuel, V4088 coolant, V4091 oil) just
-        /// chosen is taken from the other fillings.
-        /// </summary>
         public void MAJFillingInputs(FillingInputsType type)
         {
-            int[] inputs = { 4085, 4091, 4088 };
-            if (type == FillingInputsType.ALL_FILLING_INPUTS)
-            {
-                for (int i = 0; i < inputs.Length; i++)
-                    ClearOtherFillings(inputs, i);
-                return;
-            }
-            ClearOtherFillings(inputs, (int)type);
+            _data.MAJFillingInputs(type);
         }
 
-        private void ClearOtherFillings(int[] inputs, int chosen)
-        {
-            int input = GetInt(inputs[chosen]);
-            if (input == 0)
-                return;
-            for (int i = 0; i < inputs.Length; i++)
-                if (i != chosen && GetInt(inputs[i]) == input)
-                    SetInt(inputs[i], 0);
-        }
-
-        /// <summary>
-        /// Automatic load/unload off (V1258 = 0) clears its start and stop choices (V1914, V1915).
-        /// </summary>
         public void MAJLoadUnload()
         {
-            if (GetInt(1258) == 0)
-            {
-                SetInt(1914, 0);
-                SetInt(1915, 0);
-            }
+            _data.MAJLoadUnload();
         }
 
-        /// <summary>
-        /// Crank time (V4079) is at least 1 s while a crank output is set (V2018).
-        /// </summary>
         public void MAJStartSequence()
         {
-            if (GetInt(Variable.D1_CRANK_ACTIF) != 0 && GetInt(Variable.D1_TM_CRANK) < 1)
-                SetInt(Variable.D1_TM_CRANK, 1);
+            _data.MAJStartSequence();
         }
 
-        /// <summary>
-        /// Unload thresholds 1 to 5 (V4001-V4005) never decrease from one to the next.
-        /// </summary>
         public void Unload_Threshold_1_5()
         {
-            for (int n = 4002; n <= 4005; n++)
-                if (GetInt(n) < GetInt(n - 1))
-                    SetInt(n, GetInt(n - 1));
-        }
-
-        /// <summary>
-        /// Enables or greys out the function item in the output function lists.
-        /// </summary>
-        private void EnableFunction(string item, bool enable)
-        {
-            foreach (string option in new[] { "Functions", "FunctionsLT", "FunctionsMaster", "FunctionsMarine" })
-                _data.Constant.IsFunctionEnable(option, item, enable);
+            _data.Unload_Threshold_1_5();
         }
 
         #endregion

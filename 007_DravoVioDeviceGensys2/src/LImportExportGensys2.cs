@@ -15,13 +15,6 @@ namespace DravoVio.Device.Gensys2
     {
         private const string LINE_PATTERN = @"^V(\d{4})\s+(-?\d+(?:\.\d+)?)\s*$";
 
-        private readonly LDeviceGensys2 _device;
-
-        public LImportExportGensys2(LDeviceGensys2 d)
-        {
-            _device = d;
-        }
-
         /// <summary>
         /// Variables (name, value) read from the text datas; name is the file's name.
         /// </summary>

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using QuantumBitDesigns.Core;
 using System.Windows.Threading;
 
@@ -24,6 +26,26 @@ namespace DravoVio.Device.Gensys2
             Alarms = new ObservableList<LLog>(Dispatcher.CurrentDispatcher);
             Faults = new ObservableList<LLog>(Dispatcher.CurrentDispatcher);
             Logs = new ObservableList<LLog>(Dispatcher.CurrentDispatcher);
+        }
+
+        /// <summary>
+        /// One LLog per line matching LOG_PATTERN ("dd/mm/yy hh:mm:ss LABEL Vnnnn=value").
+        /// </summary>
+        public static List<LLog> Deformat(string text)
+        {
+            List<LLog> logs = new List<LLog>();
+            foreach (Match m in Regex.Matches(text, LOG_PATTERN))
+            {
+                logs.Add(new LLog()
+                {
+                    Date = m.Groups[1].Value,
+                    Time = m.Groups[2].Value,
+                    Label = m.Groups[3].Value.Trim(),
+                    Variable = m.Groups[4].Value,
+                    Value = m.Groups[5].Value
+                });
+            }
+            return logs;
         }
     }
 }

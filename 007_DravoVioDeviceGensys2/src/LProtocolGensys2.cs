@@ -262,6 +262,19 @@ namespace DravoVio.Device.Gensys2
         }
 
         /// <summary>
+        /// Writes a level password {Lnnnn, password} of at most 8 characters.
+        /// </summary>
+        public bool WritePassword(List<string> pwd)
+        {
+            if (pwd == null || pwd.Count < 2 || pwd[0].Length < 2 || pwd[1].Length > 8)
+                return false;
+            int num;
+            if (!int.TryParse(pwd[0].Substring(1), out num))
+                return false;
+            return WriteTexts(new List<KeyValuePair<int, string>> { new KeyValuePair<int, string>(num, pwd[1]) });
+        }
+
+        /// <summary>
         /// Text of the alarm (ALARM), fault (FAULT) or event (LOG) list; null without an answer.
         /// </summary>
         public string ReadLogText(LName name)
@@ -352,6 +365,55 @@ namespace DravoVio.Device.Gensys2
             _http.CloseConnect();
             _http.Http.HttpPathFile = null;
             return _http.Http.HttpRespond;
+        }
+
+        /// <summary>
+        /// The HTTP pages need the password too: posted to the password page, the device answers
+        /// OK_&lt;level&gt;; the transfers need level 1.
+        /// </summary>
+        public bool HttpLogin(string password)
+        {
+            string rep = HttpPost(HttpPath("Password"), "cre=" + password);
+            return rep != null && rep.StartsWith("OK_") && rep != "OK_0";
+        }
+
+        /// <summary>
+        /// A file or page of the device by logical name (GensysFile, LogFile, AlarmsFaults,
+        /// ListSDFiles, Reset, m910.html...); null when refused (the login page comes back) or not
+        /// answered.
+        /// </summary>
+        public string HttpDownload(string name, string password)
+        {
+            if (!HttpLogin(password))
+                return null;
+            string text = HttpGet(HttpPath(name));
+            if (text == null || text.Contains("password name"))
+                return null;
+            return text;
+        }
+
+        /// <summary>
+        /// Starts the firmware update from SD card file index (1-based); the transport sends it as one byte after
+        /// "filenumber=".
+        /// </summary>
+        public bool UpdateFromSD(int index, string password)
+        {
+            if (index < 1 || index > 255 || !HttpLogin(password))
+                return false;
+            return HttpPost(HttpPath("UpdateSD"), "filenumber=" + index) == "OK";
+        }
+
+        /// <summary>
+        /// Sends a configuration or logo file; the device's answer (compile result), or null.
+        /// </summary>
+        public string UploadFile(bool logo, string path, string password)
+        {
+            if (!HttpLogin(password))
+                return null;
+            string rep = HttpUpload(HttpPath(logo ? "UploadLogo" : "UploadFile"), path);
+            if (rep == null || rep.Contains("password name"))
+                return null;
+            return rep;
         }
 
         #endregion
