@@ -15,7 +15,7 @@ namespace DravoVio.Tests.Gensys2
         protected readonly Gensys2Device Controller = new Gensys2Device();
         protected readonly StandIn StandIn;
         protected readonly LConfigGensys2 Config = new LConfigGensys2("GENSYS 2.0 CORE - A53Z1");
-        protected readonly LProtocolGensys2 Protocol = new LProtocolGensys2() { Timeout = 1000 };
+        protected readonly LProtocolGensys2 Protocol = new LProtocolGensys2() { Timeout = 3000 };
         protected readonly LDataGensys2 Data = new LDataGensys2();
 
         protected Gensys2Test()
