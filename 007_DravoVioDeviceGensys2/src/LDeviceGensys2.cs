@@ -585,9 +585,11 @@ namespace DravoVio.Device.Gensys2
                 case "LogFile":
                 case "AlarmsFaults":
                     {
+                        // Logged in first, so the progress window follows the file transfer alone
                         string file = null;
-                        RunWithProgress("RecvProgress", () => { file = DownloadHTTPFile(name); });
-                        if (file == null)
+                        if (ConnState && _protocol.HttpLogin(_config.Password))
+                            RunWithProgress("RecvProgress", () => { file = _protocol.HttpGet(LProtocolGensys2.HttpPath(name)); });
+                        if (file == null || file.Contains("password name"))
                             SetStatusErr(Lang["Download failed"].Value);
                         else
                         {
@@ -847,8 +849,9 @@ namespace DravoVio.Device.Gensys2
                         if (path == null)
                             return;
                         string rep = null;
-                        RunWithProgress("SendProgress", () => { rep = UploadFile(LCommType.FILE, path); });
-                        if (rep == null)
+                        if (ConnState && _protocol.HttpLogin(_config.Password))
+                            RunWithProgress("SendProgress", () => { rep = _protocol.HttpUpload(LProtocolGensys2.HttpPath("UploadFile"), path); });
+                        if (rep == null || rep.Contains("password name"))
                             SetStatusErr(Lang["Upload failed"].Value);
                         else
                             SetStatusSuc(Lang["Upload succeeded"].Value);
