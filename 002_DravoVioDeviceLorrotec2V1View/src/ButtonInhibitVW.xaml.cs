@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using net.mivalin.scada.sim.lib;
 using DravoVio.Util;
 
 namespace DravoVio.Device.Lorrotec2V1.View

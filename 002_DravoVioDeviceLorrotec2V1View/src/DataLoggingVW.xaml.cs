@@ -1,5 +1,4 @@
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Util;
 using System;
 using System.Collections.Generic;
 using System.Data;

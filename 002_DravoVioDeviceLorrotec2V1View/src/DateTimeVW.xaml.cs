@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using WinR = Washington.Resources;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

@@ -2,7 +2,6 @@ using DravoVio.Device.Lorrotec2V1.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using WinR = Washington.Resources;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

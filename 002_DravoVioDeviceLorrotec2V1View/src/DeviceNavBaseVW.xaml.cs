@@ -5,7 +5,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using WinR = Washington.Resources;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

@@ -19,7 +19,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         private static List<String> _group1 = new List<String>() { "D1_OUTPUT1",  "D1_OUTPUT1_FUNCTION",  "D1_OUTPUT1_POLA",  "D1_OUTPUT1_PULSE_TIMER",  "D1_OUTPUT2",  "D1_OUTPUT2_FUNCTION",  "D1_OUTPUT2_POLA",  "D1_OUTPUT2_PULSE_TIMER",  "D1_OUTPUT3",  "D1_OUTPUT3_FUNCTION",  "D1_OUTPUT3_POLA",  "D1_OUTPUT3_PULSE_TIMER",  "D1_OUTPUT4",  "D1_OUTPUT4_FUNCTION",  "D1_OUTPUT4_POLA",  "D1_OUTPUT4_PULSE_TIMER",  "D1_OUTPUT5",  "D1_OUTPUT5_FUNCTION",  "D1_OUTPUT5_POLA",  "D1_OUTPUT5_PULSE_TIMER",  "D1_OUTPUT6",  "D1_OUTPUT6_FUNCTION",  "D1_OUTPUT6_POLA",  "D1_OUTPUT6_PULSE_TIMER", };
         private static List<String> _group2 = new List<String>() { "D1_RELAY1",  "D1_RELAY1_FUNCTION",  "D1_RELAY1_POLA",  "D1_RELAY1_PULSE_TIMER",  "D1_RELAY2",  "D1_RELAY2_FUNCTION",  "D1_RELAY2_POLA",  "D1_RELAY2_PULSE_TIMER", };
 
-        private Lorrotec2.LDeviceLorrotec2 dev;
+        private LDeviceLorrotec2 dev;
 
         public DigiOutVW()
         {
@@ -30,7 +30,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         {
             // DataContext is read again on every event, so the device bound most recently is the
             // one used.
-            dev = DataContext as Lorrotec2.LDeviceLorrotec2;
+            dev = DataContext as LDeviceLorrotec2;
             // Changing breaker control makes the device refresh what depends on it.
             dev.DeviceMAJBreakerControl();
         }
@@ -46,7 +46,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             ComboBox ctrl = sender as ComboBox;
             if (ctrl == null) return;
 
-            Lorrotec2.LItem item = ctrl.SelectedItem as Lorrotec2.LItem;
+            LItem item = ctrl.SelectedItem as LItem;
             if (item == null) return;
 
             // Notes the function shown before the user picks, so the close handler can tell a real
@@ -60,11 +60,11 @@ namespace DravoVio.Device.Lorrotec2V1.View
         /// </summary>
         private void FCT_IO_DropDownClosed(object sender, EventArgs e)
         {
-            dev = DataContext as Lorrotec2.LDeviceLorrotec2;
+            dev = DataContext as LDeviceLorrotec2;
             ComboBox ctrl = sender as ComboBox;
             if (ctrl == null) return;
 
-            Lorrotec2.LItem item = ctrl.SelectedItem as Lorrotec2.LItem;
+            LItem item = ctrl.SelectedItem as LItem;
             if (item == null) return;
 
             // Closing the list without picking a different entry changes nothing, so the label and
@@ -121,7 +121,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
                 // Any other function value is the number of a device parameter, and the output
                 // takes that parameter's label. If no parameter has that number, the current label
                 // stays.
-                Lorrotec2.LVarParameter var = dev.GetVarByNum (Convert.ToString(item.Value)) as Lorrotec2.LVarParameter;
+                LVarParameter var = dev.GetVarByNum (Convert.ToString(item.Value)) as LVarParameter;
 
                 if (var != null)
                 {
@@ -142,7 +142,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 
             // Runs after every real function change so breaker-related outputs and timers follow
             // the new assignment. The slot number tells it which output changed.
-            Lorrotec2.LDataLorrotec2 devdata = dev.Data as Lorrotec2.LDataLorrotec2;
+            LDataLorrotec2 devdata = dev.Data as LDataLorrotec2;
             devdata.MAJBreakersFunctOutTimer(ctrlnum);
         }
 
@@ -151,7 +151,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         /// </summary>
         private void CtrlIOLbl_LostFocus(object sender, RoutedEventArgs e)
         {
-            dev = DataContext as Lorrotec2.LDeviceLorrotec2;
+            dev = DataContext as LDeviceLorrotec2;
             TextBox ctrl = sender as TextBox;
             if (ctrl == null) return;
 
@@ -196,7 +196,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
                 }
                 else
                 {
-                    Lorrotec2.LVarParameter var = dev.GetVarByNum(Convert.ToString(ctrlv)) as Lorrotec2.LVarParameter;
+                    LVarParameter var = dev.GetVarByNum(Convert.ToString(ctrlv)) as LVarParameter;
                     if (var != null)
                     {
                         if (num < 7)
@@ -227,7 +227,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         /// Returns the page variables the device actually defines, in _pageVars order, or null when
         /// there is no device. Names the device lacks are skipped instead of failing.
         /// </summary>
-        public static List<string> PageVars(Lorrotec2.LDeviceLorrotec2 d)
+        public static List<string> PageVars(LDeviceLorrotec2 d)
         {
             List<string> l = new List<string>();
             if (d == null) return null;
@@ -246,7 +246,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         /// carries "h" in Display, which marks it as the page heading. Section rows fill only Name.
         /// Variables the device does not define are left out.
         /// </summary>
-        public static DataTable GetPrintView(Lorrotec2.LDeviceLorrotec2 d)
+        public static DataTable GetPrintView(LDeviceLorrotec2 d)
         {
             if (d == null) return null;
             DataTable Dt1 = new DataTable();
@@ -259,7 +259,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             Dt1.Rows.Add(new object[] { d.Lang["Outputs"].Value, "", "", "" });
             foreach (String s in _group1)
             {
-                Lorrotec2.LVarParameter vp = d.Data[s] as Lorrotec2.LVarParameter;
+                LVarParameter vp = d.Data[s] as LVarParameter;
                 if (vp != null)
                 {
                     Dt1.Rows.Add(new object[] { vp.Num, vp.Label, vp.ValueFormatted, vp.Unit.Label });
@@ -268,7 +268,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             Dt1.Rows.Add(new object[] { d.Lang["Relays"].Value, "", "", "" });
             foreach (String s in _group2)
             {
-                Lorrotec2.LVarParameter vp = d.Data[s] as Lorrotec2.LVarParameter;
+                LVarParameter vp = d.Data[s] as LVarParameter;
                 if (vp != null)
                 {
                     Dt1.Rows.Add(new object[] { vp.Num, vp.Label, vp.ValueFormatted, vp.Unit.Label });
@@ -277,7 +277,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             {
                 // The breaker-control section, heading included, appears only when the device has
                 // D1_CONTROL_BREAKER.
-                Lorrotec2.LVarParameter vp = d.Data["D1_CONTROL_BREAKER"] as Lorrotec2.LVarParameter;
+                LVarParameter vp = d.Data["D1_CONTROL_BREAKER"] as LVarParameter;
                 if (vp != null)
                 {
                     Dt1.Rows.Add(new object[] { d.Lang["Breakers control"].Value, "", "", "" });
@@ -416,8 +416,8 @@ namespace DravoVio.Device.Lorrotec2V1.View
 		/// </summary>
 		private void GE_GE_GE_Click(object sender, RoutedEventArgs e)
         {
-            dev = DataContext as Lorrotec2.LDeviceLorrotec2;
-            Lorrotec2.LDataLorrotec2 devdata = dev.Data as Lorrotec2.LDataLorrotec2;
+            dev = DataContext as LDeviceLorrotec2;
+            LDataLorrotec2 devdata = dev.Data as LDataLorrotec2;
 
             MessageBoxResult res;
 
@@ -506,8 +506,8 @@ namespace DravoVio.Device.Lorrotec2V1.View
         /// </summary>
         private void GE_Mains_Click(object sender, RoutedEventArgs e)
         {
-            dev = DataContext as Lorrotec2.LDeviceLorrotec2;
-            Lorrotec2.LDataLorrotec2 devdata = dev.Data as Lorrotec2.LDataLorrotec2;
+            dev = DataContext as LDeviceLorrotec2;
+            LDataLorrotec2 devdata = dev.Data as LDataLorrotec2;
 
             MessageBoxResult res;
 

@@ -7,12 +7,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using DravoVio.Comm;
 using DravoVio.Device;
-using DravoVio.Definition;
 using DravoVio.Util;
 using DravoVio.Widget;
-using DravoVio.Widget.Generic;
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Util;
 using System.Threading;
 using System.Timers;
 

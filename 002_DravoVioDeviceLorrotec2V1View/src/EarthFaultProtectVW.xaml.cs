@@ -5,13 +5,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using DravoVio.Comm;
 using DravoVio.Device;
-using DravoVio.Definition;
 using DravoVio.Util;
 using DravoVio.Widget;
-using DravoVio.Widget.Generic;
 
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Util;
 using System.Timers;
 using System.Data;
 

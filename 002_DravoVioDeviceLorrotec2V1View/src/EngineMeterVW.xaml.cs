@@ -6,13 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using DravoVio.Comm;
 using DravoVio.Device;
-using DravoVio.Definition;
 using DravoVio.Util;
 using DravoVio.Widget;
-using DravoVio.Widget.Generic;
 using System.Timers;
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Util;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

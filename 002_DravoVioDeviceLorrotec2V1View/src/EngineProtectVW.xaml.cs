@@ -7,7 +7,6 @@ using DravoVio.Device.Lorrotec2V1.Define;
 using System.Windows.Threading;
 using System.Windows.Documents;
 using System.Text.RegularExpressions;
-using DravoVio.Device.Lorrotec2V1.Data.Protection;
 using System.Windows.Media.Animation;
 
 using Codeplex.Dashboarding;
@@ -15,7 +14,6 @@ using DravoVio.Util;
 using System.Data;
 using System.Printing;
 using Microsoft.Win32;
-using CRE.Config;
 
 
 namespace DravoVio.Device.Lorrotec2V1.View

@@ -18,7 +18,6 @@ using System.Threading;
 using System.Data;
 using System.Printing;
 using Microsoft.Win32;
-using CRE.Config;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

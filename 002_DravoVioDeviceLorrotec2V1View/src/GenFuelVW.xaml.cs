@@ -1,4 +1,3 @@
-using DravoVio.Device.Lorrotec2V1.Datas;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -8,10 +8,8 @@ using System.Windows.Data;
 using System.Windows.Documents;
 
 using DravoVio;
-using DravoVio.Lib;
 using DravoVio.Device;
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Data;
 
 using System.Globalization;
 

@@ -7,10 +7,8 @@ using System.Windows.Documents;
 using System.Threading;
 
 using DravoVio;
-using DravoVio.Lib;
 using DravoVio.Device;
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Data;
 
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using DravoVio.Util.Report;
 using System.Text.RegularExpressions;
 
 namespace DravoVio.Device.Lorrotec2V1.View 

@@ -3,7 +3,6 @@ using System;
 using System.Windows;
 using System.Timers;
 using System.Collections.Generic;
-using DravoVio.Util.Log;
 using System.Data;
 namespace DravoVio.Device.Lorrotec2V1.View
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using System.Timers;
-using DravoVio.Business;
 using DravoVio.Device.Lorrotec2V1.Define;
 
 namespace DravoVio.Device.Lorrotec2V1.View

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Controls;
 
-using DravoVio.Business;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

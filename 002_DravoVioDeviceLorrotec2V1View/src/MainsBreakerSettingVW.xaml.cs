@@ -5,7 +5,6 @@ using System.Windows;
 using System;
 using System.Windows.Data;
 
-using DravoVio.Business;
 using System.Globalization;
 
 namespace DravoVio.Device.Lorrotec2V1.View

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 
-using DravoVio.Business;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Models;
 using DravoVio.Util;
 
 namespace DravoVio.Device.Lorrotec2V1.View

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Collections.Generic;
 using System.Timers;
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Models;
 using DravoVio.Device.Lorrotec2V1.ViewModel;
 
 namespace DravoVio.Device.Lorrotec2V1.View

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Collections.Generic;
 using System.Timers;
 using DravoVio.Device.Lorrotec2V1.Define;
-using DravoVio.Device.Lorrotec2V1.Models;
 
 namespace DravoVio.Device.Lorrotec2V1.View
 {

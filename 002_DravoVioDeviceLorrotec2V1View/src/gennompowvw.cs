@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using DravoVio.Device.Lorrotec2V1.Define;
 using DravoVio.Device.Lorrotec2V1.View;
-using DravoVio.Gui;
 
 namespace DravoVio.Device.Lorrotec2V1.View {
     /// <summary>

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using DravoVio.Util;
-namespace DravoVio.Device.Lorrotec2.View {
+namespace DravoVio.Device.Lorrotec2V1.View {
     public partial class DeviceVW : UserControl {
         public DeviceVW()
         {

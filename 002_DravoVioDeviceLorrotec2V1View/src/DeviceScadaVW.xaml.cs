@@ -1,8 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using DravoVio.Device.Lorrotec2.ViewModel;
+using DravoVio.Device.Lorrotec2V1.ViewModel;
 using DravoVio.Util;
-namespace DravoVio.Device.Lorrotec2.View {
+namespace DravoVio.Device.Lorrotec2V1.View {
     public partial class DeviceScadaVW : UserControl {
         public DeviceScadaVW() {
             InitializeComponent();

@@ -1,0 +1,7 @@
+namespace DravoVio.Device.Lorrotec2V1.Define
+{
+    /// <summary>
+    /// TEXT takes 12 because it follows PARAM; FILE is set to 15 explicitly.
+    /// </summary>
+    public enum LType : int { PARAM = 11, TEXT, FILE = 15 }
+}

@@ -1,0 +1,6 @@
+namespace DravoVio.Device.Lorrotec2V1
+{
+    public class LDeviceLorrotec2
+    {
+    }
+}
