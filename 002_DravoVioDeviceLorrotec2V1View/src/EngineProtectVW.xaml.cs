@@ -94,7 +94,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // Index 0 asks for the variable list of the whole page, while 1 to 3 are the
             // individual analogue inputs used by the print view. Names with no matching entry in
             // d.Data are dropped, so the returned list may be shorter than the array.
-            string[] lstGP = _data.MAJAIEngineProtect(0);
+            string[] lstGP = _data.MAJAIEngineProtect(0).ToArray();
             foreach (string s in lstGP)
             {
                 if (d.Data[s] != null)
@@ -124,7 +124,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             LDataLorrotec2 _data = d.Data as LDataLorrotec2;
             // Only entries that are LVarParameter are printed, so names that resolve to some other
             // variable type are skipped silently.
-            string[] lst1 = _data.MAJAIEngineProtect(1);
+            string[] lst1 = _data.MAJAIEngineProtect(1).ToArray();
             foreach (string s in lst1)
             {
                 LVarParameter p = d.Data[s] as LVarParameter;
@@ -135,7 +135,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 
             #region Analog 2 input
             dt.Rows.Add(new object[] { d.Lang["Analog input 2 protection"].Value, "", "", "" });
-            string[] lst2 = _data.MAJAIEngineProtect(2);
+            string[] lst2 = _data.MAJAIEngineProtect(2).ToArray();
             foreach (string s in lst2)
             {
                 LVarParameter p = d.Data[s] as LVarParameter;
@@ -146,7 +146,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 
             #region Analog 3 input
             dt.Rows.Add(new object[] { d.Lang["Analog input 3 protection"].Value, "", "", "" });
-            string[] lst3 = _data.MAJAIEngineProtect(3);
+            string[] lst3 = _data.MAJAIEngineProtect(3).ToArray();
             foreach (string s in lst3)
             {
                 LVarParameter p = d.Data[s] as LVarParameter;

@@ -134,7 +134,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 						LabStatus.Content = _dev.Lang["Waiting for response"].Value + "...";
 					}
 					
-				}while(comm.Http.State!= LCommEthernet.ConnState.FREE_PORT);
+				}while(comm.Http.State!= LCommEthernet.ConnState.NotConnect);
 			
 			if (comm.Http.HttpRespond == null )
 			{
@@ -194,7 +194,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 			
 			LCommEthernet comm = _dev.Protocol.Comm as LCommEthernet;
 			int i = 0;
-			// Waits up to 51 polls about 10 ms apart for DATA_READY before showing download
+			// Waits up to 51 polls about 10 ms apart for the reply to arrive (Receiving) before showing download
 			// progress.
 			do 
 			{
@@ -203,7 +203,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 				
 				value = (byte)comm.GetVariable(_progress);
 				} 
-			while (i <= 50 && comm.Http.State != LCommEthernet.ConnState.DATA_READY);
+			while (i <= 50 && comm.Http.State != LCommEthernet.ConnState.Receiving);
 			
 			LabStatus.Content = _dev.Lang["Downloading"].Value + "...";
 			
@@ -212,7 +212,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 					value = (byte)comm.GetVariable(_progress);				
 					this.Dispatcher.Invoke(updatePbDelegate, DispatcherPriority.Background, new object[] { RangeBase.ValueProperty, value });
 
-			}while(comm.Http.State!= LCommEthernet.ConnState.FREE_PORT);		
+			}while(comm.Http.State!= LCommEthernet.ConnState.NotConnect);		
 			
 			if (comm.Http.HttpRespond == null)
 			{
