@@ -31,6 +31,11 @@ namespace DravoVio.View
             ViewModelLocator.MainStatic.PassCommandToDevice( "PrintPreview" );
         } // Cmd_PrintPreview
 
+        private void OnAbout( object sender, RoutedEventArgs e )
+        {
+            new AboutBoxVW() { Owner = Application.Current.MainWindow }.ShowDialog();
+        } // OnAbout
+
     } // MainWindowVW
 
 } // DravoVio.View

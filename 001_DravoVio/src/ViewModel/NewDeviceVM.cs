@@ -292,7 +292,7 @@ namespace DravoVio.ViewModel
             {
                 Description = dev.Description,
                 CmdCreating = new RelayCommand<string>((string parameter) => { CreateNewDevice(dev, parameter, productIndex); }, (string parameter) => { return CanCreateNewDevice(dev, parameter); }),
-                ImageUrl = "pack://application:,,,/" + dev.Type.Assembly.FullName + ";component/Image/Device" + DevDefine.ShortRefProduct + ".png",
+                ImageUrl = "pack://application:,,,/" + dev.Type.Assembly.GetName().Name + ";component/Image/Device" + DevDefine.ShortRefProduct + ".png",
                 ShowDeviceHelp = DevDefine.PDFDocVisibility,
                 CmdDeviceHelp = new RelayCommand(() => { OpenDeviceHelp("Help_" + DevDefine.RefProduct + ".pdf");})
             };
