@@ -16,8 +16,10 @@ namespace DravoVio.Device.Lorrotec
 		public LConfigLorrotec(string displayName)
 		{
 			HwTypeInRange = displayName;
-			// Same port the protocol socket starts with. HTTPPort is left null here.
+			// The device's UDP port and the port of its web pages; Connect and the file transfers
+			// read them.
 			Port = "7024";
+			HTTPPort = "80";
 		}
 	}
 }

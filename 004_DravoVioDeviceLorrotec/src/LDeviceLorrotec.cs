@@ -470,6 +470,7 @@ namespace DravoVio.Device.Lorrotec
         {
             SetStatus(this._lang["Connecting"].Value, COLOR_STATUS_NORMAL); 
             _protocol.Hostname = host;
+            _protocol._udp.Port = Convert.ToInt32(_config.Port);
             if (_protocol.Connect() != 0)
             {
                 SetStatus(this._lang["Connect failed"].Value,COLOR_STATUS_ERROR);
@@ -726,7 +727,7 @@ namespace DravoVio.Device.Lorrotec
                 return;
             }
             LFileLorrotec f = new LFileLorrotec(this);
-            f.Download(string.Format("http://{0}/{1}", _protocol.Hostname, "A51_File.txt"));
+            f.Download(string.Format("http://{0}:{1}/{2}", _protocol.Hostname, _config.HTTPPort, "A51_File.txt"));
         }
 
         /// <summary>
@@ -744,7 +745,7 @@ namespace DravoVio.Device.Lorrotec
             if (ret != MessageBoxResult.OK)
                 return;
             LFileLorrotec f = new LFileLorrotec(this);
-            f.Upload(string.Format("http://{0}/{1}", _protocol.Hostname, "m360.htm"), filePath);
+            f.Upload(string.Format("http://{0}:{1}/{2}", _protocol.Hostname, _config.HTTPPort, "m360.htm"), filePath);
         }
         /// <summary>
         /// Change hardware type by name
