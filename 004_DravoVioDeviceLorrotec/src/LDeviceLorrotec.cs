@@ -505,12 +505,13 @@ namespace DravoVio.Device.Lorrotec
                 return -1;
             }
             // On a hardware mismatch the method returns the device's own type number instead of
-            // -1, after disconnecting.
+            // -1, after disconnecting. A type of 0 or below is no type to switch to, so it fails
+            // with -1 rather than reading as success.
             if (Convert.ToInt32(v.Value) != _hwType)
             {
                 Disconnect();
                 SetStatus(this._lang["Hardware type does not match"].Value, COLOR_STATUS_ERROR);
-                return Convert.ToInt32(v.Value);
+                return Convert.ToInt32(v.Value) > 0 ? Convert.ToInt32(v.Value) : -1;
             }
             // A code above 100 reports an option change, not a login level. Above 200 the option
             // number is code % 200 and it is enabled (205 gives option 5 enabled). From 101 to 200
