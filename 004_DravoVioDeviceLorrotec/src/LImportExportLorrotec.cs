@@ -77,7 +77,7 @@ namespace DravoVio.Device.Lorrotec
 			{
 				// Replaces any earlier equation with the trimmed lines up to {END OF FILE}, joined
 				// with CRLF.
-				_device._data.equation_ = "{INIT L1}";
+				_device._data.equation_ = "{INIT L1}\r\n";
 				while ((line = txt.ReadLine()) != null && line.Trim() != "{END OF FILE}")
 				{
 					line = line.Trim();
@@ -107,6 +107,8 @@ namespace DravoVio.Device.Lorrotec
 			txt.WriteLine();
 			AppendVar(txt, 21000, 21235);
 			txt.WriteLine();
+			// The {INIT L1} block read by LoadTxtParam, marker line included.
+			txt.Write(_device._data.equation_);
 			AppendFooter(txt);
 
 			txt.Close();
