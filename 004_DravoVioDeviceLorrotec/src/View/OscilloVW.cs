@@ -645,20 +645,17 @@ namespace DravoVio.Device.Lorrotec.View
             get
             {
                 List<string> lPageOsc = new List<string>();
-                // The list is filled by a call queued to the dispatcher. Slots whose value does
-                // not convert are left out.
-                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+                // Filled before it is returned, since StartScada resolves the names at once. Slots
+                // whose value does not convert are left out.
+                for (int i = 1; i < 5; i++)
                 {
-                    for (int i = 1; i < 5; i++)
+                    string s = string.Format("O{0:D5}", i);
+                    try
                     {
-                        string s = string.Format("O{0:D5}", i);
-                        try
-                        {
-                            lPageOsc.Add(string.Format("V{0:D5}", Convert.ToUInt16(dev.Data[s].Value)));
-                        }
-                        catch (Exception) { }
+                        lPageOsc.Add(string.Format("V{0:D5}", Convert.ToUInt16(dev.Data[s].Value)));
                     }
-                }));
+                    catch (Exception) { }
+                }
 
                 return lPageOsc;
             }
