@@ -137,6 +137,8 @@ namespace DravoVio.Device.Lorrotec.View
                 return;
             }
 
+            // The slot now points to the typed variable, so the rebuilt scan list polls it.
+            item.Value = varNum;
             SetVarBinding(item.Name, LVarLorrotec.GetVarName(varNum));
 
             // Quet lai
