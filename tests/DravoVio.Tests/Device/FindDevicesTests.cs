@@ -11,6 +11,7 @@ namespace DravoVio.Tests.Device
     public class FindDevicesTests
     {
         [Theory]
+        [InlineData("LORROTEC", "LORROTEC - A51ZX")]
         [InlineData("LORROTEC 2.0 V1", "LORROTEC 2.0 V1.XX - A51VX")]
         public void EachPluginIsFoundWithItsNameAndFamily(string name, string description)
         {
