@@ -1,6 +1,5 @@
 using System.Data.SqlTypes;
 using System.Windows.Controls;
-using System.IO.Ports;
 using System.Windows.Threading;
 
 using DravoVio.Comm;

@@ -1210,8 +1210,8 @@ namespace DravoVio.Device.GensysCompactV1
                     break;
                 case "UploadPageConfig":
                     {
-                        LLang workLang = LGensysCompactAS.SysLang;
-                        // SysLang (from LGensysCompactAS) is used here instead of the device Lang,
+                        LLang workLang = SysLang;
+                        // SysLang is used here instead of the device Lang,
                         // so these confirmation texts follow the application language.
                         MessageBoxResult RetMB = MessageBox.Show(Application.Current.MainWindow, workLang["Only parameters displayed on the current sheet will be sent to the module."].Value, workLang["Upload current page to device"].Value, System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Asterisk);
                         if (RetMB == MessageBoxResult.OK)
@@ -1222,7 +1222,7 @@ namespace DravoVio.Device.GensysCompactV1
                     }
                 case "UploadAllConfig":
                     {
-                        LLang workLang = LGensysCompactAS.SysLang;
+                        LLang workLang = SysLang;
                         MessageBoxResult RetMB = MessageBox.Show(Application.Current.MainWindow, workLang["All configuration will be sent to the module"].Value, workLang["Upload all to device"].Value, System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Asterisk);
                         if (RetMB == MessageBoxResult.OK)
                         {
@@ -1232,7 +1232,7 @@ namespace DravoVio.Device.GensysCompactV1
                     }
                 case "DownloadAllConfig":
                     {
-                        LLang workLang = LGensysCompactAS.SysLang;
+                        LLang workLang = SysLang;
                         MessageBoxResult RetMB = MessageBox.Show(Application.Current.MainWindow, workLang["All parameters will be read from the module"].Value, workLang["Download from device"].Value, System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Asterisk);
                         if (RetMB == MessageBoxResult.OK)
                         {
@@ -1350,7 +1350,7 @@ namespace DravoVio.Device.GensysCompactV1
                                                       brush, pen);
 
             // Take a snapshot of the printer driver on the "xps" FixedDocumenSequence.
-            string tempFile = System.IO.Path.Combine(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsCREConfigPath, "printpreview");
+            string tempFile = System.IO.Path.Combine(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsELNETIAConfigPath, "printpreview");
             // The XPS package is written to a real file in the user's CREConfig folder.
             // Registering it in PackageStore under a fixed memorystream URI lets XpsDocument
             // resolve it.
@@ -3467,12 +3467,12 @@ namespace DravoVio.Device.GensysCompactV1
         //first check if a txt file exists into the My Documents/CREConfig repository, if there is no file : create one, then upload
         private void UploadAllConfig()
         {
-            if (!System.IO.Directory.Exists(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsCREConfigPath))
+            if (!System.IO.Directory.Exists(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsELNETIAConfigPath))
             {
-                System.IO.Directory.CreateDirectory(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsCREConfigPath);
+                System.IO.Directory.CreateDirectory(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsELNETIAConfigPath);
             }
 
-            string LastUploadFilePath = System.IO.Path.Combine(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsCREConfigPath, "LastUpload.txt");
+            string LastUploadFilePath = System.IO.Path.Combine(DravoVio.Device.GensysCompactV1.Define.Strings.MyDocumentsELNETIAConfigPath, "LastUpload.txt");
             //First save a backup of the current config
             if (!(this.SaveTextFile(LastUploadFilePath, true)))
             {
@@ -4141,7 +4141,7 @@ namespace DravoVio.Device.GensysCompactV1
                         }
                         this._data[var.Name].Value = list2[i].Value;
                         this._data[var.Name].Label = list2[i].Label;
-                        ((LVarParameter)this._data[var.Name]).UnitValue = (string)var.Unit.Value;
+                        ((LVarParameter)this._data[var.Name]).UnitValue = var.Unit.Value;
                         ((LVarParameter)this._data[var.Name]).AccuracyValue = (Int16)var.Accuracy.Value;
                     }
                 }

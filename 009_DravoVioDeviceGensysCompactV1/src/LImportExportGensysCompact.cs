@@ -1,8 +1,6 @@
 #region Using directives
 
 using DravoVio.Util.File;
-using DravoVio.Util.FileImportExport;
-using DravoVio.Util.FileImportExport.Importing;
 
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,6 @@ using System.Globalization;
 
 using DravoVio;
 using DravoVio.Util;
-using CREConfig;
 using DravoVio.Comm;
 using DravoVio.Device;
 using GS = DravoVio;

@@ -49,9 +49,9 @@ namespace DravoVio.Device.GensysCompactV1
 
         private void MyDocumentsPath()
         {
-            if (!Directory.Exists(Strings.MyDocumentsMelroFenPath))
-                Directory.CreateDirectory(Strings.MyDocumentsMelroFenPath);
-            _filePath = System.IO.Path.Combine(Strings.MyDocumentsMelroFenPath, FILE_NAME);
+            if (!Directory.Exists(Strings.MyDocumentsELNETIAConfigPath))
+                Directory.CreateDirectory(Strings.MyDocumentsELNETIAConfigPath);
+            _filePath = System.IO.Path.Combine(Strings.MyDocumentsELNETIAConfigPath, FILE_NAME);
             if(!File.Exists(_filePath))
             {              
                 // With no settings file yet, the list starts with the default address so the user

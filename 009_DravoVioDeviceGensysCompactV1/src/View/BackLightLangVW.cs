@@ -35,7 +35,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         /// Returns null when no device is given; otherwise one heading row, one sub-heading row,
         /// then one row per page variable.
         /// </summary>
-        public static DataTable GetPrintView(DravoVio.Device.LDeviceGensysCompact d)
+        public static DataTable GetPrintView(LDeviceGensysCompact d)
         {
             if (d == null) return null;
 

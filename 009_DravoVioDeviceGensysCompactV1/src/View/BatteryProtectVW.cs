@@ -83,7 +83,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         /// Builds the print table in a fixed order: max, min, max 2 and min 2 protection, each
         /// under its own sub-heading row.
         /// </summary>
-        public static DataTable GetPrintView(DravoVio.Device.LDeviceGensysCompact d)
+        public static DataTable GetPrintView(LDeviceGensysCompact d)
         {
             if (d == null) return null;
 

@@ -140,7 +140,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         /// Unlike the other pages this skips variables missing from d.Data instead of failing on
         /// them.
         /// </summary>
-        public static DataTable GetPrintView(DravoVio.Device.LDeviceGensysCompact d)
+        public static DataTable GetPrintView(LDeviceGensysCompact d)
         {
             if (d == null) return null;
 

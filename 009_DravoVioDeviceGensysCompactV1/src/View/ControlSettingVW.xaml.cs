@@ -2,12 +2,12 @@ using DravoVio.Device.GensysCompactV1.Data;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using DravoVio.Util;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using DravoVio.Scada;
 
 namespace DravoVio.Device.GensysCompactV1.View
 {
@@ -532,8 +532,8 @@ namespace DravoVio.Device.GensysCompactV1.View
             }
             // The "h" in the Display column marks this row as the page title. Section rows pass
             // three values, leaving Unit empty.
-            dt.Rows.Add((d.Lang["Control settings"] as LLang).Value, "h", "");
-            dt.Rows.Add((d.Lang["Speed common settings"] as LLang).Value, "", "");
+            dt.Rows.Add((d.Lang["Control settings"] as LLangItem).Value, "h", "");
+            dt.Rows.Add((d.Lang["Speed common settings"] as LLangItem).Value, "", "");
 
             foreach (string var in _group1)
             {
@@ -549,7 +549,7 @@ namespace DravoVio.Device.GensysCompactV1.View
                 }
             }
 
-            dt.Rows.Add((d.Lang["Speed governor control"] as LLang).Value, "", "");
+            dt.Rows.Add((d.Lang["Speed governor control"] as LLangItem).Value, "", "");
 
             foreach (string var in _group2)
             {
@@ -561,7 +561,7 @@ namespace DravoVio.Device.GensysCompactV1.View
                 }
             }
 
-            dt.Rows.Add((d.Lang["Oil pressure control"] as LLang).Value, "", "");
+            dt.Rows.Add((d.Lang["Oil pressure control"] as LLangItem).Value, "", "");
 
             foreach (string var in _group3)
             {
@@ -573,7 +573,7 @@ namespace DravoVio.Device.GensysCompactV1.View
                 }
             }
 
-            dt.Rows.Add((d.Lang["Water temperature control"] as LLang).Value, "", "");
+            dt.Rows.Add((d.Lang["Water temperature control"] as LLangItem).Value, "", "");
 
             foreach (string var in _group4)
             {

@@ -12,7 +12,7 @@ namespace DravoVio.Device.GensysCompactV1.View
     /// <summary>
     /// EngineMeterVW.xaml 的互動邏輯
     /// </summary>
-    public partial class EngineMeterVW : View.LViewGensysCompact
+    public partial class EngineMeterVW : LViewGensysCompact
     {
         /// Data page 1 variables.
         private static List<string> _pageVars = new List<string>() { "D1_OIL_PRESS", "D1_WATER_TEMP", 

@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Timers;
 using DravoVio.Comm;
-using DravoVio.Compiler;
-using DravoVio.Device.GensysCompactV1.ComManager;
-using DravoVio.Utils;
 
 namespace DravoVio.Device.GensysCompactV1.View
 {

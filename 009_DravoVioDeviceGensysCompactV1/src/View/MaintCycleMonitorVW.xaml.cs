@@ -6,7 +6,6 @@ using System.Timers;
 using System.Windows.Data;
 using DravoVio.Comm;
 using DravoVio.Device.GensysCompactV1.Define;
-using DravoVio.Device.GensysCompactV1.ComManager;
 
 namespace DravoVio.Device.GensysCompactV1.View
 {

@@ -181,7 +181,7 @@ namespace DravoVio.Device.GensysCompactV1.View
       // The workspace and navigation are fetched but never used. These lines still throw if the
       // DataContext, its workspace or its DeviceConfig is missing.
       DeviceVM                   vm = d.Appearance.MainWorkspace as DeviceVM;
-      DeviceNavVM                dnav = vm.DeviceConfig.DeviceNav;
+      LNavigation                dnav = vm.DeviceConfig.DeviceNav;
 
       // Index 0 is the only selection that enables the bus CT ratio controls. Any other index
       // disables them. The disabled menu is refreshed in both branches.
