@@ -44,7 +44,7 @@ namespace DravoVio.Util
         /// <summary>
         /// Code of the loaded language, null before any load.
         /// </summary>
-        public string Lang { get; private set; }
+        public string Lang { get; set; }
 
         public LLangItem this[string key]
         {
