@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using DravoVio.Widget;
-using TabControl = DravoVio.Widget.TabControl;
-using DataGrid = DravoVio.Widget.DataGrid;
 using System.Data;
 
 namespace DravoVio.Device.GensysCompactV1.View

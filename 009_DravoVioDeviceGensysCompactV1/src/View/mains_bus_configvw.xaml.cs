@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
+using DravoVio.Util;
 using DravoVio.Device.GensysCompactV1.Define;
 using DravoVio.Device.GensysCompactV1.ViewModel;
 
