@@ -13,7 +13,7 @@ namespace DravoVio.Tests.Comm
         protected const string Host = "127.0.0.1";
         protected readonly StandIn StandIn = new StandIn();
 
-        protected Device Device
+        protected DeviceStandIn.Device Device
         {
             get { return StandIn.Device; }
         }
