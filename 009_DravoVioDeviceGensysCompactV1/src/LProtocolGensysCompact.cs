@@ -375,9 +375,9 @@ namespace DravoVio.Device.GensysCompactV1
         public string ReadAlarm()
         {
             string _data = null;
-            // Alarm history is file 97, read in three record windows: records 0 (6 long), 12 (12
+            // Alarm history is file 97, read in three record windows: records 0 (12 long), 12 (12
             // long) and 24 (6 long). The pieces are concatenated in that order.
-            _data = ReadFileRecordModbus(97, 0, 6); //file number / address record / length record
+            _data = ReadFileRecordModbus(97, 0, 12); //file number / address record / length record
             _data = _data + ReadFileRecordModbus(97, 0 + 12, 12);
             _data = _data + ReadFileRecordModbus(97, 0 + 24, 6);
 
@@ -388,8 +388,7 @@ namespace DravoVio.Device.GensysCompactV1
         public string ReadFault()
         {
             string _data = null;
-            // Fault history reads file 100. Unlike alarms and logs, the first window is 12 records
-            // long.
+            // Fault history reads file 100 with the same windows.
             _data = ReadFileRecordModbus(100, 0, 12); //file number / address record / length record
             _data = _data + ReadFileRecordModbus(100, 0 + 12, 12);
             _data = _data + ReadFileRecordModbus(100, 0 + 24, 6);
@@ -401,7 +400,7 @@ namespace DravoVio.Device.GensysCompactV1
         {
             string _data = null;
             // Log history reads file 76 with the same windows as the alarm history.
-            _data = ReadFileRecordModbus(76, 0, 6); //file number / address record / length record
+            _data = ReadFileRecordModbus(76, 0, 12); //file number / address record / length record
             _data = _data + ReadFileRecordModbus(76, 0 + 12, 12);
             _data = _data + ReadFileRecordModbus(76, 0 + 24, 6);
 
