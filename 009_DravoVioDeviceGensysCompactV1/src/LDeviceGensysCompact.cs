@@ -2517,7 +2517,7 @@ namespace DravoVio.Device.GensysCompactV1
                     case LCommType.FAULT:
                     case LCommType.ALARM:
                     case LCommType.LOG:
-                        if ((list != null) || (list.Count == 1))
+                        if ((list != null) && (list.Count == 1))
                         {
                             this.SetStatus(Lang["Downloading"].Value + "...");
                             if (!this.ConnectedStatusWithPassword)
@@ -2602,13 +2602,13 @@ namespace DravoVio.Device.GensysCompactV1
             List<LVariableIF> listVarDownloaded = _protocol.DownloadFromDevice(LCommType.SCADA_ONE, listVarToUpload)
                   as List<LVariableIF>;
 
+            // Set process (a failed read frees the device too)
+            _gensysProcess = DeviceProcess.Free;
+
             if (listVarDownloaded == null)
             {
                 return;
             }
-
-            // Set process
-            _gensysProcess = DeviceProcess.Free;
 
             // Set value in data
             foreach (LVariableIF v in listVarDownloaded)
@@ -2793,13 +2793,13 @@ namespace DravoVio.Device.GensysCompactV1
             List<LVariableIF> listVarDownloaded = _protocol.DownloadFromDevice(LCommType.SCADA_ONE, listVarToUpload)
                   as List<LVariableIF>;
 
+            // Set process (a failed read frees the device too)
+            _gensysProcess = DeviceProcess.Free;
+
             if (listVarDownloaded == null)
             {
                 return null;
             }
-
-            // Set process
-            _gensysProcess = DeviceProcess.Free;
 
             return listVarDownloaded;
         }

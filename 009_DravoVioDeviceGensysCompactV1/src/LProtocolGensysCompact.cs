@@ -359,6 +359,8 @@ namespace DravoVio.Device.GensysCompactV1
                     if (tempReadModbus == -1)
                     {
                         System.Diagnostics.Trace.WriteLine("=> ERROR DownloadScada: Num=" + tempOptimized[0]);
+                        // The variable keeps its value; the next values still go to their own.
+                        indexOfVar++;
                     }
                     else
                     {

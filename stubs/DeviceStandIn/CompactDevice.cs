@@ -34,7 +34,7 @@ namespace DeviceStandIn
 
         // Password of each level (0 read only, 1, 2, 3 R&D); the reason phrase of /p001.htm is
         // OK_<level>, OK_99 while a firmware update is suspended.
-        public readonly string[] Passwords = { "", "1", "1234", "R&D" };
+        public readonly string[] Passwords = { "", "1", "1234", "rd" };
         public bool UpdateSuspended;
         public string Type = "A56Z0";
         public string Version = "v1.05";
