@@ -15,6 +15,18 @@ namespace DravoVio.Tests.GensysCompactV1
     /// </summary>
     public class JobTests : CompactStandInTest
     {
+        // Found: the plug-in assembly carries the Name and the family string that New device
+        // switches on (LAddonMng cannot load the device type itself here: its interface names WPF
+        // types, so the add-on is made from another type of the same assembly).
+        [Fact]
+        public void Found_TitleAndFamily()
+        {
+            DravoVio.Util.LAddon addon = new DravoVio.Util.LAddon(typeof(LProtocolGensysCompact));
+
+            Assert.Equal("GENSYS COMPACT V1", addon.Name);
+            Assert.Equal("GENSYS COMPACT V1.XX - A56ZX", addon.Description);
+        }
+
         // Connect: Modbus link, HTTP password level, access rights write, product information.
         [Fact]
         public void Connect_PasswordLevelRightsAndProductInfo()
