@@ -19,6 +19,8 @@ namespace DravoVio.Tests
         static readonly Dictionary<string, string[]> Names = new Dictionary<string, string[]>
         {
             { "PresentationFramework", new[] { "System.Windows.ResourceDictionary" } },
+            // A static field of LDeviceGensysCompact (value types are loaded with their class).
+            { "PresentationCore", new[] { "struct System.Windows.Media.Color" } },
         };
 
         static readonly Dictionary<string, Assembly> Loaded = new Dictionary<string, Assembly>();
@@ -51,7 +53,14 @@ namespace DravoVio.Tests
             ModuleBuilder module = assembly.DefineDynamicModule(name.Name);
             foreach (string type in types)
             {
-                module.DefineType(type, TypeAttributes.Public).CreateType();
+                if (type.StartsWith("struct "))
+                {
+                    module.DefineType(type.Substring(7), TypeAttributes.Public | TypeAttributes.Sealed, typeof(System.ValueType)).CreateType();
+                }
+                else
+                {
+                    module.DefineType(type, TypeAttributes.Public).CreateType();
+                }
             }
             MemoryStream image = new MemoryStream();
             assembly.Save(image);
