@@ -14,6 +14,7 @@ namespace DravoVio.Tests.Device
         [InlineData("LORROTEC", "LORROTEC - A51ZX")]
         [InlineData("LORROTEC 2.0 V1", "LORROTEC 2.0 V1.XX - A51VX")]
         [InlineData("GENSYS COMPACT V1", "GENSYS COMPACT V1.XX - A56ZX")]
+        [InlineData("GENSYS 2.0", "GENSYS 2.0 - A53ZX")]
         public void EachPluginIsFoundWithItsNameAndFamily(string name, string description)
         {
             LDeviceMng mng = new LDeviceMng();

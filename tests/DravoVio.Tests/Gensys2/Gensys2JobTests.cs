@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using DravoVio.Device;
 using DravoVio.Device.Gensys2;
@@ -12,35 +11,50 @@ using Xunit;
 namespace DravoVio.Tests.Gensys2
 {
     /// <summary>
-    /// One test per job of the GENSYS 2.0 module, through the classes the device wires, against
-    /// the stand-in.
+    /// One test per job of the GENSYS 2.0 module, through the device's own classes against the
+    /// stand-in. (Found by FindDevices: Device/FindDevicesTests.)
     /// </summary>
     public class Gensys2JobTests : Gensys2Test
     {
         [Fact]
-        public void PlugInNamedAndEachModelHoldsItsHardwareVariables()
+        public void CreatedForEachModelWithItsHardwareVariables()
         {
-            LAddon addon = new LAddon(typeof(LDataGensys2));
-            Assert.Equal("GENSYS 2.0", addon.Name);
-            Assert.Equal("GENSYS 2.0 - A53ZX", addon.Description);
-
-            foreach (string model in new[] { "GENSYS 2.0 - A53Z0", "GENSYS 2.0 LT - A53Z2", "MASTER 2.0 - A54Zx / A53Cx" })
+            LAddonMng addons = new LAddonMng("./", "DravoVio.Device.Gensys2.dll", "DravoVio.Device.LDeviceIF");
+            addons.Find();
+            string[] models = { "GENSYS 2.0 - A53Z0", "GENSYS 2.0 CORE - A53Z1", "GENSYS 2.0 LT - A53Z2", "GENSYS 2.0 MARINE - A53Z3", "GENSYS 2.0 CORE MARINE - A53Z4", "MASTER 2.0 - A54Zx / A53Cx" };
+            for (int k = 0; k < models.Length; k++)
             {
-                Assert.Equal(model, new LConfigGensys2(model).HwTypeInRange);
+                // As LDeviceMng.CreateDevice: create, then write V0819/V0919 for the model
+                LDeviceIF dev = (LDeviceIF)addons.CreateInstance("GENSYS 2.0", models[k], k);
+                Assert.Equal(models[k], dev.Config.HwTypeInRange);
+                dev.Data["V0819"].Value = k == 5 ? 1 : 0;
+                dev.Data["V0919"].Value = k == 5 ? 0 : k;
+                Assert.Equal(k == 5 ? 0 : k, dev.Data["V0919"].Value);
             }
-            // LDeviceMng writes both right after creating the device
-            Data["V0819"].Value = 1;
-            Data["V0919"].Value = 2;
-            Assert.Equal(2, Data["V0919"].Value);
         }
 
         [Fact]
         public void ConnectsWithThePasswordLevel()
         {
-            Assert.Equal(2, Connect("2"));
+            Dev.ConnectDevice(Host, "2");
 
-            Assert.Equal(new[] { "v5.02", "A53Z1-0001", "GENSYS" }, Protocol.ReadVersion());
-            Assert.Equal(1610, Protocol.ReadBlocs()[8]);
+            Assert.True(Dev.ConnState);
+            Assert.Equal(2, Dev.Level);
+            Assert.True(Dev.LevelAdvanced);
+            Assert.True(Dev.FileTransferEnable);
+            Assert.Equal("v5.02", Dev.GSoftVersion);
+            Assert.True(Dev.IsGSoftv5);
+            Assert.Equal(1610, Dev.BlocDevice[8]);
+        }
+
+        [Fact]
+        public void RefusedPasswordLeavesItDisconnected()
+        {
+            Dev.ConnectDevice(Host, "wrong");
+
+            Assert.False(Dev.ConnState);
+            Assert.Equal(-1, Dev.Level);
+            Assert.Equal("Invalid password", Dev.Status);
         }
 
         [Fact]
@@ -48,10 +62,10 @@ namespace DravoVio.Tests.Gensys2
         {
             Controller.Registers[2048] = 2305;
             Controller.Units[2048] = 0x4000 | 1;
-            Connect("0");
+            Dev.ConnectDevice(Host, "0");
 
-            Assert.True(Data.Download(Protocol, LCommType.SCADA_UNIT, new List<string> { "V2048" }));
-            Assert.True(Data.Download(Protocol, LCommType.SCADA_ONE, new List<string> { "V2048", "A0031" }));
+            Assert.True(Dev.DownloadData(LCommType.SCADA_UNIT, new List<string> { "V2048" }));
+            Assert.True(Dev.DownloadData(LCommType.SCADA_ONE, new List<string> { "V2048", "A0031" }));
 
             Assert.Equal(230.5, Var("V2048").Value);
             Assert.Equal("V", Var("V2048").Unit.Label);
@@ -59,13 +73,13 @@ namespace DravoVio.Tests.Gensys2
         }
 
         [Fact]
-        public void WritesAVariableWithItsEquationRight()
+        public void WritesASearchedVariableWithItsEquationRight()
         {
-            Connect("2");
+            Dev.ConnectDevice(Host, "2");
             Var("V1006").Value = 1500.0;
             Var("V1006").EquaModif = "Y";
 
-            Assert.True(Data.Upload(Protocol, new List<string> { "V1006", "W1006" }));
+            Assert.True(Dev.UploadData(LCommType.CONFIG, new List<string> { "V1006", "W1006" }, null));
 
             Assert.Equal(1500, Controller.Registers[1006]);
             Assert.Equal(1, Controller.Rights[1006]);
@@ -74,12 +88,14 @@ namespace DravoVio.Tests.Gensys2
         [Fact]
         public void ChangesALevelPassword()
         {
-            Connect("2");
-            string label = string.Format("L{0:D4}", Protocol.ReadBlocs()[8] + 1);
+            Dev.ConnectDevice(Host, "2");
+            string label = string.Format("L{0:D4}", Dev.BlocDevice[8] + 1);
 
-            Assert.True(Protocol.WritePassword(new List<string> { label, "new1" }));
+            Assert.True(Dev.UploadData(LCommType.PASSWORD, new List<string> { label, "new1" }, null));
 
-            Assert.Equal(1, Protocol.SendPassword("new1"));
+            Dev.DisconnectDevice(Host);
+            Dev.ConnectDevice(Host, "new1");
+            Assert.Equal(1, Dev.Level);
         }
 
         [Fact]
@@ -87,36 +103,35 @@ namespace DravoVio.Tests.Gensys2
         {
             Controller.Raise("Alarm", "OIL PRESSURE", 2345, 1);
             Controller.Raise("Fault", "OVERSPEED", 2400, 1);
-            Connect("1");
+            Dev.ConnectDevice(Host, "1");
 
-            LLog alarm = Assert.Single(LLoggingGensys2.Deformat(Protocol.ReadLogText(LName.ALARM)));
+            LLog alarm = Assert.Single(Dev.DownloadLog("Alarm"));
             Assert.Equal("OIL PRESSURE", alarm.Label);
             Assert.Equal("V2345", alarm.Variable);
             Assert.Equal("1", alarm.Value);
-            Assert.Equal("OVERSPEED", Assert.Single(LLoggingGensys2.Deformat(Protocol.ReadLogText(LName.FAULT))).Label);
+            Assert.Equal("OVERSPEED", Assert.Single(Dev.DownloadLog("Fault")).Label);
 
-            Assert.NotNull(Protocol.HttpDownload("m911.html", Config.Password));
-            Assert.Empty(LLoggingGensys2.Deformat(Protocol.ReadLogText(LName.ALARM)));
-            Assert.Single(LLoggingGensys2.Deformat(Protocol.ReadLogText(LName.FAULT)));
+            Assert.True(Dev.DeviceHTTPPage("m911.html"));
+            Assert.Empty(Dev.DownloadLog("Alarm"));
+            Assert.Single(Dev.DownloadLog("Fault"));
         }
 
         [Fact]
         public void DownloadsTheFilesAndUploadsAConfiguration()
         {
             Controller.Raise("Log", "PARAMETER CHANGED", 1006, 1200);
-            Connect("1");
+            Dev.ConnectDevice(Host, "1");
 
-            string config = Protocol.HttpDownload("GensysFile", Config.Password);
-            LVariableIF v = Assert.Single(new LImportExportGensys2().Import("GensysFile", config));
-            Assert.Equal("V1006", v.Name);
-            Assert.Equal(1200.0, v.Value);
-            Assert.Contains("PARAMETER CHANGED V1006=1200", Protocol.HttpDownload("LogFile", Config.Password));
+            Assert.Contains("V1006 1200", Dev.DownloadHTTPFile("GensysFile"));
+            Assert.Contains("PARAMETER CHANGED V1006=1200", Dev.DownloadHTTPFile("LogFile"));
+            Assert.True(Dev.DownloadAllConfig());
+            Assert.Equal(1200.0, Var("V1006").Value);
 
             string path = Path.GetTempFileName();
             try
             {
                 File.WriteAllText(path, "V1007 42\r\n");
-                Assert.Contains("<div class=\"MsgOK\">1 parameters written</div>", Protocol.UploadFile(false, path, Config.Password));
+                Assert.Contains("<div class=\"MsgOK\">1 parameters written</div>", Dev.UploadFile(LCommType.FILE, path));
                 Assert.Equal(42, Controller.Registers[1007]);
             }
             finally
@@ -130,11 +145,12 @@ namespace DravoVio.Tests.Gensys2
         {
             Controller.Files["SD/A53Z1_v5.10.bin"] = Encoding.ASCII.GetBytes("v5.10");
             Controller.Files["SD/A53Z1_v5.11.bin"] = Encoding.ASCII.GetBytes("v5.11");
-            Connect("1");
+            Dev.ConnectDevice(Host, "1");
 
-            Assert.Equal("A53Z1_v5.10.bin\r\nA53Z1_v5.11.bin", Protocol.HttpDownload("ListSDFiles", Config.Password));
-            Assert.True(Protocol.UpdateFromSD(2, Config.Password));
+            Assert.True(Dev.ListSDFiles());
+            Assert.Equal(new[] { "A53Z1_v5.10.bin", "A53Z1_v5.11.bin" }, Dev.ListFilesSDCard.Select(i => i.Label));
 
+            Assert.True(Dev.UpdateFirmwareFromSDCard(Dev.ListFilesSDCard[1].Value + 1));
             Assert.Equal("v5.11", Controller.Version);
         }
     }

@@ -30,23 +30,24 @@ namespace DravoVio.Tests.Gensys2
         [Fact]
         public void RefusedAndUnansweredRequests()
         {
-            Assert.Equal(-1, Connect("nope"));
-            Assert.Null(Protocol.ReadBlocs());
-
-            Assert.Equal(0, Protocol.SendPassword("0"));
+            Dev.ConnectDevice(Host, "0");
             Var("V1006").Value = 7.0;
+            Assert.False(Dev.UploadData(LCommType.CONFIG, new List<string> { "V1006" }, null));
             Assert.False(Data.Upload(Protocol, new List<string> { "V1006" }));
             Assert.Equal(0, Controller.Registers[1006]);
             // The HTTP pages answer the login page below level 1
-            Assert.Null(Protocol.HttpDownload("GensysFile", "0"));
+            Assert.Null(Dev.DownloadHTTPFile("GensysFile"));
 
-            Assert.Equal(1, Protocol.SendPassword("1"));
-            Assert.False(Protocol.WritePassword(new List<string> { "L1611", "x" }));
+            Dev.ConnectDevice(Host, "1");
+            Assert.False(Dev.UploadData(LCommType.PASSWORD, new List<string> { "L1611", "x" }, null));
             Assert.False(Protocol.WritePassword(new List<string> { "L1611", "123456789" }));
 
             StandIn.Dispose();
             Assert.Equal(-2, Protocol.SendPassword("1"));
-            Assert.Null(Protocol.HttpDownload("LogFile", "1"));
+            Assert.Null(Dev.DownloadHTTPFile("LogFile"));
+            Dev.ConnectDevice(Host, "1");
+            Assert.False(Dev.ConnState);
+            Assert.Equal("Connect failed", Dev.Status);
         }
 
         [Fact]
@@ -60,7 +61,7 @@ namespace DravoVio.Tests.Gensys2
             {
                 Controller.Log.Add("01/02/26 10:00:00 lower case V1000=1");
             }
-            Connect("1");
+            Dev.ConnectDevice(Host, "1");
 
             string text = Protocol.ReadLogText(LName.LOG);
             Assert.True(text.Length > 1000);
