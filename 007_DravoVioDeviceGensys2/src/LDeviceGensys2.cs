@@ -883,17 +883,22 @@ namespace DravoVio.Device.Gensys2
         private void RunWithProgress(string progress, Action work)
         {
             TransferInProgress = true;
-            Thread th = null;
-            if (work != null)
+            // The window's Retry button closes it with IsRetry set: the work runs again
+            do
             {
-                th = new Thread(() => work());
-                th.Start();
+                Thread th = null;
+                if (work != null)
+                {
+                    th = new Thread(() => work());
+                    th.Start();
+                }
+                ProgressBarVW prv = new ProgressBarVW(this, progress);
+                prv.Owner = Application.Current.MainWindow;
+                prv.ShowDialog();
+                if (th != null)
+                    th.Join();
             }
-            ProgressBarVW prv = new ProgressBarVW(this, progress);
-            prv.Owner = Application.Current.MainWindow;
-            prv.ShowDialog();
-            if (th != null)
-                th.Join();
+            while (IsRetry && work != null);
             TransferInProgress = false;
         }
 
