@@ -35,6 +35,11 @@ namespace DravoVio.Device.AMF
             FetchAll();
         }
 
+        /// <summary>
+        /// The option lists by name (the choices the pages offer).
+        /// </summary>
+        public Dictionary<string, LOption> Options { get { return _options; } }
+
         public Dictionary<string, LUnit> Units { get { return _units; } }
 
         public Dictionary<string, LAccuracy> Accuracies { get { return _accuracies; } }

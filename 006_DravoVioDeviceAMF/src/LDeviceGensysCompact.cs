@@ -1076,16 +1076,23 @@ namespace DravoVio.Device.AMF
 
         private bool AfterAuthentification()
         {
-            // With the right to edit and the engine stopped, a full download is offered; otherwise
-            // the poll starts (a running engine is told in the warning status). After a download
-            // the transfer thread starts the poll itself.
-            if (this.Level >= 1 && !EngineRunning)
+            // With the right to edit, a full download is offered while the engine is stopped;
+            // otherwise the poll starts. After a download the transfer thread starts the poll
+            // itself.
+            if (this.Level >= 1)
             {
-                if (AskUser(Lang["Download"].Value, Lang["Do you want to download configuration from device?"].Value, false))
+                if (!EngineRunning)
                 {
-                    System.Threading.Thread.Sleep(50);
-                    this.DownloadAllConfig();
-                    return true;
+                    if (AskUser(Lang["Download"].Value, Lang["Do you want to download configuration from device?"].Value, false))
+                    {
+                        System.Threading.Thread.Sleep(50);
+                        this.DownloadAllConfig();
+                        return true;
+                    }
+                }
+                else
+                {
+                    LUtil.ShowMsgOK(Lang["Engine is running"].Value, Lang["Only read-only Scada display values and Upload Current Page are allowed while engine is running"].Value);
                 }
             }
             this.MarcheTimerGroupeMarche();
