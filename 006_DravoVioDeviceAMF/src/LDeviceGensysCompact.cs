@@ -1334,7 +1334,8 @@ namespace DravoVio.Device.AMF
             if ((list == null) || (list.Count == 0))
                 return;
 
-            // Detached copies are sent, so the protocol never writes into the live variables.
+            // Detached copies are sent, so the protocol never writes into the live variables; a
+            // copy the protocol could not read keeps no value.
             List<LVariableIF> listVarToUpload = new List<LVariableIF>();
             for (int i = 0; i < list.Count; i++)
             {
@@ -1344,7 +1345,6 @@ namespace DravoVio.Device.AMF
                     LVarParameter v = new LVarParameter();
                     v.Name = var.Name;
                     v.Num = var.Num;
-                    v.Value = var.Value;
                     listVarToUpload.Add(v);
                 }
             }
@@ -1361,7 +1361,7 @@ namespace DravoVio.Device.AMF
             foreach (LVariableIF v in listVarDownloaded)
             {
                 LVarParameter con = _data[v.Name] as LVarParameter;
-                if (con != null)
+                if (con != null && v.Value != null)
                 {
                     // A value the variable rejects leaves its previous value.
                     try

@@ -161,7 +161,8 @@ namespace DravoVio.Device.AMF
         }
 
         /// <summary>
-        /// Value with as many decimals as the accuracy gives, '.' as separator.
+        /// Value with as many decimals as the accuracy gives, '.' as separator. The pages edit the
+        /// value through it: a text that is not a number leaves the value as it was.
         /// </summary>
         public string ValueFormatted
         {
@@ -171,6 +172,14 @@ namespace DravoVio.Device.AMF
                 if (_value == null || !double.TryParse(Convert.ToString(_value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                     return Convert.ToString(_value, CultureInfo.InvariantCulture);
                 return d.ToString("F" + _accuracy.Place, CultureInfo.InvariantCulture);
+            }
+            set
+            {
+                double d;
+                if (value != null && double.TryParse(value.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                    Value = d;
+                else
+                    OnPropertyChanged("ValueFormatted");
             }
         }
 

@@ -64,11 +64,12 @@ namespace DravoVio.Tests.AMF
             foreach (string name in names)
             {
                 LVarParameter var = (LVarParameter)Data[name];
-                copies.Add(new LVarParameter() { Name = var.Name, Num = var.Num, Value = var.Value });
+                copies.Add(new LVarParameter() { Name = var.Name, Num = var.Num });
             }
             foreach (LVariableIF v in (List<LVariableIF>)Protocol.DownloadFromDevice(LCommType.SCADA_ONE, copies))
             {
-                ((LVarParameter)Data[v.Name]).ChangeValue(v.Value);
+                if (v.Value != null)
+                    ((LVarParameter)Data[v.Name]).ChangeValue(v.Value);
             }
         }
 

@@ -74,13 +74,15 @@ namespace DravoVio.Tests.AMF
             Assert.Equal("50.00", ((LVarParameter)Data["D1_MY_F_FCENTER"]).ValueFormatted);
         }
 
-        // Write a page: the generator page's parameters reach the device's registers.
+        // Write a page: the parameters typed on the page (a text that is no number is not taken)
+        // reach the device's registers.
         [Fact]
         public void WritePage_GeneratorParameters()
         {
-            Data["D1_GEN_KW_NOM"].Value = 320;
-            Data["D1_GEN_V_NOM"].Value = 400;
-            Data["D1_FREQ_P"].Value = 1.25;
+            ((LVarParameter)Data["D1_GEN_KW_NOM"]).ValueFormatted = "320";
+            ((LVarParameter)Data["D1_GEN_V_NOM"]).ValueFormatted = "400";
+            ((LVarParameter)Data["D1_GEN_V_NOM"]).ValueFormatted = "4OO";
+            ((LVarParameter)Data["D1_FREQ_P"]).ValueFormatted = "1.25";
             Connect();
 
             sbyte status = Write("D1_GEN_KW_NOM", "D1_GEN_V_NOM", "D1_FREQ_P");
