@@ -895,7 +895,6 @@ namespace DravoVio.Device.AMF
                 // Current again after an earlier downgrade: back to the current definitions.
                 this._data.UpdateVersioning("");
                 this.SoftVersion = this._data.LastGensysVersion;
-                VersionUpdated = null;
             }
         }
 
