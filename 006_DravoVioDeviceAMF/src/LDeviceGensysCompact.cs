@@ -595,6 +595,12 @@ namespace DravoVio.Device.AMF
             return res == MessageBoxResult.OK || res == MessageBoxResult.Yes;
         }
 
+        // Modal notice on the UI thread.
+        private void TellUser(string caption, string text)
+        {
+            LUtil.ShowMsgOK(caption, text);
+        }
+
         ///////////////////////////////////////////////////////////
         // Print
         ///////////////////////////////////////////////////////////
@@ -1091,7 +1097,7 @@ namespace DravoVio.Device.AMF
                 }
                 else
                 {
-                    LUtil.ShowMsgOK(Lang["Engine is running"].Value, Lang["Only read-only Scada display values and Upload Current Page are allowed while engine is running"].Value);
+                    TellUser(Lang["Engine is running"].Value, Lang["Only read-only Scada display values and Upload Current Page are allowed while engine is running"].Value);
                 }
             }
             this.MarcheTimerGroupeMarche();

@@ -11,8 +11,8 @@ namespace DravoVio.Tests.AMF
     /// <summary>
     /// Each test gets an AMF COMPACT stand-in (Modbus TCP and HTTP on free ports of 127.0.0.1),
     /// built from the plug-in's own variable table, and the plug-in's data (product 5) and
-    /// protocol set up as LDeviceGensysCompact sets them up. The device class itself can't be
-    /// loaded here (LDeviceIF names WPF types), so the tests stop at its protocol and data.
+    /// protocol set up as LDeviceGensysCompact sets them up, for the transfers that the device
+    /// makes only after a login that asks the user.
     /// </summary>
     public abstract class AmfStandInTest : IDisposable
     {
@@ -52,25 +52,6 @@ namespace DravoVio.Tests.AMF
         {
             if (!Protocol.OpenConnectToDevice(Host, (ushort)ModbusPort))
                 throw new InvalidOperationException("no Modbus link to the stand-in");
-        }
-
-        /// <summary>
-        /// Live values as the device reads them: detached copies of the variables go to the
-        /// protocol, the values read come back into the data through ChangeValue.
-        /// </summary>
-        protected void ReadIntoData(params string[] names)
-        {
-            List<LVariableIF> copies = new List<LVariableIF>();
-            foreach (string name in names)
-            {
-                LVarParameter var = (LVarParameter)Data[name];
-                copies.Add(new LVarParameter() { Name = var.Name, Num = var.Num });
-            }
-            foreach (LVariableIF v in (List<LVariableIF>)Protocol.DownloadFromDevice(LCommType.SCADA_ONE, copies))
-            {
-                if (v.Value != null)
-                    ((LVarParameter)Data[v.Name]).ChangeValue(v.Value);
-            }
         }
 
         /// <summary>
