@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Data;
 using DravoVio.Device.MasterCompact.Define;
-using DravoVio.Device.MasterCompact.Device;
 using System.Windows.Media.Media3D;
 
 namespace DravoVio.Device.MasterCompact.View

@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using DravoVio.Device.MasterCompact.Define;
-using DravoVio.Device.MasterCompact.Lang;
 
 
 namespace DravoVio.Device.MasterCompact.View 

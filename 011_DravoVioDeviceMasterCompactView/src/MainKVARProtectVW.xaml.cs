@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using DravoVio.Device.MasterCompact.Define;
-using DravoVio.Device.MasterCompact.Lang;
 
 namespace DravoVio.Device.MasterCompact.View
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Controls;
 
 using DravoVio.Device.MasterCompact.Define;
-using DravoVio.Device.MasterCompact.Popup;
 
 namespace DravoVio.Device.MasterCompact.View
 {
