@@ -654,7 +654,7 @@ namespace DravoVio.Device.MasterCompact
             "PowerPlantOverview", "AutoLoadUnload", "GMSetting", "Mains_Bus_Config", "FreqProtect", "MainFreqProtect",
             "MainVoltProtect", "MainReverseProtect", "MainKWProtect", "MainKVARProtect", "MainVectorProtect",
             "VoltageCurrentUnbalanceGE", "VoltageUnbalanceMAINS", "BreakerSetting", "TimerSetting", "SynchCheckRelay",
-            "seuil_jdb", "sourcea", "sourceb", "BackLightLang", "GenSoftVersion" };
+            "seuil_jdb", "SourceA", "SourceB", "BackLightLang", "GenSoftVersion" };
 
         // Preview of the printout of every page, as an XPS document
         private void PrintPreview()
