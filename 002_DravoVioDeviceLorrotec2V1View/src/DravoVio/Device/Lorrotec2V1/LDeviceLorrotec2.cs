@@ -204,7 +204,8 @@ namespace DravoVio.Device.Lorrotec2V1
         private int _level = -1;
         public DeviceProcess _lorrotecProcess { get; set; }
 
-        public string Namespace
+        // A variant module's device (Lorrotec2V2) gives its own.
+        public virtual string Namespace
         {
             get { return NAMESPACE; }
         }
@@ -492,11 +493,17 @@ namespace DravoVio.Device.Lorrotec2V1
             return doc;
         }
 
-        // Get view instance: the view class <name>VW of the View namespace
+        // The page class <name>VW of the View namespace; a variant module's device (Lorrotec2V2)
+        // looks in its own first.
+        protected virtual Type GetViewType(string name)
+        {
+            return Assembly.GetExecutingAssembly().GetType(NAMESPACE + ".View." + name + "VW");
+        }
+
+        // Get view instance
         public LViewAS GetViewInstance(string name)
         {
-            Assembly asm = Assembly.GetExecutingAssembly();
-            Type type = asm.GetType(NAMESPACE + ".View." + name + "VW");
+            Type type = GetViewType(name);
             LViewLorrotec2 view = null;
 
             try
@@ -685,8 +692,7 @@ namespace DravoVio.Device.Lorrotec2V1
         // Table of one page: its static GetPrintView(LDeviceLorrotec2)
         private DataTable GetPrintView(string view)
         {
-            Assembly asm = Assembly.GetExecutingAssembly();
-            Type type = asm.GetType(NAMESPACE + ".View." + view + "VW");
+            Type type = GetViewType(view);
 
             if (type != null)
             {
@@ -1550,8 +1556,7 @@ namespace DravoVio.Device.Lorrotec2V1
         // Variables of a page: its static PageVars (property, or method taking the device)
         private List<string> GetPageVars(string view)
         {
-            Assembly asm = Assembly.GetExecutingAssembly();
-            Type type = asm.GetType(NAMESPACE + ".View." + view + "VW");
+            Type type = GetViewType(view);
 
             if (type != null)
             {
