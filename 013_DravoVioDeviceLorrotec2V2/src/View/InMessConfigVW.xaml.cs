@@ -4,7 +4,7 @@ using System.Data;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using DravoVio.Dev;
+using DravoVio.Device.Lorrotec2V1;
 
 namespace DravoVio.Device.Lorrotec2V2.View
 {

@@ -1,5 +1,6 @@
 using DravoVio.Util;
 using DravoVio.Widget;
+using DravoVio.Device.Lorrotec2V1;
 using System;
 using System.Collections.Generic;
 using System.Data;
