@@ -13,6 +13,7 @@ namespace DravoVio.Tests.Device
         [Theory]
         [InlineData("LORROTEC", "LORROTEC - A51ZX")]
         [InlineData("LORROTEC 2.0 V1", "LORROTEC 2.0 V1.XX - A51VX")]
+        [InlineData("LORROTEC 2.0 V2", "COMPACT - A56-SYNCHRO-ILS-PMS")]
         [InlineData("GENSYS COMPACT V1", "GENSYS COMPACT V1.XX - A56ZX")]
         public void EachPluginIsFoundWithItsNameAndFamily(string name, string description)
         {
