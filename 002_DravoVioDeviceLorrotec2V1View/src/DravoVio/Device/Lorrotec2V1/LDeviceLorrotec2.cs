@@ -1132,7 +1132,10 @@ namespace DravoVio.Device.Lorrotec2V1
             return true;
         }
 
-        // The open pages are built again, so they bind to the current variables.
+        // The pages open in the other workspaces are built again, so they bind to the current
+        // variables. The page shown is kept: it made the change, and a new copy of it would run
+        // its Loaded (PowerPlantOverviewVW calls DeviceMAJNbGroup(true) there) and come back here
+        // without end.
         public void RefreshCurrentPage()
         {
             DeviceVM ws = this._appearance.MainWorkspace as DeviceVM;
@@ -1140,7 +1143,7 @@ namespace DravoVio.Device.Lorrotec2V1
 
             foreach (DeviceNavBaseVM nav in l1)
             {
-                if (nav.CurPath != null)
+                if (nav.CurPath != null && nav != ws.CurWorkspace)
                 {
                     LViewAS view = this.GetViewInstance(nav.CurPath);
                     if (view != null)
