@@ -10,9 +10,8 @@ namespace DravoVio.Tests.Lorrotec2V1
 {
     /// <summary>
     /// The data and protocol of a LORROTEC 2.0 device (SYNCHRO), wired as LDeviceLorrotec2 wires
-    /// them, against its own stand-in on free ports of 127.0.0.1. LDeviceLorrotec2 itself cannot
-    /// load here (LDeviceIF names WPF's ResourceDictionary), so the tests stop at the classes below
-    /// it. They share the connected-hosts list of DravoVio.Comm, so they run one at a time.
+    /// them, against its own stand-in on free ports of 127.0.0.1 (the V2 tests add the device
+    /// itself). They share the connected-hosts list of DravoVio.Comm, so they run one at a time.
     /// </summary>
     [Collection("Lorrotec2V1")]
     public abstract class Lorrotec2Test : IDisposable
