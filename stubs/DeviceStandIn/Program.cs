@@ -1,23 +1,52 @@
-// Stand-in for the controller devices: console entry. Serves one Device on 127.0.0.1.
-//   DeviceStandIn [udp=PORT] [tcp=PORT] [http=PORT] [modbus=PORT]
+// Stand-in for the controller devices: console entry. Serves one device on 127.0.0.1.
+//   DeviceStandIn [device=KIND] [plugin=PATH] [udp=PORT] [tcp=PORT] [http=PORT] [modbus=PORT]
+// KIND: lorrotec, lorrotec2, gensys2, compact, amf (default: the plain Device). lorrotec2, compact
+// and amf build their registers from the variable table of the plug-in DLL at PATH.
 // PORT 0 takes a free port; the ports in use are printed. Runs until stopped (Ctrl+C).
 using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Xml;
 
 namespace DeviceStandIn
 {
     public static class Program
     {
+        private const string Usage = "usage: DeviceStandIn [device=lorrotec|lorrotec2|gensys2|compact|amf] [plugin=PATH] [udp=PORT] [tcp=PORT] [http=PORT] [modbus=PORT]";
+
         public static int Main(string[] args)
         {
-            StandIn standIn = new StandIn();
+            string kind = null, plugin = null;
+            foreach (string arg in args)
+            {
+                if (arg.StartsWith("device=")) kind = arg.Substring(7);
+                if (arg.StartsWith("plugin=")) plugin = arg.Substring(7);
+            }
+
+            Device device;
+            try
+            {
+                device = Create(kind, plugin);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e.Message);
+                Console.Error.WriteLine(Usage);
+                return 2;
+            }
+
+            StandIn standIn = new StandIn(device);
             foreach (string arg in args)
             {
                 string[] kv = arg.Split('=');
                 int port;
+                if (kv[0] == "device" || kv[0] == "plugin")
+                    continue;
                 if (kv.Length != 2 || !int.TryParse(kv[1], out port))
                 {
-                    Console.Error.WriteLine("usage: DeviceStandIn [udp=PORT] [tcp=PORT] [http=PORT] [modbus=PORT]");
+                    Console.Error.WriteLine(Usage);
                     return 2;
                 }
                 switch (kv[0])
@@ -32,6 +61,36 @@ namespace DeviceStandIn
             }
             Thread.Sleep(Timeout.Infinite);
             return 0;
+        }
+
+        private static Device Create(string kind, string plugin)
+        {
+            switch (kind)
+            {
+                case null: return new Device();
+                case "lorrotec": return new LorrotecDevice(2);
+                case "gensys2": return new Gensys2Device();
+            }
+
+            if (plugin == null)
+                throw new ArgumentException("device=" + kind + " needs plugin=PATH");
+
+            // The variable table embedded in the plug-in: its resource named *_Variable_en*.xml.
+            Assembly asm = Assembly.LoadFrom(Path.GetFullPath(plugin));
+            string name = asm.GetManifestResourceNames().First(n => n.Contains("_Variable_en"));
+            using (Stream stm = asm.GetManifestResourceStream(name))
+            {
+                switch (kind)
+                {
+                    case "lorrotec2":
+                        XmlDocument doc = new XmlDocument();
+                        doc.Load(stm);
+                        return new Lorrotec2Device(doc);
+                    case "compact": return new CompactDevice(stm);
+                    case "amf": return new AmfDevice(stm);
+                }
+            }
+            throw new ArgumentException("unknown device " + kind);
         }
     }
 }
