@@ -220,4 +220,44 @@ namespace DravoVio.Tests.MasterCompact
             Assert.Equal(70, StandInDevice["D1_TM_RE_SYNC"]);
         }
     }
+
+    /// <summary>
+    /// The connection rules the jobs rest on: a refused password leaves no link and frees the
+    /// host; the program holds one link per host, so a second device to the same host is refused
+    /// until the first disconnects.
+    /// </summary>
+    public class ConnectRuleTests : MasterCompactTest
+    {
+        [Fact]
+        public void RefusedPassword_AndOneLinkPerHost()
+        {
+            LAddonMng addons = new LAddonMng("./", "DravoVio.Device.*.dll", "DravoVio.Device.LDeviceIF");
+            addons.Find();
+            LDeviceGensysCompact second = (LDeviceGensysCompact)addons.CreateInstance("MASTER COMPACT", "BTB - A56-BTB", LDeviceGensysCompact.PRODUCT_BTB);
+            second.Config.Name = Host;
+            second.Config.Port = Dev.Config.Port;
+            second.Config.HTTPPort = Dev.Config.HTTPPort;
+            try
+            {
+                Dev.Config.Password = "nope";
+                Dev.HandleCommand("Connection");
+                string refused = Dev.Status;
+                bool refusedLink = Dev.ConnState;
+                Connect();
+                second.Config.Password = "";
+                second.HandleCommand("Connection");
+                string twice = second.Status;
+                bool secondLink = second.ConnState;
+
+                Assert.EndsWith("Invalid password", refused);
+                Assert.False(refusedLink);
+                Assert.False(secondLink);
+                Assert.Equal("This device is already connected to the software", twice);
+            }
+            finally
+            {
+                second.CloseDevice();
+            }
+        }
+    }
 }
