@@ -31,6 +31,17 @@ namespace DravoVio.Device.GensysCompactV2
         /// </summary>
         public const int EasyFlexTimerMaxVal = 1000;
         public const int EasyFlexTimerAccuracy = 1;
+
+        /// <summary>
+        /// D1_SCHEDUL_EVENTn_TRIGGER_TYPE: a date (PARAM1 = month &lt;&lt; 8 + day, PARAM2 = year
+        /// 00-99) or a period (PARAM1 = period &lt;&lt; 8 + day of the week or month).
+        /// </summary>
+        public enum TriggerTypes { Date = 0, Period = 1 }
+
+        /// <summary>
+        /// D1_SCHEDUL_EVENTn_FUNCTION: 0 is an event that does nothing (the end of the list).
+        /// </summary>
+        public enum ScheduledFunctions { Disabled = 0 }
         #endregion CONST
 
         #region Ctor
@@ -1129,10 +1140,11 @@ namespace DravoVio.Device.GensysCompactV2
 
         private void InitEasyFlexLines()
         {
-            // Appends EasyFlexNbLine (50) empty lines. A second call would append another 50.
+            // Appends EasyFlexNbLine (50) lines, each kept in its line's variables. A second call
+            // would append another 50.
             for (int i = 0; i < EasyFlexNbLine; i++)
             {
-                EasyFlexLine EasyFlexCurrent = new EasyFlexLine();
+                EasyFlexLine EasyFlexCurrent = new EasyFlexLine(this, i + 1);
                 EasyFlexLines.Add(EasyFlexCurrent);
             }
         }

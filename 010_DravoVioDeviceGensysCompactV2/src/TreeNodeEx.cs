@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using WPFToolkit = Microsoft.Windows.Controls;
 
 namespace DravoVio.Device.GensysCompactV2
 {

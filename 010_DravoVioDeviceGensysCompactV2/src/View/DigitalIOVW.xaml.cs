@@ -335,7 +335,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         {
             if (dev != null && !dev.bloc_device)
             {
-                dev.DownloadData(Device.GensysCompactV2.Define.LCommType.SCADA_ONE, DravoVio.Device.GensysCompactV2.View.DigitalIOVW.PageVars);
+                dev.DownloadData(DravoVio.Device.GensysCompactV2.Define.LCommType.SCADA_ONE, DravoVio.Device.GensysCompactV2.View.DigitalIOVW.PageVars);
             }
         }
         #endregion

@@ -9,7 +9,6 @@ using DravoVio;
 using DravoVio.Device;
 using DravoVio.Device.GensysCompactV2;
 using DravoVio.Device.GensysCompactV2.Define;
-using DravoVio.Device.GensysCompactV2.IHM;
 using DravoVio.Widget;
 using DravoVio.Util;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,6 +13,22 @@ using DravoVio.Util;
 
 namespace DravoVio.Device.GensysCompactV2.View
 {
+    /// <summary>
+    /// Mains breaker page (MAINS): its control mode, shown with its wiring picture, and the
+    /// opening delay and action.
+    /// </summary>
+    public partial class MainsBreakerConfigPageVW : LViewGensysCompact
+    {
+        private static List<string> _pageVars = new List<string>() { "D1_MAINS_BREAKER_CTRL", "D1_TM_MAINS_BREAKER_OPENING", "D1_CT_MAINS_BREAKER_OPENING" };
+
+        public MainsBreakerConfigPageVW()
+        {
+            InitializeComponent();
+        }
+
+        public static List<string> PageVars { get { return _pageVars; } }
+    }
+
     // Converter for combobox image display in Mains Breaker Config Page
     [ValueConversion(typeof(string), typeof(int))]
     public class LMainsBreakerImgPathConverter : IValueConverter

@@ -123,7 +123,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         {
             LDeviceGensysCompact LDEV = this.DataContext as LDeviceGensysCompact;
 
-            if (LDEV is not null)
+            if (LDEV != null)
             {
                 if (LDEV.IsPrime)
                 {
@@ -182,7 +182,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         {
             LDeviceGensysCompact LDEV = this.DataContext as LDeviceGensysCompact;
 
-            if (LDEV is not null)
+            if (LDEV != null)
             {
                 LDataGensysCompact LDT = LDEV.Data as LDataGensysCompact;
 
@@ -227,11 +227,11 @@ namespace DravoVio.Device.GensysCompactV2.View
         {
             // Keeps only the page variables the data set defines, in the order of the page list.
             // Missing names are dropped, and if none exist the list is empty.
-            List<string> temp = new ();
+            List<string> temp = new List<string>();
 
             foreach (string varr in _pageVars)
             {
-                if (data[varr] is not null)
+                if (data[varr] != null)
                 {
                     temp.Add(varr);
                 }
@@ -263,7 +263,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             {
                 return null;
             }
-            DataTable printTable = new ();
+            DataTable printTable = new DataTable();
             printTable.Columns.Add("Name", Type.GetType("System.String"));
             printTable.Columns.Add("Display", Type.GetType("System.String"));
             printTable.Columns.Add("Value", Type.GetType("System.String"));
@@ -277,7 +277,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             {
                 // Variables missing from the device data are skipped, so a section may have a
                 // header with no rows.
-                if (d.Data[varr] is not null)
+                if (d.Data[varr] != null)
                 {
                     LVarParameter LBOOL = d.Data[varr] as LVarParameter;
                     printTable.Rows.Add(new object[] { LBOOL.Num, LBOOL.Label, LBOOL.ValueFormatted, LBOOL.Unit.Label });
@@ -292,7 +292,7 @@ namespace DravoVio.Device.GensysCompactV2.View
                 printTable.Rows.Add(new object[] { d.Lang["Mains timers"].Value, string.Empty, string.Empty, string.Empty });
                 foreach (string varr in PowerPlantOverviewVW._group2)
                 {
-                    if (d.Data[varr] is not null)
+                    if (d.Data[varr] != null)
                     {
                         LVarParameter LBOOL = d.Data[varr] as LVarParameter;
                         printTable.Rows.Add(new object[] { LBOOL.Num, LBOOL.Label, LBOOL.ValueFormatted, LBOOL.Unit.Label });
@@ -301,7 +301,7 @@ namespace DravoVio.Device.GensysCompactV2.View
                 printTable.Rows.Add(new object[] { d.Lang["Permanent mode"].Value, string.Empty, string.Empty, string.Empty });
                 foreach (string varr in PowerPlantOverviewVW._group3)
                 {
-                    if (d.Data[varr] is not null)
+                    if (d.Data[varr] != null)
                     {
                         LVarParameter LBOOL = d.Data[varr] as LVarParameter;
                         printTable.Rows.Add(new object[] { LBOOL.Num, LBOOL.Label, LBOOL.ValueFormatted, LBOOL.Unit.Label });
@@ -311,7 +311,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             printTable.Rows.Add(new object[] { d.Lang["Mode"].Value, string.Empty, string.Empty, string.Empty });
             foreach (string varr in PowerPlantOverviewVW._group4)
             {
-                if (d.Data[varr] is not null)
+                if (d.Data[varr] != null)
                 {
                     LVarParameter LBOOL = d.Data[varr] as LVarParameter;
                     printTable.Rows.Add(new object[] { LBOOL.Num, LBOOL.Label, LBOOL.ValueFormatted, LBOOL.Unit.Label });
@@ -320,7 +320,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             printTable.Rows.Add(new object[] { d.Lang["kW mode"].Value, string.Empty, string.Empty, string.Empty });
             foreach (string varr in PowerPlantOverviewVW._group5)
             {
-                if (d.Data[varr] is not null)
+                if (d.Data[varr] != null)
                 {
                     LVarParameter LBOOL = d.Data[varr] as LVarParameter;
                     printTable.Rows.Add(new object[] { LBOOL.Num, LBOOL.Label, LBOOL.ValueFormatted, LBOOL.Unit.Label });

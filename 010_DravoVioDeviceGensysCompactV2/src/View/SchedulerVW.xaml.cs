@@ -10,12 +10,10 @@ using System.Windows.Media;
 
 
 using DravoVio;
-using DravoVio.Device.GensysCompact;
 
 using System.Windows.Input;
 
 
-using DatePicker = Microsoft.Windows.Controls.DatePicker;
 
 namespace DravoVio.Device.GensysCompactV2.View
 {

@@ -1,8 +1,3 @@
-using DravoVio.CREConfig;
-using DravoVio.Device.GensysCompactV2.Cmd;
-using DravoVio.Device.GensysCompactV2.Model;
-using DravoVio.Device.GensysCompactV2.Var;
-using DravoVio.Units;
 using DravoVio.Util;
 using DravoVio.Widget;
 using System;

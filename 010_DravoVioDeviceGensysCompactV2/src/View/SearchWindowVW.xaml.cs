@@ -13,7 +13,7 @@ namespace DravoVio.Device.GensysCompactV2.View
     /// <summary>
     /// Interaction logic for SearchWindowVW.xaml
     /// </summary>
-    public partial class SearchWindowVW : DravoVio.Device.GensysCompactV2.View.LViewGensysCompact
+    public partial class SearchWindowVW : DravoVio.Device.GensysCompactV2.LViewGensysCompact
     {
         private LDeviceGensysCompact dev;
         /// <summary>

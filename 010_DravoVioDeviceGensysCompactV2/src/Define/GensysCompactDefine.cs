@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+
+namespace DravoVio.Device.GensysCompactV2.Define
+{
+    public static class Strings
+    {
+        /// <summary>
+        /// Folder of the program's own files in the user's Documents (settings, last upload, print
+        /// preview).
+        /// </summary>
+        public static readonly string MyDocumentsELNETIAConfigPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ELNETIA Technology", "ELNETIA Config Software");
+    }
+
+    public static class GensysCompactConstantFile
+    {
+        /// <summary>
+        /// Maps an I/O kind to the option list of its functions, one table per product.
+        /// </summary>
+        public static readonly Dictionary<string, string> PRIMEFUNCTIONSLIST = new Dictionary<string, string>()
+        {
+            {"LogicInput", "PRIMEInputFunctions"},
+            {"AnalogInput", "PRIMEAnalogInputFunctions"},
+            {"Output", "PRIMEOutputFunctions"}
+        };
+
+        public static readonly Dictionary<string, string> MAINSFUNCTIONSLIST = new Dictionary<string, string>()
+        {
+            {"LogicInput", "MAINSInputFunctions"},
+            {"AnalogInput", "MAINSAnalogInputFunctions"},
+            {"Output", "MAINSOutputFunctions"}
+        };
+    }
+}
