@@ -636,7 +636,11 @@ namespace DravoVio.Device.GensysCompactV2
         ///////////////////////////////////////////////////////////
         // Print
         ///////////////////////////////////////////////////////////
-        static readonly List<string> _printPageList = new List<string> { "GMSetting", "ActivePowerRegulation" };
+        // The pages with a print table (GetPrintView), in the order of the navigation
+        static readonly List<string> _printPageList = new List<string> { "AnalogInputs", "DigitalIO", "CANopenIOState", "Timer",
+            "PowerPlantOverview", "AutoLoadUnload", "GMSetting", "StartSetting", "ControlSetting", "ActivePowerRegulation",
+            "VoltageCurrentUnbalanceGE", "EarthFaultProtect", "MainVectorProtect", "VoltageUnbalanceMAINS", "BatteryProtect",
+            "OtherProtections", "CANOpen", "TimerSetting", "Maintenance", "FIFODataLog", "EngineMeter", "ScreenSaver" };
 
         // Preview of the printout of every page, as an XPS document
         private void PrintPreview()

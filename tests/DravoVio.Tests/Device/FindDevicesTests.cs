@@ -16,6 +16,7 @@ namespace DravoVio.Tests.Device
         [InlineData("GENSYS COMPACT V1", "GENSYS COMPACT V1.XX - A56ZX")]
         [InlineData("GENSYS 2.0", "GENSYS 2.0 - A53ZX")]
         [InlineData("AMF COMPACT", "AMF COMPACT - A56-AMF")]
+        [InlineData("GENSYS COMPACT V2", "GENSYS COMPACT V2.XX - A56ZX")]
         public void EachPluginIsFoundWithItsNameAndFamily(string name, string description)
         {
             LDeviceMng mng = new LDeviceMng();
