@@ -1,7 +1,7 @@
 // Stand-in for the controller devices: console entry. Serves one device on 127.0.0.1.
 //   DeviceStandIn [device=KIND] [plugin=PATH] [udp=PORT] [tcp=PORT] [http=PORT] [modbus=PORT]
-// KIND: lorrotec, lorrotec2, gensys2, compact, amf (default: the plain Device). lorrotec2, compact
-// and amf build their registers from the variable table of the plug-in DLL at PATH.
+// KIND: lorrotec, lorrotec2, gensys2, compact, amf, compactv2 (default: the plain Device). lorrotec2,
+// compact, amf and compactv2 build their registers from the variable table of the plug-in DLL at PATH.
 // PORT 0 takes a free port; the ports in use are printed. Runs until stopped (Ctrl+C).
 using System;
 using System.IO;
@@ -14,7 +14,7 @@ namespace DeviceStandIn
 {
     public static class Program
     {
-        private const string Usage = "usage: DeviceStandIn [device=lorrotec|lorrotec2|gensys2|compact|amf] [plugin=PATH] [udp=PORT] [tcp=PORT] [http=PORT] [modbus=PORT]";
+        private const string Usage = "usage: DeviceStandIn [device=lorrotec|lorrotec2|gensys2|compact|amf|compactv2] [plugin=PATH] [udp=PORT] [tcp=PORT] [http=PORT] [modbus=PORT]";
 
         public static int Main(string[] args)
         {
@@ -88,6 +88,7 @@ namespace DeviceStandIn
                         return new Lorrotec2Device(doc);
                     case "compact": return new CompactDevice(stm);
                     case "amf": return new AmfDevice(stm);
+                    case "compactv2": return new CompactV2Device(stm, "A56Z0");
                 }
             }
             throw new ArgumentException("unknown device " + kind);
