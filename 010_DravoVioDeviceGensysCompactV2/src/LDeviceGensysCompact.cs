@@ -769,6 +769,13 @@ namespace DravoVio.Device.GensysCompactV2
         // file) or saves it (a parameter file, or data: the text of a file read from the device)
         public void ConfigAndLaunchFileDialog(LFileDialogType FileDialogType, string data)
         {
+            // A firmware archive: this module does not update firmware.
+            if (FileDialogType == LFileDialogType.OPEN_UPDATE_FILE)
+            {
+                this.SetStatusErr(Lang["Update failed"].Value);
+                return;
+            }
+
             string filter = Lang["Parameter files"].Value + " (*.txt)|*.txt|" + Lang["All files"].Value + " (*.*)|*.*";
             List<object> list = new List<object>();
             list.Add(FileDialogType);
@@ -796,10 +803,6 @@ namespace DravoVio.Device.GensysCompactV2
                         break;
                     case LFileDialogType.SAVE_DOWNLOADED_FILE:
                         File.WriteAllText(path, data, Encoding.Default);
-                        break;
-                    default:
-                        // A firmware archive: this module does not update firmware.
-                        this.SetStatusErr(Lang["Update failed"].Value);
                         break;
                 }
             }));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -12,6 +13,23 @@ namespace DravoVio.Device.GensysCompactV2.View
     {
         private const double maxTimerValue = 1000;
         private int currentOperatorValue;
+
+        /// <summary>
+        /// The variables of the equation lines (see EasyFlexLine), sent by Upload current page.
+        /// </summary>
+        public static List<string> PageVars
+        {
+            get
+            {
+                List<string> list = new List<string>();
+                for (int i = 1; i <= LDataGensysCompact.EasyFlexNbLine; i++)
+                {
+                    foreach (string field in new[] { "BITFIELD", "VAR1", "VAR2", "OPERATOR", "CONDITION", "RESULT" })
+                        list.Add("D1_EASYFLEX" + i.ToString("00") + "_" + field);
+                }
+                return list;
+            }
+        }
 
         public EquationsVW()
         {
