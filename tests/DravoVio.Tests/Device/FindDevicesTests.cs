@@ -18,6 +18,7 @@ namespace DravoVio.Tests.Device
         [InlineData("GENSYS 2.0", "GENSYS 2.0 - A53ZX")]
         [InlineData("AMF COMPACT", "AMF COMPACT - A56-AMF")]
         [InlineData("MASTER COMPACT", "MASTER COMPACT - A56ZX")]
+        [InlineData("GENSYS COMPACT V2", "GENSYS COMPACT V2.XX - A56ZX")]
         public void EachPluginIsFoundWithItsNameAndFamily(string name, string description)
         {
             LDeviceMng mng = new LDeviceMng();
