@@ -4,7 +4,11 @@ using System.Threading;
 
 using DravoVio.Util;
 
+#if GENSYSCOMPACTV2
+namespace DravoVio.Device.GensysCompactV2
+#else
 namespace DravoVio.Device.AMF
+#endif
 {
     /// <summary>
     /// The alarm archive of the controller, as last read. The list is bound to the alarm page

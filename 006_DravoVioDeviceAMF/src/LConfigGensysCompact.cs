@@ -1,6 +1,12 @@
 using DravoVio.Util;
 
+#if GENSYSCOMPACTV2
+namespace DravoVio.Device.GensysCompactV2
+#elif MASTERCOMPACT
+namespace DravoVio.Device.MasterCompact
+#else
 namespace DravoVio.Device.AMF
+#endif
 {
     /// <summary>
     /// Connection settings of one controller: host, password, Modbus/TCP and HTTP ports.

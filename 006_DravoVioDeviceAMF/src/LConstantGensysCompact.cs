@@ -6,7 +6,11 @@ using System.Xml.Serialization;
 
 using DravoVio.Util;
 
+#if MASTERCOMPACT
+namespace DravoVio.Device.MasterCompact
+#else
 namespace DravoVio.Device.AMF
+#endif
 {
     /// <summary>
     /// Unit, range, accuracy and option tables of the controller, loaded once from the embedded

@@ -10,7 +10,13 @@ using System.Reflection;
 
 #endregion
 
+#if GENSYSCOMPACTV2
+namespace DravoVio.Device.GensysCompactV2
+#elif MASTERCOMPACT
+namespace DravoVio.Device.MasterCompact
+#else
 namespace DravoVio.Device.AMF
+#endif
 {
     /// <summary>
     /// Reads and writes parameter files for this device: a header block, the formatted parameters,

@@ -10,11 +10,18 @@ using System.Globalization;
 using DravoVio.Util;
 using DravoVio.Comm;
 
-using DravoVio.Device.AMF.Define;
 using Util = DravoVio.Util;
 
+#if GENSYSCOMPACTV2
+namespace DravoVio.Device.GensysCompactV2
+#elif MASTERCOMPACT
+namespace DravoVio.Device.MasterCompact
+#else
 namespace DravoVio.Device.AMF
+#endif
 {
+    using Define;
+
     /// <summary>
     /// Drives one controller over two links. Modbus TCP carries live values, history records and
     /// setting writes. The Ethernet/HTTP link carries whole-file downloads and uploads. Only the

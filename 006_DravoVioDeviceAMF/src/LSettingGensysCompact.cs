@@ -3,10 +3,17 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Xml;
 
-using DravoVio.Device.AMF.Define;
 
+#if GENSYSCOMPACTV2
+namespace DravoVio.Device.GensysCompactV2
+#elif MASTERCOMPACT
+namespace DravoVio.Device.MasterCompact
+#else
 namespace DravoVio.Device.AMF
+#endif
 {
+    using Define;
+
     /// <summary>
     /// Keeps the ten most recent controller addresses in an XML file under the user's documents
     /// folder.

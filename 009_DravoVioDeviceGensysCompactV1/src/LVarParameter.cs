@@ -4,7 +4,13 @@ using System.Xml;
 
 using DravoVio.Util;
 
+#if AMF
+namespace DravoVio.Device.AMF
+#elif MASTERCOMPACT
+namespace DravoVio.Device.MasterCompact
+#else
 namespace DravoVio.Device.GensysCompactV1
+#endif
 {
     /// <summary>
     /// One controller variable: its register number (Num), its value in display units, its label,
