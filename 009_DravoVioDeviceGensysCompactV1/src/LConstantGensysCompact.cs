@@ -6,7 +6,15 @@ using System.Xml.Serialization;
 
 using DravoVio.Util;
 
+#if AMF
+namespace DravoVio.Device.AMF
+#elif GENSYSCOMPACTV2
+namespace DravoVio.Device.GensysCompactV2
+#elif MASTERCOMPACT
+namespace DravoVio.Device.MasterCompact
+#else
 namespace DravoVio.Device.GensysCompactV1
+#endif
 {
     /// <summary>
     /// Unit, range, accuracy and option tables of the controller, loaded once from the embedded
