@@ -6,6 +6,8 @@ using DravoVio.Util;
 
 #if AMF
 namespace DravoVio.Device.AMF
+#elif GENSYSCOMPACTV2
+namespace DravoVio.Device.GensysCompactV2
 #elif MASTERCOMPACT
 namespace DravoVio.Device.MasterCompact
 #else
@@ -262,6 +264,16 @@ namespace DravoVio.Device.GensysCompactV1
             {
                 Value = raw / Math.Pow(10, _accuracy.Place);
             }
+        }
+
+        /// <summary>
+        /// Takes the range of another variable (display units): a value that follows it is bounded
+        /// like it.
+        /// </summary>
+        public void ChangeMinMax(double min, double max)
+        {
+            Min = min;
+            Max = max;
         }
 
         /// <summary>
