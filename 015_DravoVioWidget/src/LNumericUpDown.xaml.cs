@@ -11,6 +11,7 @@ namespace DravoVio.Widget
     /// to DecimalPlaces; DecimalPlaces -1 (the default) leaves the value as it comes, and the
     /// default range takes any double, since most views bind only Value.
     /// ValueChanged is raised from the property itself, so a value set by a binding raises it too.
+    /// Value binds two-way by default, so an edited value reaches its source.
     /// </summary>
     public partial class LNumericUpDown : UserControl
     {
@@ -18,7 +19,7 @@ namespace DravoVio.Widget
 
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register("Value", typeof(double), typeof(LNumericUpDown),
-                new FrameworkPropertyMetadata(0.0, OnValueChanged, CoerceValue));
+                new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged, CoerceValue));
 
         public static readonly DependencyProperty MinimumProperty =
             DependencyProperty.Register("Minimum", typeof(double), typeof(LNumericUpDown),

@@ -17,6 +17,7 @@ namespace DravoVio.ViewModel
         private readonly ObservableCollection<LWorkspace> _workspaces;
         private LWorkspace _currentWorkspace;
         private bool _doUpdate;
+        private string _searchText;
 
         public MainViewModel()
         {
@@ -72,6 +73,19 @@ namespace DravoVio.ViewModel
             }
         }
 
+        /// <summary>
+        /// Text of the toolbar's search box: the name that Search next / Search previous look for.
+        /// </summary>
+        public string SearchText
+        {
+            get { return _searchText; }
+            set
+            {
+                _searchText = value;
+                RaisePropertyChanged("SearchText");
+            }
+        }
+
         public RelayCommand CmdNewDevice { get; private set; }
 
         /// <summary>
@@ -97,12 +111,18 @@ namespace DravoVio.ViewModel
             return true;
         }
 
+        /// <summary>
+        /// The search commands take the search box's text as their parameter.
+        /// </summary>
         public void PassCommandToDevice(string cmd)
         {
             LDeviceIF dev = CurrentDevice;
             if (dev != null)
             {
-                dev.HandleCommand(cmd);
+                if (cmd == "SearchNext" || cmd == "SearchPrev")
+                    dev.HandleCommand(cmd, _searchText);
+                else
+                    dev.HandleCommand(cmd);
             }
         }
 
