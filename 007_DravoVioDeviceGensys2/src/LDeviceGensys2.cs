@@ -637,20 +637,23 @@ namespace DravoVio.Device.Gensys2
         }
 
         /// <summary>
-        /// Downloads the configuration file and sets the values it holds.
+        /// Downloads the configuration file and sets the values it holds, then their units and
+        /// accuracies (SCADA_UNIT), so that they are sent back with their decimals.
         /// </summary>
         public bool DownloadAllConfig()
         {
             string text = DownloadHTTPFile("GensysFile");
             if (text == null)
                 return false;
+            List<string> names = new List<string>();
             foreach (LVariableIF v in _importExport.Import("GensysFile", text))
             {
                 LVariableIF dst = _data[v.Name];
                 if (dst != null)
                     dst.Value = v.Value;
+                names.Add(v.Name);
             }
-            return true;
+            return DownloadData(LCommType.SCADA_UNIT, names);
         }
 
         /// <summary>

@@ -141,6 +141,22 @@ namespace DravoVio.Tests.Gensys2
         }
 
         [Fact]
+        public void DownloadAllThenUploadAllKeepsTheDecimals()
+        {
+            Controller.Raise("Log", "PARAMETER CHANGED", 1006, 1234);
+            Controller.Units[1006] = 0x4000;
+            Controller.Raise("Log", "PARAMETER CHANGED", 1007, 2305);
+            Controller.Units[1007] = 0x8000;
+            Dev.ConnectDevice(Host, "1");
+
+            Assert.True(Dev.DownloadAllConfig());
+            Assert.True(Dev.UploadAllConfig());
+
+            Assert.Equal(1234, Controller.Registers[1006]);
+            Assert.Equal(2305, Controller.Registers[1007]);
+        }
+
+        [Fact]
         public void ListsTheSDCardAndUpdatesFromAFile()
         {
             Controller.Files["SD/A53Z1_v5.10.bin"] = Encoding.ASCII.GetBytes("v5.10");
