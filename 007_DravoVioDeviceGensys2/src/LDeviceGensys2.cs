@@ -506,7 +506,6 @@ namespace DravoVio.Device.Gensys2
         private void CloseConnection()
         {
             _protocol.CloseConnectToDevice();
-            _config.Password = "";
             ConnState = false;
             _blocDevice = false;
             TransferInProgress = false;

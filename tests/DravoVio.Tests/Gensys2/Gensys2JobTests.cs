@@ -48,6 +48,20 @@ namespace DravoVio.Tests.Gensys2
         }
 
         [Fact]
+        public void ConnectionMenuReconnectsAfterADisconnect()
+        {
+            Dev.Config.Name = Host;
+            Dev.ConnectDevice(Dev.Config.Name, "2");
+            Dev.DisconnectDevice(Dev.Config.Name);
+
+            // Device > Connection's call (HandleCommand names WPF types, so it cannot run here)
+            Dev.ConnectDevice(Dev.Config.Name, Dev.Config.Password);
+
+            Assert.True(Dev.ConnState);
+            Assert.Equal(2, Dev.Level);
+        }
+
+        [Fact]
         public void RefusedPasswordLeavesItDisconnected()
         {
             Dev.ConnectDevice(Host, "wrong");
