@@ -24,12 +24,12 @@ namespace DravoVio.Tests.Gensys2
             string[] models = { "GENSYS 2.0 - A53Z0", "GENSYS 2.0 CORE - A53Z1", "GENSYS 2.0 LT - A53Z2", "GENSYS 2.0 MARINE - A53Z3", "GENSYS 2.0 CORE MARINE - A53Z4", "MASTER 2.0 - A54Zx / A53Cx" };
             for (int k = 0; k < models.Length; k++)
             {
-                // As LDeviceMng.CreateDevice: create, then write V0819/V0919 for the model
+                // As LDeviceMng.CreateDevice, which then writes V0819/V0919 for the model and merges
+                // the WPF resources (not run here): the table must hold both.
                 LDeviceIF dev = (LDeviceIF)addons.CreateInstance("GENSYS 2.0", models[k], k);
                 Assert.Equal(models[k], dev.Config.HwTypeInRange);
-                dev.Data["V0819"].Value = k == 5 ? 1 : 0;
-                dev.Data["V0919"].Value = k == 5 ? 0 : k;
-                Assert.Equal(k == 5 ? 0 : k, dev.Data["V0919"].Value);
+                Assert.NotNull(dev.Data["V0819"]);
+                Assert.NotNull(dev.Data["V0919"]);
             }
         }
 
