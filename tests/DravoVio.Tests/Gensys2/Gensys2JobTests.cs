@@ -24,12 +24,12 @@ namespace DravoVio.Tests.Gensys2
             string[] models = { "GENSYS 2.0 - A53Z0", "GENSYS 2.0 CORE - A53Z1", "GENSYS 2.0 LT - A53Z2", "GENSYS 2.0 MARINE - A53Z3", "GENSYS 2.0 CORE MARINE - A53Z4", "MASTER 2.0 - A54Zx / A53Cx" };
             for (int k = 0; k < models.Length; k++)
             {
-                // As LDeviceMng.CreateDevice: create, then write V0819/V0919 for the model
+                // As LDeviceMng.CreateDevice, which then writes V0819/V0919 for the model and merges
+                // the WPF resources (not run here): the table must hold both.
                 LDeviceIF dev = (LDeviceIF)addons.CreateInstance("GENSYS 2.0", models[k], k);
                 Assert.Equal(models[k], dev.Config.HwTypeInRange);
-                dev.Data["V0819"].Value = k == 5 ? 1 : 0;
-                dev.Data["V0919"].Value = k == 5 ? 0 : k;
-                Assert.Equal(k == 5 ? 0 : k, dev.Data["V0919"].Value);
+                Assert.NotNull(dev.Data["V0819"]);
+                Assert.NotNull(dev.Data["V0919"]);
             }
         }
 
@@ -45,6 +45,20 @@ namespace DravoVio.Tests.Gensys2
             Assert.Equal("v5.02", Dev.GSoftVersion);
             Assert.True(Dev.IsGSoftv5);
             Assert.Equal(1610, Dev.BlocDevice[8]);
+        }
+
+        [Fact]
+        public void ConnectionMenuReconnectsAfterADisconnect()
+        {
+            Dev.Config.Name = Host;
+            Dev.ConnectDevice(Dev.Config.Name, "2");
+            Dev.DisconnectDevice(Dev.Config.Name);
+
+            // Device > Connection's call (HandleCommand names WPF types, so it cannot run here)
+            Dev.ConnectDevice(Dev.Config.Name, Dev.Config.Password);
+
+            Assert.True(Dev.ConnState);
+            Assert.Equal(2, Dev.Level);
         }
 
         [Fact]
@@ -138,6 +152,22 @@ namespace DravoVio.Tests.Gensys2
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void DownloadAllThenUploadAllKeepsTheDecimals()
+        {
+            Controller.Raise("Log", "PARAMETER CHANGED", 1006, 1234);
+            Controller.Units[1006] = 0x4000;
+            Controller.Raise("Log", "PARAMETER CHANGED", 1007, 2305);
+            Controller.Units[1007] = 0x8000;
+            Dev.ConnectDevice(Host, "1");
+
+            Assert.True(Dev.DownloadAllConfig());
+            Assert.True(Dev.UploadAllConfig());
+
+            Assert.Equal(1234, Controller.Registers[1006]);
+            Assert.Equal(2305, Controller.Registers[1007]);
         }
 
         [Fact]
