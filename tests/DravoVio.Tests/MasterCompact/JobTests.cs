@@ -87,7 +87,7 @@ namespace DravoVio.Tests.MasterCompact
         }
 
         // Every entry opens a page of the module (View.<Tag>VW, read from the assembly's metadata:
-        // the pages are WPF types) or lists its children, and every page is reached by some model.
+        // the pages are WPF types) or, a group, has no Tag, and every page is reached by some model.
         [Fact]
         public void EveryPageIsReachedFromTheDeviceTab()
         {
@@ -111,7 +111,7 @@ namespace DravoVio.Tests.MasterCompact
                     nodes.AddRange(Tree(dev, tree));
             }
 
-            Assert.Empty(nodes.Where(n => !pages.Contains(n.Tag) && n.Children.Count == 0).Select(n => n.Tag));
+            Assert.Empty(nodes.Where(n => n.Children.Count == 0 ? !pages.Contains(n.Tag) : n.Tag.Length > 0).Select(n => n.Tag));
             // The workspace, its tree, the progress window and the page of a node without one are
             // not navigation pages.
             pages.ExceptWith(new[] { "Device", "DeviceNav", "ProgressBar", "Blank" });

@@ -650,7 +650,7 @@ namespace DravoVio.Device.MasterCompact
         // Print
         ///////////////////////////////////////////////////////////
         static readonly List<string> _printPageList = new List<string> { "GenGlobalView", "GenVIFMeter", "GenPMeter",
-            "MeterScada", "MeterScadaBus", "MainGlobalView", "MainVIFMeter", "MainPMeter", "GenFuel", "MaintCycleMonitor",
+            "MeterScada", "MainGlobalView", "MainVIFMeter", "MainPMeter", "GenFuel", "MaintCycleMonitor",
             "PowerPlantOverview", "AutoLoadUnload", "GMSetting", "Mains_Bus_Config", "FreqProtect", "MainFreqProtect",
             "MainVoltProtect", "MainReverseProtect", "MainKWProtect", "MainKVARProtect", "MainVectorProtect",
             "VoltageCurrentUnbalanceGE", "VoltageUnbalanceMAINS", "BreakerSetting", "TimerSetting", "SynchCheckRelay",
