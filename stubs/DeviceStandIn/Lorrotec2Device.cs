@@ -1,6 +1,7 @@
 // Stand-in for a LORROTEC 2.0 V1 controller (SYNCHRO, ILS, PMS): not the device, only what it
-// keeps and answers over Modbus TCP and HTTP. Its variables are the register numbers (Num) and
-// decimals (Accuracy) of the device module's variable table, given to the constructor.
+// keeps and answers over Modbus TCP and HTTP. Its variables are the register numbers (Num),
+// decimals (Accuracy) and factory values (Value) of the device module's variable table, given to
+// the constructor.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,6 +21,8 @@ namespace DeviceStandIn
 
         // Password of each level (0, 1, 2); a level whose password is posted gets "OK_<level>".
         public readonly string[] Passwords = new string[] { "0000", "1111", "2222" };
+        // Product code (SYNCHRO A51V0, ILS A51V1, PMS A51V2), for the parameter file's header.
+        public string Type = "A51V0";
 
         // Entries "DDMMYYhhmmsstNNNNNsl", newest first.
         public readonly List<string> Faults = new List<string>();
@@ -27,6 +30,10 @@ namespace DeviceStandIn
 
         // Register number -> decimals of the value, for the configuration file.
         private readonly SortedDictionary<int, int> _places = new SortedDictionary<int, int>();
+        // Register number by name; the factory value of each register but the serial number and
+        // version, which a factory reset keeps.
+        private readonly Dictionary<string, int> _nums = new Dictionary<string, int>();
+        private readonly Dictionary<int, ushort> _factory = new Dictionary<int, ushort>();
 
         public Lorrotec2Device(XmlDocument variables)
         {
@@ -38,6 +45,14 @@ namespace DeviceStandIn
                     int place;
                     int.TryParse(v.GetAttribute("Accuracy"), out place);
                     _places[num] = place;
+                    _nums[v.GetAttribute("Name")] = num;
+                    double value;
+                    double.TryParse(v.GetAttribute("Value"), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+                    Registers[num] = (ushort)(short)Math.Round(value * Math.Pow(10, place));
+                    if (!v.GetAttribute("Name").StartsWith("D1_SERIAL_NUMBER") && !v.GetAttribute("Name").StartsWith("D1_VERSION_"))
+                    {
+                        _factory[num] = Registers[num];
+                    }
                 }
             }
         }
@@ -47,6 +62,42 @@ namespace DeviceStandIn
             int place;
             _places.TryGetValue(num, out place);
             return (Registers[num] / Math.Pow(10, place)).ToString("F" + place, CultureInfo.InvariantCulture);
+        }
+
+        private ushort Register(string name)
+        {
+            return Registers[_nums[name]];
+        }
+
+        // The header as the plug-in writes its own files: serial number (N1, the character N2, N3
+        // on four digits), type, and version (D1_VERSION_1..4, two characters each, high byte
+        // first); NUL characters are dropped.
+        private string Header()
+        {
+            StringBuilder sb = new StringBuilder("S/N:" + Register("D1_SERIAL_NUMBER1") + (char)Register("D1_SERIAL_NUMBER2")
+                + Register("D1_SERIAL_NUMBER3").ToString("D4") + "\r\nType:" + Type + "\r\nVersion:");
+            for (int i = 1; i <= 4; i++)
+            {
+                sb.Append((char)(Register("D1_VERSION_" + i) >> 8)).Append((char)(Register("D1_VERSION_" + i) & 0xFF));
+            }
+            return sb.Replace("\0", "").Append("\r\n\r\n").ToString();
+        }
+
+        // Writing 1 to D1_RESET_FACTORY puts the factory values back (the register reads 0 again).
+        public override byte WriteRegisters(int start, ushort[] values)
+        {
+            byte code = base.WriteRegisters(start, values);
+            if (code == 0 && start == _nums["D1_RESET_FACTORY"] && values[0] == 1)
+            {
+                lock (Registers)
+                {
+                    foreach (KeyValuePair<int, ushort> f in _factory)
+                    {
+                        Registers[f.Key] = f.Value;
+                    }
+                }
+            }
+            return code;
         }
 
         // The password post (cre=...): the reason phrase gives the level.
@@ -75,7 +126,7 @@ namespace DeviceStandIn
             switch (path.TrimStart('/'))
             {
                 case "Lorrotec2File.txt":
-                    StringBuilder sb = new StringBuilder("S/N:0\r\nType:A51V0\r\nVersion:v1.00\r\n\r\n{PARAMETERS}\r\n");
+                    StringBuilder sb = new StringBuilder(Header() + "{PARAMETERS}\r\n");
                     foreach (int num in _places.Keys)
                     {
                         sb.Append("V" + num.ToString("D5") + "\t" + Value(num) + "\r\n");

@@ -92,6 +92,31 @@ namespace DravoVio.Tests.Lorrotec2V1
             }
         }
 
+        // TranRecVW's reset button (LDeviceLorrotec2.ResetFactorySettings) on a connected device:
+        // the device's settings go back to their factory values and the reset is reported done.
+        [Fact]
+        public void FactoryResetPutsTheSettingsBack()
+        {
+            LDeviceLorrotec2 dev = new LDeviceLorrotec2((int)DravoVio.Device.Lorrotec2V1.Define.Lorrotec2.SYNCHRO, "LORROTEC 2.0 - A51V0");
+            dev.Config.Name = Host;
+            dev.Config.Port = StandIn.ServeModbus().ToString();
+            dev.Config.HTTPPort = StandIn.ServeHttp().ToString();
+            dev.Config.Password = Device.Passwords[0];
+            dev.HandleCommand("Connection");
+            try
+            {
+                Assert.True(dev.ConnState);
+                Device.Registers[Num("D1_NB_GROUP")] = 4;
+                dev.ResetFactorySettings();
+                Assert.Equal("Reset factory settings succeeded", dev.Status);
+                Assert.Equal(1, Device.Registers[Num("D1_NB_GROUP")]);
+            }
+            finally
+            {
+                dev.HandleCommand("Connection");
+            }
+        }
+
         [Fact]
         public void ReadsTheFaultAndEventLists()
         {
