@@ -3170,9 +3170,9 @@ namespace DravoVio.Device.GensysCompactV1
                         WriteDataPassword(obj as List<string>);
                     }
                 }
-                else if(type == LCommType.FILE)
+                else if(type == LCommType.FILE || type == LCommType.LOGO)
                 {
-                    UploadDataFile(obj as string);
+                    UploadDataFile(obj as string, type);
                 }
                 else if (type == DravoVio.Device.GensysCompactV1.Define.LCommType.UPDATE)
                 {
@@ -3199,8 +3199,8 @@ namespace DravoVio.Device.GensysCompactV1
             return false;
         }
 
-        //Upload custum config file via http, called by the upload all or upload page button
-        private void UploadDataFile(string path)
+        //Upload custum config file (or logo) via http, called by the upload all or upload page button
+        private void UploadDataFile(string path, LCommType type)
         {
             Trace.WriteLine("");
             Trace.WriteLine("UploadDataFile");
@@ -3232,7 +3232,7 @@ namespace DravoVio.Device.GensysCompactV1
 
             // Upload via ethernet (http)
             Trace.WriteLine("UploadDataFile: UploadToDevice");
-            string s = (string)_protocol.UploadToDevice(LCommType.FILE, o);
+            string s = (string)_protocol.UploadToDevice(type, o);
             Trace.WriteLine("UploadDataFile: UploadToDevice DONE");
             
             // Set process

@@ -102,6 +102,30 @@ namespace DravoVio.Tests.GensysCompactV1
             }
         }
 
+        // Logo upload, as the device's upload thread sends it: after the password that renews the
+        // login, the logo is posted (on the page the login set) and the device keeps it.
+        [Fact]
+        public void UploadLogo_ReachesTheDevice()
+        {
+            byte[] logo = { (byte)'B', (byte)'M', 6, 0, 0, 0, 255, 0 };
+            string path = Path.Combine(Path.GetTempPath(), "logo-" + Guid.NewGuid().ToString("N") + ".bmp");
+            File.WriteAllBytes(path, logo);
+            Connect();
+            try
+            {
+                string login = Protocol.UploadToDevice(LCommType.PASSWORD, new object[] { "cre=1234" }) as string;
+                string reply = Protocol.UploadToDevice(LCommType.LOGO, new object[] { path }) as string;
+
+                Assert.Equal("OK_2", login);
+                Assert.NotNull(reply);
+                Assert.Equal(logo, Device.Files[Path.GetFileName(path)]);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // Alarm, fault and log history: every one of the 30 records of each file, in order.
         [Fact]
         public void History_AllRecordsOfEachFile()
