@@ -25,6 +25,8 @@ using DravoVio.Widget.Printing;
 using DravoVio.Device.GensysCompactV2.Define;
 using DravoVio.Device.GensysCompactV2.View;
 using DravoVio.Device.GensysCompactV2.ViewModel;
+using ICSharpCode.SharpZipLib.Core;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace DravoVio.Device.GensysCompactV2
 {
@@ -766,17 +768,13 @@ namespace DravoVio.Device.GensysCompactV2
         }
 
         // Asks for the file on the UI thread, then opens it, posts it to the device (a parameter
-        // file) or saves it (a parameter file, or data: the text of a file read from the device)
+        // file), updates the device's firmware with it (an archive) or saves it (a parameter file,
+        // or data: the text of a file read from the device)
         public void ConfigAndLaunchFileDialog(LFileDialogType FileDialogType, string data)
         {
-            // A firmware archive: this module does not update firmware.
-            if (FileDialogType == LFileDialogType.OPEN_UPDATE_FILE)
-            {
-                this.SetStatusErr(Lang["Update failed"].Value);
-                return;
-            }
-
             string filter = Lang["Parameter files"].Value + " (*.txt)|*.txt|" + Lang["All files"].Value + " (*.*)|*.*";
+            if (FileDialogType == LFileDialogType.OPEN_UPDATE_FILE)
+                filter = Lang["Zip files"].Value + " (*.zip)|*.zip|" + Lang["All files"].Value + " (*.*)|*.*";
             List<object> list = new List<object>();
             list.Add(FileDialogType);
             list.Add(FileDialogType == LFileDialogType.SAVE_AS || FileDialogType == LFileDialogType.SAVE_DOWNLOADED_FILE ? Lang["Save as"].Value : Lang["Open"].Value);
@@ -797,6 +795,9 @@ namespace DravoVio.Device.GensysCompactV2
                         break;
                     case LFileDialogType.OPEN_UPLOAD_FILE:
                         UploadHTTPData(path);
+                        break;
+                    case LFileDialogType.OPEN_UPDATE_FILE:
+                        UpdateFile(path);
                         break;
                     case LFileDialogType.SAVE_AS:
                         SaveTextFile(path, false);
@@ -1105,8 +1106,8 @@ namespace DravoVio.Device.GensysCompactV2
                 return false;
             }
 
-            // Level 99: the device is in a suspended firmware update, it has no configuration to
-            // read, and this module does not update firmware.
+            // Level 99: the device is in a suspended firmware update and has no configuration to
+            // read.
             if (this.Level == 99)
             {
                 this.SetStatusErr(Lang["Connect failed"].Value + ": " + Lang["Firmware update suspended"].Value);
@@ -1248,6 +1249,17 @@ namespace DravoVio.Device.GensysCompactV2
             // Transfers stay disabled until a fresh engine-state read after the next connect.
             this.EngineRunning = true;
             LevelAdvanced = OfflineLevel;
+        }
+
+        // The Modbus link alone: a firmware image is sent with it closed
+        public void OpenConnectionModbusOnly()
+        {
+            _protocol._modbusTCP.OpenConnect();
+        }
+
+        public void CloseConnectionModbusOnly()
+        {
+            _protocol._modbusTCP.CloseConnect();
         }
 
         // Page of a navigation node, with this device as its data
@@ -1636,7 +1648,9 @@ namespace DravoVio.Device.GensysCompactV2
         // Upload
         ///////////////////////////////////////////////////////////
         // Writes to the device on a transfer thread: WRITECONFIG (the listed variables), FILE (a
-        // parameter file). Needs the right to edit (level 1 to 4).
+        // parameter file), UPDATE (a file of a firmware archive). Needs the right to edit (level 1
+        // to 4), but for a firmware file: the update (UpdateFile) checks its level, shows its
+        // status and starts the poll again when it is over.
         public bool UploadData(LCommType type, object obj)
         {
             if (!_protocol.ConnectedStatus)
@@ -1644,9 +1658,10 @@ namespace DravoVio.Device.GensysCompactV2
                 return false;
             }
 
-            this.SetStatus(Lang["Uploading"].Value + "...");
+            if (type != LCommType.UPDATE)
+                this.SetStatus(Lang["Uploading"].Value + "...");
 
-            if (this.Level < 1 || this.Level > 4)
+            if (type != LCommType.UPDATE && (this.Level < 1 || this.Level > 4))
             {
                 this.SetStatusErr(Lang["Upload failed"].Value + ":" + Lang["Access denied"].Value);
                 return false;
@@ -1666,21 +1681,22 @@ namespace DravoVio.Device.GensysCompactV2
                 {
                     WriteDataConfig(obj as List<string>);
                 }
-                else if (type == LCommType.FILE)
+                else if (type == LCommType.FILE || type == LCommType.UPDATE)
                 {
                     UploadDataFile(obj as string);
                 }
 
                 this._blocDevice = false;
                 this.TransferInProgress = false;
-                this.MarcheTimerGroupeMarche();
+                if (type != LCommType.UPDATE)
+                    this.MarcheTimerGroupeMarche();
             });
             uploadThread.Start();
 
             return false;
         }
 
-        // Parameter file posted over HTTP
+        // Parameter file (or a file of a firmware archive) posted over HTTP
         private void UploadDataFile(string path)
         {
             if (_gensysProcess != DeviceProcess.Free || path == null)
@@ -1805,6 +1821,162 @@ namespace DravoVio.Device.GensysCompactV2
                 this.SetStatusErr(Lang["Upload failed"].Value);
                 IsUploadFailed = false;
             }
+        }
+
+        // Firmware update from an archive (Update firmware): needs the right to edit; once the
+        // user agrees, the archive is extracted beside itself and its files are sent
+        // (UpdateProgressBar)
+        public void UpdateFile(string ZipFile)
+        {
+            if (!this.ConnState || this.Level < 1)
+            {
+                this.SetStatusErr(Lang["Update failed"].Value);
+                return;
+            }
+
+            if (ZipFile.Trim() == "")
+            {
+                this.SetStatusErr(Lang["Zip file path is invalid"].Value);
+                return;
+            }
+
+            if (!AskUser(Lang["Update firmware"].Value, Lang["Caution, the module will lose all its current configuration after updating, except network settings"].Value, true))
+                return;
+
+            if (!File.Exists(ZipFile))
+            {
+                this.SetStatusErr(Lang["File does not exist"].Value);
+                return;
+            }
+
+            if (!(this.ExtractZipFile(ZipFile, Path.GetDirectoryName(ZipFile))))
+            {
+                this.SetStatusErr("Zip file extraction failed");
+                return;
+            }
+
+            // Called on the UI thread (the file dialog's): the files are sent from here.
+            this.SetStatus(Lang["Updating"].Value + "...");
+            UpdateProgressBar(ZipFile);
+        }
+
+        // The files of a firmware archive, in the order they are sent: the description, the image,
+        // then the French, Spanish and Italian texts
+        static readonly string[] _updateFiles = { "GENSYSCompact.nfo", "GENSYSCompact.h86", "langueFrancais.bin", "langueEspagnol.bin", "langueItalien.bin" };
+
+        // Sends the files extracted from the archive, all five present, each with its progress
+        // window: the image with the Modbus link closed, then the device restarts before it takes
+        // the texts; the link and the poll come back after. Every exit deletes the extracted files.
+        private object UpdateProgressBar(object ZipFile)
+        {
+            string folder = Path.GetDirectoryName(Convert.ToString(ZipFile));
+            FileInfo[] files = _updateFiles.Select(name => new FileInfo(Path.Combine(folder, name))).ToArray();
+
+            if (!files.All(f => f.Exists))
+            {
+                this.SetStatusErr("Zip file extraction failed");
+            }
+            else if (!(this.SendPasswordBeforeTransfer()))
+            {
+                this.SetStatusErr(Lang["Update failed"].Value);
+            }
+            else
+            {
+                string error = null;
+                for (int i = 0; i < files.Length; i++)
+                {
+                    // A file is looked for again before it is sent.
+                    files[i].Refresh();
+                    if (!files[i].Exists)
+                    {
+                        error = "Zip file extraction failed";
+                        break;
+                    }
+
+                    Thread.Sleep(500);
+                    this.UploadData(LCommType.UPDATE, files[i].FullName);
+                    ProgressBarVW prv = new ProgressBarVW(this, "UpdateProgress");
+                    prv.Owner = Application.Current.MainWindow;
+                    prv.ShowDialog();
+
+                    if (IsUploadFailed)
+                    {
+                        IsUploadFailed = false;
+                        error = Lang[i < 2 ? "Update failed" : "Uploading language files failed."].Value;
+                        break;
+                    }
+
+                    if (i == 0)
+                    {
+                        CloseConnectionModbusOnly();
+                    }
+                    else if (i == 1)
+                    {
+                        ProgressBarVW prvTimer = new ProgressBarVW(this, "Timer");
+                        prvTimer.Owner = Application.Current.MainWindow;
+                        prvTimer.ShowDialog();
+                        this.SetStatus(Lang["Uploading language files..."].Value);
+                    }
+                }
+
+                if (error == null)
+                    this.SetStatusSuc(Lang["Update successful"].Value);
+                else
+                    this.SetStatusErr(error);
+                OpenConnectionModbusOnly();
+                MarcheTimerGroupeMarche();
+            }
+
+            foreach (FileInfo f in files)
+                f.Delete();
+            return null;
+        }
+
+        // Extracts the files of the archive into outFolder; false when the archive can't be read
+        // or an entry would land outside outFolder
+        public bool ExtractZipFile(string archiveFilenameIn, string outFolder)
+        {
+            ZipFile zf = null;
+            try
+            {
+                FileStream fs = File.OpenRead(archiveFilenameIn);
+                zf = new ZipFile(fs);
+                // Absolute and ending with a separator, so that a sibling folder with a longer name
+                // does not pass the check below.
+                string baseFolder = Path.GetFullPath(String.IsNullOrEmpty(outFolder) ? "." : outFolder);
+                if (!baseFolder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                    baseFolder += Path.DirectorySeparatorChar;
+
+                foreach (ZipEntry zipEntry in zf)
+                {
+                    if (!zipEntry.IsFile)
+                        continue;
+
+                    string fullZipToPath = Path.GetFullPath(Path.Combine(baseFolder, zipEntry.Name));
+                    if (!fullZipToPath.StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase))
+                        return false;
+                    Directory.CreateDirectory(Path.GetDirectoryName(fullZipToPath));
+
+                    using (FileStream streamWriter = File.Create(fullZipToPath))
+                    {
+                        StreamUtils.Copy(zf.GetInputStream(zipEntry), streamWriter, new byte[4096]);
+                    }
+                }
+            }
+            catch
+            {
+                return false;
+            }
+            finally
+            {
+                if (zf != null)
+                {
+                    // Closing the archive also closes its file.
+                    zf.IsStreamOwner = true;
+                    zf.Close();
+                }
+            }
+            return true;
         }
 
         // Register writes of the listed variables; the device's echo updates them

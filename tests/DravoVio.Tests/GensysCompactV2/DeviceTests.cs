@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using DeviceStandIn;
 using DravoVio.Device;
@@ -174,6 +176,74 @@ namespace DravoVio.Tests.GensysCompactV2
             _device.DownloadData(LCommType.HTTP, new List<string> { "LogFile" });
 
             Assert.True(WaitFor(() => _device.Status.EndsWith("Access denied")));
+        }
+
+        // Update firmware below its message box and progress windows: the archive's files,
+        // extracted beside it, each reach the device by an update transfer, which the read-only
+        // login may make (the update itself checks the level: see the refusal below).
+        [Fact]
+        public void UpdateFirmware_ArchiveFilesReachTheDevice()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "compactv2-" + Guid.NewGuid().ToString("N"));
+            Dictionary<string, byte[]> files = Archive(folder);
+            Connect("");
+            try
+            {
+                bool extracted = _device.ExtractZipFile(Path.Combine(folder, "update.zip"), folder);
+                foreach (string name in files.Keys)
+                {
+                    _device.UploadData(LCommType.UPDATE, Path.Combine(folder, name));
+                    Assert.True(WaitFor(() => _standIn.Files.ContainsKey(name) && !_device.bloc_device));
+                }
+
+                Assert.True(extracted);
+                Assert.False(_device.IsUploadFailed);
+                foreach (KeyValuePair<string, byte[]> file in files)
+                    Assert.Equal(file.Value, _standIn.Files[file.Key]);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // Update firmware needs the right to edit: at the read-only level the archive is neither
+        // extracted nor sent.
+        [Fact]
+        public void UpdateFirmware_RefusedAtTheReadOnlyLevel()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "compactv2-" + Guid.NewGuid().ToString("N"));
+            Archive(folder);
+            Connect("");
+            try
+            {
+                _device.UpdateFile(Path.Combine(folder, "update.zip"));
+
+                Assert.EndsWith("Update failed", _device.Status);
+                Assert.False(File.Exists(Path.Combine(folder, "GENSYSCompact.nfo")));
+                Assert.Empty(_standIn.Files);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // A firmware archive (update.zip in folder) with the five files of an update.
+        private static Dictionary<string, byte[]> Archive(string folder)
+        {
+            Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+            Directory.CreateDirectory(folder);
+            using (ZipArchive zip = ZipFile.Open(Path.Combine(folder, "update.zip"), ZipArchiveMode.Create))
+            {
+                foreach (string name in new[] { "GENSYSCompact.nfo", "GENSYSCompact.h86", "langueFrancais.bin", "langueEspagnol.bin", "langueItalien.bin" })
+                {
+                    files[name] = Encoding.ASCII.GetBytes(name + " " + files.Count);
+                    using (Stream entry = zip.CreateEntry(name).Open())
+                        entry.Write(files[name], 0, files[name].Length);
+                }
+            }
+            return files;
         }
 
         // The oil pressure and water temperature take the unit and decimals of the measure the
