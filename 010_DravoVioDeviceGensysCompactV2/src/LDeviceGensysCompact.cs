@@ -1251,17 +1251,6 @@ namespace DravoVio.Device.GensysCompactV2
             LevelAdvanced = OfflineLevel;
         }
 
-        // The Modbus link alone: a firmware image is sent with it closed
-        public void OpenConnectionModbusOnly()
-        {
-            _protocol._modbusTCP.OpenConnect();
-        }
-
-        public void CloseConnectionModbusOnly()
-        {
-            _protocol._modbusTCP.CloseConnect();
-        }
-
         // Page of a navigation node, with this device as its data
         public bool ChangeDevicePage(LNavigation nav, ref string curPath, ref Page curPage)
         {
@@ -1908,7 +1897,8 @@ namespace DravoVio.Device.GensysCompactV2
 
                     if (i == 0)
                     {
-                        CloseConnectionModbusOnly();
+                        // The image is sent with the Modbus link closed
+                        _protocol._modbusTCP.CloseConnect();
                     }
                     else if (i == 1)
                     {
@@ -1923,7 +1913,7 @@ namespace DravoVio.Device.GensysCompactV2
                     this.SetStatusSuc(Lang["Update successful"].Value);
                 else
                     this.SetStatusErr(error);
-                OpenConnectionModbusOnly();
+                _protocol._modbusTCP.OpenConnect();
                 MarcheTimerGroupeMarche();
             }
 
