@@ -349,6 +349,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         private void CmdReset_GEN_LSB_HOUR_Click(object sender, EventArgs e)
         {
             LDeviceLorrotec2 D = this.DataContext as LDeviceLorrotec2;
+            if (D == null || D.bloc_device) return;
             if (D != null)
             {
                 if (!D.bloc_device)
@@ -371,6 +372,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         private void CmdReset_GEN_LSB_KVARH_Click(object sender, EventArgs e)
         {
             LDeviceLorrotec2 D = this.DataContext as LDeviceLorrotec2;
+            if (D == null || D.bloc_device) return;
             if (D != null)
             {
                 if (!D.bloc_device)
@@ -391,6 +393,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         private void CmdReset_GEN_LSB_KWH_Click(object sender, EventArgs e)
         {
             LDeviceLorrotec2 D = this.DataContext as LDeviceLorrotec2;
+            if (D == null || D.bloc_device) return;
             if (D != null)
             {
                 if (!D.bloc_device)
@@ -411,6 +414,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         private void CmdReset_BUS_LSB_KVARH_Click(object sender, EventArgs e)
         {
             LDeviceLorrotec2 D = this.DataContext as LDeviceLorrotec2;
+            if (D == null || D.bloc_device) return;
             if (D != null)
             {
                 if (!D.bloc_device)
@@ -431,6 +435,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         private void CmdReset_BUS_LSB_KWH_Click(object sender, EventArgs e)
         {
             LDeviceLorrotec2 D = this.DataContext as LDeviceLorrotec2;
+            if (D == null || D.bloc_device) return;
             if (D != null)
             {
                 if (!D.bloc_device)
