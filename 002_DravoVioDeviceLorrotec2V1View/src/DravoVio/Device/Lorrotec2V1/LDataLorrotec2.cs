@@ -940,6 +940,11 @@ namespace DravoVio.Device.Lorrotec2V1
             // The older definition is looked up by version name, so PreviousVersionToUpdate must
             // match an embedded file suffix exactly.
             Stream xmlStream = a.GetManifestResourceStream("DravoVio.Device.Lorrotec2V1.PreviousVariableVersion." + docVersioningPath);
+            if (xmlStream == null)
+            {
+                Trace.WriteLine("error: resource not found " + docVersioningPath);
+                return;
+            }
             try
             {
                 doc.Load(xmlStream);
