@@ -42,6 +42,10 @@ namespace DravoVio.Device.Lorrotec2V1.View
         {
           
             dev = this.DataContext as LDeviceLorrotec2;
+            if (dev == null)
+            {
+                return;
+            }
             
             Grid DynGrid = new Grid();
             ListGE.Content = DynGrid;
@@ -78,8 +82,8 @@ namespace DravoVio.Device.Lorrotec2V1.View
                 //init timer
                 InitScadaTimer();
             }
-            // This runs after the dev null check has been passed, so a null DataContext fails
-            // earlier, at the DownloadDataValues call.
+            // This runs after the dev null check has been passed, so a null DataContext has
+            // already returned at the top of the handler.
             dev.DownloadDataCurrentValues("D1_NB_GROUP");
         }
         /// <summary>
