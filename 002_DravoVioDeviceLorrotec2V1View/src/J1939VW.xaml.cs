@@ -161,7 +161,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             
             // The model is read once at load. A model change takes effect only when the view is
             // loaded again.
-            result = dev.DownloadDataValues(new List<String> { "D1_J1939_ENGINE_MODEL" });
+            result = dev == null ? null : dev.DownloadDataValues(new List<String> { "D1_J1939_ENGINE_MODEL" });
             if (result == null || result.Count == 0)
                 res = 1;
             else
@@ -274,6 +274,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             try
             {
                 p = values[0] as LVarParameter;
+                if (p == null) return "...";
                 ret = p.ValueFormatted;
                 min = p.Min;
                 acc = p.AccuracyValue;
@@ -325,6 +326,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             try
             {
                 p = values[0] as LVarParameter;
+                if (p == null) return "...";
                 ret = p.ValueFormatted;
                 double min = p.Min;
                 int acc = p.AccuracyValue;
