@@ -58,8 +58,8 @@ namespace DravoVio.Device.Lorrotec2V1.View
                 // Start Timer.
                 this.InitScadaTimer();                                                              // Initialise le timer quand on a initialisé le device.
             }
-            // These resets run even when dev is null, so a DataContext of another type throws
-            // here.
+            // Without a device there is nothing to reset.
+            if (dev == null) return;
             dev.max_value_var = 0;                                                                  // la taille max a afficher sur la courbe.
             // All curves start inactive on every load, whatever the checkboxes show, until a box
             // is checked again.
