@@ -389,13 +389,12 @@ namespace DravoVio.Device.Lorrotec2V1.View
 			table.Columns.Add("Unit", System.Type.GetType("System.String"));
 			
 			table.Rows.Add(new object[] {d.Lang["Power plant status"].Value, "h", "", "" });
-			LVarParameter varP = d.Data[PageVars[0]] as	LVarParameter;
+			LVarParameter varP = d.Data["D1_MY_GEN_NUMBER"] as	LVarParameter;
 			table.Rows.Add(new object[] { varP.Num, varP.Label, varP.ValueFormatted, varP.Unit.Label });
 			table.Rows.Add(new object[] {d.Lang["Generators state"].Value, "", "", "" });
-			// Reads _pageVars entries 1 to 32, which are the first six generators' names (five per
-			// generator) plus part of the seventh, not one entry per generator; it needs at least
-			// 33 entries, i.e. seven generators loaded.
-			for (int i=1; i<33;i++)
+			// Reads the mode variable of each generator registered in _pageVars (every fifth entry
+			// from index 1), giving one row per generator.
+			for (int i=1; i<_pageVars.Count;i+=5)
 			{
 				varP = d.Data[_pageVars[i]] as LVarParameter;
 			   	table.Rows.Add(new object[] { varP.Num, varP.Label, varP.ValueFormatted, varP.Unit.Label });
