@@ -93,6 +93,14 @@ namespace DravoVio.Device.Lorrotec2V1.View
 			TimerProcess();
 		}
 		
+		private void WaitPumping(int milliseconds)
+		{
+			DispatcherFrame frame = new DispatcherFrame();
+			DispatcherTimer timer = new DispatcherTimer(TimeSpan.FromMilliseconds(milliseconds), DispatcherPriority.Background, delegate { frame.Continue = false; }, this.Dispatcher);
+			Dispatcher.PushFrame(frame);
+			timer.Stop();
+		}
+		
 		private void TimerProcess ()
 		{
 			double value = 0;
@@ -101,7 +109,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 			int i = 0;
 			while (i < 60)
 			{
-				Thread.Sleep(1000);
+				WaitPumping(1000);
 			
 				i++;
 				// Integer division: at i = 7, 700/60 gives 11, not 11.67.
