@@ -238,9 +238,10 @@ namespace DravoVio.Device.Lorrotec2V1.View
                 case 10:
                     gb1V4068.Visibility = Visibility.Visible;
                     gb2V4068.Visibility = Visibility.Visible;
-                    // Model 10 alone uses a non-zero ECU address: 0x80, which is 128 decimal.
-                    dev.Data["D1_J1939_ECU_ADDRESS"].Value = 0x80;
-                    dev.Data["D1_J1939_GENSYS_ADDRESS"].Value = 1;
+                    // Model 10 preselects ECU type 3, so it takes that type's pair: ECU 0 and
+                    // controller 234.
+                    dev.Data["D1_J1939_ECU_ADDRESS"].Value = 0;
+                    dev.Data["D1_J1939_GENSYS_ADDRESS"].Value = 234;
                     break;
                 case 11:
                     gb1V4068.Visibility = Visibility.Visible;
@@ -341,7 +342,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
                     switch (item.Value)
                     {
                         // Only ECU type 3 changes model 10's pair, to ECU 0 and controller 234;
-                        // all other types keep 0x80 and 1 as set when the model was picked.
+                        // all other types use 0x80 and 1.
                         case 3:
                             dev.Data["D1_J1939_ECU_ADDRESS"].Value = 0;
                             dev.Data["D1_J1939_GENSYS_ADDRESS"].Value = 234;
