@@ -72,7 +72,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 			int iVersion = 1;
 
             List<LVariableIF> vars = new List<LVariableIF>();
-            vars = dev.DownloadDataValues(new List<string> { "D1_J1939_ENGINE_MODEL" });
+            if (dev != null) vars = dev.DownloadDataValues(new List<string> { "D1_J1939_ENGINE_MODEL" });
 
             // With no answer from the device the page assumes model 1 and shows the first panel.
             if (vars == null || vars.Count == 0) iVersion = 1;
