@@ -22,6 +22,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         /// </summary>
         private LDeviceLorrotec2 dev;
         private List<string> _vars = new List<string>();
+        private LNumericUpDown _numeric;
         #endregion
 
         #region Constructor
@@ -93,7 +94,14 @@ namespace DravoVio.Device.Lorrotec2V1.View
             txtLabel.SetBinding(TextBox.TextProperty, label);
 
             // A new editor is created on each successful search and placed at row 1, column 2 of
-            // the grid.
+            // the grid, replacing the editor of the previous search.
+            if (_numeric != null)
+            {
+                _numeric.ValueChanged -= new RoutedPropertyChangedEventHandler<double>(NUD_ValueChanged);
+                BindingOperations.ClearAllBindings(_numeric);
+                varGrid.Children.Remove(_numeric);
+                _numeric = null;
+            }
             LNumericUpDown numeric = new LNumericUpDown();
             Binding binding = new Binding
             {
@@ -113,6 +121,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             Grid.SetRow(numeric, 1);
             Grid.SetColumn(numeric, 2);
             varGrid.Children.Add(numeric);
+            _numeric = numeric;
 
             // Display values and labels
             varGrid.Visibility = Visibility.Visible;
