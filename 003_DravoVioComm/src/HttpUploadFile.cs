@@ -376,6 +376,7 @@ namespace DravoVio.Comm
             req.AllowAutoRedirect = true;
 
             byte[] crlf = Encoding.UTF8.GetBytes("\r\n");
+            byte[] endData = Encoding.UTF8.GetBytes("--" + boundary + "--\r\n");
 
             //Calcular Peso de todos los bytes a escribir
             Int64 sizeTotal = 0;
@@ -386,9 +387,8 @@ namespace DravoVio.Comm
 
             try
             {
-                // The closing boundary is neither counted nor written here, so the body has no
-                // terminating boundary.
-                req.ContentLength = sizeTotal;
+                // The closing boundary is counted here and written after the parts.
+                req.ContentLength = sizeTotal + endData.Length;
             }
             catch
             {
@@ -461,6 +461,18 @@ namespace DravoVio.Comm
                         SendProgress = (byte)((NumByteUp * 100) / TotalByte);
                         Thread.Sleep(100);
                     }
+                }
+
+                if (TransactionAbort == false)
+                {
+                    try
+                    {
+                        requestStream.Write(endData, 0, endData.Length);
+                    }
+                    catch (Exception) { }
+
+                    NumByteUp = NumByteUp + endData.Length;
+                    SendProgress = (byte)((NumByteUp * 100) / TotalByte);
                 }
 
                 foreach (MimeHttp param in parameters)
