@@ -223,9 +223,9 @@ namespace DravoVio.Comm
             }
             else if (NetwordType == 1 || NetwordType == 2)
             {
-                // The socket is closed only when it reports not connected; in every case the state
+                // The socket is closed whenever one exists; in every case the state
                 // becomes NotConnect, so pending callbacks ignore their data.
-                if (_clnSocket != null && !_clnSocket.Connected)
+                if (_clnSocket != null)
                 {
                     _clnSocket.Close();
                 }
