@@ -287,8 +287,12 @@ namespace DravoVio.Comm
 
                 if (entry != null && entry.AddressList.Length > 0)
                 {
-                    // Only the first address is used, and it may be IPv6, which the InterNetwork
-                    // socket cannot connect to.
+                    // The first IPv4 address is used, since the socket is InterNetwork only.
+                    foreach (IPAddress a in entry.AddressList)
+                    {
+                        if (a.AddressFamily == AddressFamily.InterNetwork)
+                            return a;
+                    }
                     return entry.AddressList[0];
                 }
             }
