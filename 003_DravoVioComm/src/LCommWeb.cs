@@ -53,6 +53,10 @@ namespace DravoVio.Comm
         /// </summary>
         protected StringBuilder _requestData;
         /// <summary>
+        /// decoder for response text, keeps partial characters between chunks
+        /// </summary>
+        protected Decoder _decoder;
+        /// <summary>
         /// buffer read
         /// </summary>
         protected byte[] _bufferRead;
@@ -254,6 +258,7 @@ namespace DravoVio.Comm
             _readBytes = 0;
             // Clearing the builder keeps text from an earlier Get out of the next result.
             _requestData.Length = 0;
+            _decoder = Encoding.UTF8.GetDecoder();
             // The event must be unsignalled before the request starts, or WaitOne returns at once.
             _allDone.Reset();
         }
@@ -326,9 +331,11 @@ namespace DravoVio.Comm
 
             if (bytesRead > 0)
             {
-                // Each chunk is decoded as ASCII on its own, so bytes of 128 and above do not come
-                // through as the original characters.
-                request._requestData.Append(Encoding.ASCII.GetString(request._bufferRead, 0, bytesRead));
+                // Each chunk is decoded as UTF-8 by one decoder, so characters split across chunks
+                // come through whole.
+                char[] chars = new char[request._decoder.GetCharCount(request._bufferRead, 0, bytesRead)];
+                request._decoder.GetChars(request._bufferRead, 0, bytesRead, chars, 0);
+                request._requestData.Append(chars);
                 request._readBytes += bytesRead;
                 // Progress is raised on the thread-pool thread, not on the caller's thread.
                 if (request._updated != null) { request._updated(request._readBytes, request._totalBytes); }
