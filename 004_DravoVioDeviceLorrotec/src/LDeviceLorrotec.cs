@@ -93,29 +93,29 @@ namespace DravoVio.Device.Lorrotec
         public string chaine_var3 { get; set; }
         public string chaine_var4 { get; set; }
         /// <summary>
-        /// Reading or writing any of these four flags resets max_value_var to 0. Touching a flag
+        /// Writing any of these four flags resets max_value_var to 0. Setting a flag
         /// after recording therefore leaves save_curve with only the header row. Setting null
         /// throws, because the nullable is cast or unwrapped without a check.
         /// </summary>
         public bool? is_activ_1_bool
         {
             set { max_value_var = 0; is_active_1 = (Boolean)value; }
-            get { max_value_var = 0; return (bool?)is_active_1; }
+            get { return (bool?)is_active_1; }
         }
         public bool? is_activ_2_bool
         {
             set { max_value_var = 0; is_active_2 = value.Value; }
-            get { max_value_var = 0; return (bool?)is_active_2; }
+            get { return (bool?)is_active_2; }
         }
         public bool? is_activ_3_bool
         {
             set { max_value_var = 0; is_active_3 = value.Value; }
-            get { max_value_var = 0; return (bool?)is_active_3; }
+            get { return (bool?)is_active_3; }
         }
         public bool? is_activ_4_bool
         {
             set { max_value_var = 0; is_active_4 = value.Value; }
-            get { max_value_var = 0; return (bool?)is_active_4; }
+            get { return (bool?)is_active_4; }
         }
         public string[] tab_stock_var1 = new string[10000];
         public string[] tab_stock_var2 = new string[10000];
