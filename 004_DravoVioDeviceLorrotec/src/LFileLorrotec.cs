@@ -179,8 +179,9 @@ namespace DravoVio.Device.Lorrotec
 				streamWriter.Close();
 				fileStream.Close();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show(Application.Current.MainWindow, ex.Message, _dev.Lang["Error"].Value, MessageBoxButton.OK, MessageBoxImage.Error);
 				return -1;
 			}
 			return 0;
