@@ -422,7 +422,7 @@ namespace DravoVio.Device.AMF
                 System.Diagnostics.Trace.WriteLine("error:" + e.Message);
             }
 
-            stream.Close();
+            stream?.Close();
 
             // Collects every name present in the loaded definition file. The pass after the update
             // uses it to find parameters that this definition no longer contains.
