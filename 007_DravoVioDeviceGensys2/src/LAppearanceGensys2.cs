@@ -43,9 +43,10 @@ namespace DravoVio.Device.Gensys2
         /// </summary>
         public void Refresh()
         {
-            // Fails if MainWorkspace has not yet been read, since the view model is only made
+            // Nothing to refresh until MainWorkspace has been read, since the view model is only made
             // there.
-            _mainWorkspace.Refresh();
+            if (_mainWorkspace != null)
+                _mainWorkspace.Refresh();
         }
 
         /// <summary>
