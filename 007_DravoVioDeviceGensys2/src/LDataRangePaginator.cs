@@ -213,12 +213,12 @@ namespace DravoVio.Device.Gensys2
 
             }
 
-            // The open section is closed unconditionally on the last two page indexes before
-            // PageTo, otherwise only when the page's last row has a Name.
-            if (pageNumber < (pageRange.PageTo - 2))
+            // The open section is closed unconditionally on the last two pages of the range,
+            // otherwise only when the page's last row has a Name.
+            if (pageNumber < (pageCount - 2))
             {
                 // we should not draw the last line if the last title is on it
-                if (dt.Rows[end - 1]["Name"].ToString() != "")
+                if (end - 1 >= dt.Rows.Count || dt.Rows[end - 1]["Name"].ToString() != "")
                     context.DrawRectangle(null, pen, new Rect(margin * 3 / 4, yAvantTitre, pageSize.Width - margin * 3 / 2, start.Y - yAvantTitre));
             }
             else
