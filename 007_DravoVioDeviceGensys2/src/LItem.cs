@@ -113,8 +113,6 @@ namespace DravoVio.Device.Gensys2
         {
             get
             {
-                if (_TextOffset == 3) Label = Label.Substring(3); 
-                else if (_TextOffset == 5) Label = Label.Substring(5);
                 return _TextOffset;
             }
             // An offset of 3 or 5 indents the current Label with that many spaces, and any other
