@@ -29,12 +29,14 @@ namespace DravoVio.Device.Gensys2.View
             this.Unloaded += new RoutedEventHandler(J1939SPNVW_Unloaded);
         }
         /// <summary>
-        /// DataContext must be an LDeviceGensys2 that holds V4034 and V4068. Both are read before
-        /// dev is checked, and Convert.ToInt32 throws on a non-numeric value.
+        /// DataContext must be an LDeviceGensys2 that holds V4034 and V4068. Both are read after
+        /// dev is checked for null, and Convert.ToInt32 throws on a non-numeric value.
         /// </summary>
         void J1939SPNVW_Loaded(object sender, RoutedEventArgs e)
         {
             this.dev = base.DataContext as LDeviceGensys2;
+            if (dev == null)
+                return;
 
             int inout = Convert.ToInt32(dev.Data["V4034"].Value);            //V4034 Intput & Output settting
             int volt = Convert.ToInt32(dev.Data["V4068"].Value);            //V4068 J1939 Voltage Ignore
