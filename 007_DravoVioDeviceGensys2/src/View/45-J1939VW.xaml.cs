@@ -29,12 +29,14 @@ namespace DravoVio.Device.Gensys2.View
             this.Unloaded += new RoutedEventHandler(J1939VW_Unloaded);
         }
         /// <summary>
-        /// DataContext must be an LDeviceGensys2 that holds V4034 and V4068, because both are read
-        /// before dev is checked.
+        /// DataContext must be an LDeviceGensys2 that holds V4034 and V4068, or the panels keep
+        /// their default visibility and no polling starts.
         /// </summary>
         void J1939VW_Loaded(object sender, RoutedEventArgs e)
         {
             this.dev = base.DataContext as LDeviceGensys2;
+            if (dev == null)
+                return;
 
             int inout = Convert.ToInt32(dev.Data["V4034"].Value);            //V4034 Intput & Output settting
             int volt = Convert.ToInt32(dev.Data["V4068"].Value);            //V4068 J1939 Voltage Ignore
