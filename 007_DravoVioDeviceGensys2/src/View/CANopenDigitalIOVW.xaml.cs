@@ -34,6 +34,12 @@ namespace DravoVio.Device.Gensys2.View
             Grid DynGrid_IN = new Grid();
             Grid DynGrid_OUT = new Grid();
             dev = this.DataContext as LDeviceGensys2;
+            if (dev == null)
+            {
+                this.DICANopen.Content = InfoNOInput;
+                this.DOCANopen.Content = InfoNOOutput;
+                return;
+            }
 
             LVarParameter CANopenxInEnable1 = dev.Data["V4141"] as LVarParameter;
             LVarParameter CANopenxInEnable2 = dev.Data["V4146"] as LVarParameter;
