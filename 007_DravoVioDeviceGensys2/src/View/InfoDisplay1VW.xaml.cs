@@ -43,7 +43,8 @@ namespace DravoVio.Device.Gensys2.View
                 // Pairs by index. ldst[i] is the slot key (for example "V1312") whose labels get
                 // bound, and ldsts[i] is the variable that slot currently selects.
                 for (int i = 0; i < ldsts.Count; i++)
-                    this.SetVarBinding(ldst[i], ldsts[i]);
+                    if (ldsts[i] != null)
+                        this.SetVarBinding(ldst[i], ldsts[i]);
 
                 // Each Loaded creates a new timer.
                 this.InitScadaTimer();
@@ -134,10 +135,10 @@ namespace DravoVio.Device.Gensys2.View
                 try
                 {
                     // A stored value of 42 gives "V0042". A value outside 0..65535 makes ToUInt16
-                    // throw, and that slot adds no entry.
+                    // throw, and that slot adds a null entry so later slots keep their index.
                     lValue.Add(string.Format("V{0:D4}", Convert.ToUInt16(dev.Data[key].Value)));
                 }
-                catch (Exception) { }
+                catch (Exception) { lValue.Add(null); }
             }
             for (int i = 1700; i < 1710; i++)
             {
@@ -147,7 +148,7 @@ namespace DravoVio.Device.Gensys2.View
                 {
                     lValue.Add(string.Format("V{0:D4}", Convert.ToUInt16(dev.Data[key].Value)));
                 }
-                catch (Exception) { }
+                catch (Exception) { lValue.Add(null); }
             }
             return lst;
         }
