@@ -73,7 +73,7 @@ namespace DravoVio.Device.Gensys2.View
                 }
 
                 //The V6487 and V6503 (U16b) variables must have the same expontent.
-                int ColusValue2 = (int)(value1 * Math.Pow(10, exp));
+                int ColusValue2 = (int)Math.Round(value1 * Math.Pow(10, exp));
                 int ColusValue1 = (int)value2;
 
                 // A high word of 32768 or more sets the int sign bit, so the result turns
