@@ -402,8 +402,15 @@ namespace DravoVio.Device.Gensys2.View
             XmlDocument XmlD = new XmlDocument();
             // With no resolver, Load fetches no external DTDs or entities named in the response.
             XmlD.XmlResolver = null;
-            // Malformed markup makes Load throw, and this call is outside the try.
-            XmlD.Load(Memoire);
+            // Malformed markup makes Load throw, and then nothing is displayed.
+            try
+            {
+                XmlD.Load(Memoire);
+            }
+            catch (XmlException)
+            {
+                return;
+            }
             XmlNodeList LdivGParent = XmlD.SelectNodes("div");   // Noeud racine, div ajouté en plus de ceux envoyés par le LP
             foreach (XmlElement DivGParent in LdivGParent)
             {
