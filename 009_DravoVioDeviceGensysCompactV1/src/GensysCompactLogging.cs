@@ -340,7 +340,7 @@ namespace DravoVio.Device.GensysCompactV1
             FormattedText ft = GetFormattedText("A");
 
             // Calcul de nb de lignes
-            rowsPerPage = (int)((pageSize.Height - margin - margin * 1.5) / (1.1 * ft.Height));
+            rowsPerPage = (int)((pageSize.Height - margin * 1.5) / (1.1 * ft.Height));
 
             // Ajout d'un offset pour afficher un titre de bloc au page suivante s'il ne rentre pas dans page actuel
             rowsPerPage--;
@@ -465,8 +465,8 @@ namespace DravoVio.Device.GensysCompactV1
                     }
 
                 }
-                // The closing frame rule follows PageTo, not the page count.
-                if (pageNumber < this.pageRange.PageTo - 2)
+                // The closing frame rule follows the page count and the table end.
+                if (pageNumber < pageCount - 1 && to <= dt.Rows.Count)
                 {
                     if (dt.Rows[to - 1]["Name"].ToString() != "")
                     {
