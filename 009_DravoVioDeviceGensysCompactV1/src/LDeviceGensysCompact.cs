@@ -150,6 +150,7 @@ namespace DravoVio.Device.GensysCompactV1
 
         private bool _ConnectionInProgress = false;
         private bool _blocDevice = false;
+        private readonly object _blocLock = new object();
          public bool bloc_device
         {
             get 
@@ -161,6 +162,7 @@ namespace DravoVio.Device.GensysCompactV1
         public static LLang _lang;     
 
         Thread thScan;
+        Thread _uploadThread;
 
         // Modbus defines
         // Communiaction mode
@@ -2473,12 +2475,15 @@ namespace DravoVio.Device.GensysCompactV1
 
             thScan = new Thread(() =>
             {
-                // Wait scan to be free
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    // Wait scan to be free
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                // bloc device
-                this._blocDevice = true;
+                    // bloc device
+                    this._blocDevice = true;
+                }
 
                 //No upload cancel when user switch server page. Trigers an invalidrequery suggested on the UI (relais vm)
                 if (type == LCommType.ALL || type == LCommType.FILE)
@@ -3142,12 +3147,15 @@ namespace DravoVio.Device.GensysCompactV1
 
             Thread uploadThread = new Thread(() =>
             {
-                // Wait scan to be free
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    // Wait scan to be free
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                // bloc device
-                this._blocDevice = true;
+                    // bloc device
+                    this._blocDevice = true;
+                }
 
                 //No upload cancel when user switch server page. Trigers an invalidrequery suggested on the UI (relais vm)
                 if (type == LCommType.FILE || type == LCommType.WRITECONFIG)
@@ -3194,6 +3202,7 @@ namespace DravoVio.Device.GensysCompactV1
                 }
 
             });
+            this._uploadThread = uploadThread;
             uploadThread.Start();
 
             return false;
@@ -3695,11 +3704,14 @@ namespace DravoVio.Device.GensysCompactV1
                 //First upload NFO file
                 //Wait before sending http requests
                 Thread.Sleep(500);
+                this._uploadThread = null;
                 this.UploadData(DravoVio.Device.GensysCompactV1.Define.LCommType.UPDATE, fiBin1.FullName);
                 
-                // Wait the new upload process to start (is done in UploadDataFile())
-                while (this._gensysProcess == DeviceProcess.Free)
-                    Thread.Sleep(100);
+                // Wait the new upload thread to end; no thread means the upload was not started
+                if (this._uploadThread != null)
+                    this._uploadThread.Join();
+                else
+                    IsUploadFailed = true;
 
                 // Wait progress bar to be done
                 while (this._gensysProcess != DeviceProcess.Free)
@@ -4953,7 +4965,7 @@ namespace DravoVio.Device.GensysCompactV1
         private int ExecuteUpdater()
         {
             //Get upadter exe path
-            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             path += "\\" + "Updater.exe";
 
             //launch exe with hw type in range and version
@@ -5039,6 +5051,11 @@ namespace DravoVio.Device.GensysCompactV1
         {
             // Only for Scada one
             // add new values to string : lecture du device sur le réseau
+            // A tick that finds another request in progress is skipped
+            if (this._gensysProcess != DeviceProcess.Free)
+            {
+                return;
+            }
             List<LVariableIF> lDownloadValues = this.DownloadDataValues(this._pageScadaLogger);
 
             if (lDownloadValues == null)
