@@ -352,6 +352,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         private void CmdReset_NB_DEM_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact device = DataContext as LDeviceGensysCompact;
+            if (device == null || device.bloc_device) return;
             if (device != null)
             {
                 if (!device.bloc_device)
@@ -362,8 +363,6 @@ namespace DravoVio.Device.GensysCompactV1.View
             // A fixed pause gives the read time to fill the register before its value is used. The
             // code does not check that the read actually finished.
             Thread.Sleep(100);
-            // This runs even when the earlier read was skipped because bloc_device is set, so it
-            // can work on an old value. When device is null, this line throws.
             int oldValue = Convert.ToUInt16(device.Data["D1_RESET_MAINTENANCE_METER"].Value);
             // The OR only adds the start-counter bit. Bits already set in the register stay set.
             int newValue = oldValue | 1024;
@@ -379,6 +378,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         private void CmdReset_GEN_LSB_HOUR_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact device = DataContext as LDeviceGensysCompact;
+            if (device == null || device.bloc_device) return;
             if (device != null)
             {
                 if (!device.bloc_device)
@@ -400,6 +400,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         private void CmdReset_BUS_LSB_KVARH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact device = DataContext as LDeviceGensysCompact;
+            if (device == null || device.bloc_device) return;
             if (device != null)
             {
                 if (!device.bloc_device)
@@ -421,6 +422,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         private void CmdReset_BUS_LSB_KWH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact device = DataContext as LDeviceGensysCompact;
+            if (device == null || device.bloc_device) return;
             if (device != null)
             {
                 if (!device.bloc_device)
@@ -442,6 +444,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         private void CmdReset_GEN_LSB_KVARH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact device = DataContext as LDeviceGensysCompact;
+            if (device == null || device.bloc_device) return;
             if (device != null)
             {
                 if (!device.bloc_device)
@@ -463,6 +466,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         private void CmdReset_GEN_LSB_KWH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact device = DataContext as LDeviceGensysCompact;
+            if (device == null || device.bloc_device) return;
             if (device != null)
             {
                 if (!device.bloc_device)
