@@ -48,8 +48,8 @@ namespace DravoVio.Device.GensysCompactV1.View
         private LDeviceGensysCompact dev;
         private void EngineMeterVW_Loaded(object sender, RoutedEventArgs e)
         {
-            // The as-cast gives null for any other DataContext type. In that case dev.DownloadData
-            // on the next line throws before the null check further down is reached.
+            // The as-cast gives null for any other DataContext type. In that case no selector
+            // values are downloaded and the plain controls are shown.
             dev = DataContext as LDeviceGensysCompact;
 
             Int32 i_mesure = 0;
@@ -59,7 +59,7 @@ namespace DravoVio.Device.GensysCompactV1.View
             // Both selector values come back in one call, in request order: the oil pressure
             // source first, then the water temperature source. The else branch reads them by index
             // on that assumption.
-            lstData = dev.DownloadDataValues(new List<string>() { "D1_OIL_PRESSURE_SELECT", "D1_WATER_TEMP_SELECT" });
+            lstData = dev != null ? dev.DownloadDataValues(new List<string>() { "D1_OIL_PRESSURE_SELECT", "D1_WATER_TEMP_SELECT" }) : null;
 
             // With no selector values, the page falls back to the plain D1_OIL_PRESS and
             // D1_WATER_PRESS controls and collapses every per-source control. The default cases of
