@@ -69,25 +69,24 @@ namespace DravoVio.Device.GensysCompactV1.View
             }
         }
         /// <summary>
-        /// Builds a new list on every call; "V02250" appears twice, so it is requested twice per
-        /// poll.
+        /// Builds a new list on every call.
         /// </summary>
         public static List<string> PageVars
         {
             get
             {
                 return new List<string>() { "V00050","V00051","V00052","V00073","V02253","V02255","V02250",
-                "V2033","V2034","V2035","V2036","V02250","V2038","V2040"};
+                "V2033","V2034","V2035","V2036","V2037","V2038","V2040"};
             }
         }
 
         private static List<string> _page1 = new List<string>() { "V00050", "V00051", "V00052", "V00073" };
 
         /// <summary>
-        /// Also lists "V02250" twice, so the printed table shows that row twice.
+        /// Keys printed under the excitation control title.
         /// </summary>
         private static List<string> _page2 = new List<string>() {  "V02253", "V02255", "V02250",
-                "V2033","V2034","V2035","V2036","V02250","V2038","V2040"
+                "V2033","V2034","V2035","V2036","V2037","V2038","V2040"
         };
 
         /// <summary>
