@@ -56,8 +56,8 @@ namespace DravoVio.Device.GensysCompactV1.View
         /// </summary>
         void GenNomKVARVW_Loaded(object sender, RoutedEventArgs e)
         {
-            // The DataContext is cast without a null check, so dev may be null here and the
-            // DownloadDataValues call below runs before the null check that guards the timer.
+            // The DataContext may not be a Gensys device, so dev may be null here; the download
+            // below and the timer are then skipped.
             dev = this.DataContext as LDeviceGensysCompact;
 
             // Dynamic Grid
@@ -67,7 +67,7 @@ namespace DravoVio.Device.GensysCompactV1.View
             // Defaults to 32 generators when the controller returns nothing for D1_NB_GROUP.
             int gen_num = 32;
             System.Collections.Generic.List<LVariableIF> vars = new System.Collections.Generic.List<LVariableIF>();
-            vars = dev.DownloadDataValues(new System.Collections.Generic.List<String>() { "D1_NB_GROUP" });
+            vars = dev != null ? dev.DownloadDataValues(new System.Collections.Generic.List<String>() { "D1_NB_GROUP" }) : null;
 
             if (vars == null || vars.Count==0)
                 gen_num = 32;
