@@ -21,7 +21,7 @@ namespace DravoVio.Device.GensysCompactV1.View {
             Double curValue;
             
             // The new instance is replaced at once; a null from the cast raises
-            // NullReferenceException, which is not caught here.
+            // NullReferenceException, which is caught below.
             LVarParameter v = new LVarParameter();
             try {
                 v = values[0] as LVarParameter;
@@ -29,7 +29,7 @@ namespace DravoVio.Device.GensysCompactV1.View {
                 min = v.Min;
                 accuracy = v.AccuracyValue;
                 curValue = System.Convert.ToDouble(v.Value);
-            } catch (InvalidCastException) {
+            } catch (Exception) {
                 return "...";
             }
 
@@ -87,7 +87,7 @@ namespace DravoVio.Device.GensysCompactV1.View {
                 Double min = v.Min;
                 int accuracy = v.AccuracyValue;
                 curValue = System.Convert.ToDouble(v.Value);
-            } catch (InvalidCastException) {
+            } catch (Exception) {
                 return "...";
             }
             
@@ -142,15 +142,15 @@ namespace DravoVio.Device.GensysCompactV1.View {
                 // gives 123.
                 if (accuracy_b != 0) {
                     int powAccu = ((int)Math.Pow(10, accuracy_b));
-                    u16Low = System.Convert.ToDouble(u16Low * powAccu);
+                    u16Low = Math.Round(u16Low * powAccu);
                 }
 
                 if (accuracy_a != 0) {
                     int powAccu = ((int)Math.Pow(10, accuracy_a));
-                    u16High = System.Convert.ToDouble(u16High * powAccu);
+                    u16High = Math.Round(u16High * powAccu);
                 }
 
-                // uint.Parse fails on fractions or negatives, and any failure shows "...".
+                // uint.Parse fails on negatives, and any failure shows "...".
                 // Example: high 1, low 2 gives 65538.
                 value = (uint.Parse(u16High.ToString()) << 16) | (uint.Parse(u16Low.ToString()));
                                                             
