@@ -146,9 +146,9 @@ namespace DravoVio.Device.GensysCompactV1.View
                 this.SL_geninom.IsEnabled = true;
                 this.CB_shortcircuit.IsEnabled = true;
 
-                // The K/C/alpha/Is controls stay disabled here even when the page is enabled. Only
-                // CurveType_SelectionChanged turns them on, when the custom curve (6) is picked.
-                SetEnablePage(false);
+                // The K/C/alpha/Is controls are enabled here only when the custom curve (6) is the
+                // current curve type; CurveType_SelectionChanged also toggles them.
+                SetEnablePage(_device != null && _device.ShortCircuitCurveType == 6);
 
                 this.NUD_tmsshort.IsEnabled = true;
                 this.SL_tmsshort.IsEnabled = true;
