@@ -103,10 +103,12 @@ namespace DravoVio.Device.GensysCompactV2.View
         {
             LDeviceGensysCompact dev = DataContext as LDeviceGensysCompact;
 
-            if (dev != null && !dev.bloc_device)
+            if (dev == null || dev.bloc_device)
             {
-                dev.DownloadData(LCommType.SCADA_ONE, ResetMaintenanceMeterVar2);
+                return;
             }
+
+            dev.DownloadData(LCommType.SCADA_ONE, ResetMaintenanceMeterVar2);
 
             // Each 100 ms sleep blocks the UI thread and spaces the Modbus transactions: read the
             // reset register, enable write mode, set the bit, then restore read mode.
