@@ -359,6 +359,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         private void CmdReset_NB_DEM_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact gen = this.DataContext as LDeviceGensysCompact;
+            if (gen == null || gen.bloc_device) return;
             if (gen != null && !gen.bloc_device)
             {
                 gen.DownloadData(LCommType.SCADA_ONE,ResetMaintenanceMeterVar);
@@ -368,9 +369,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             Thread.Sleep(100);
 
             // The sequence is: set the read/write flag to 1, write the reset bit, then set the
-            // flag back to 0. Reordering or dropping the final step leaves the flag at 1. These
-            // writes run even when the download above was skipped because the device is blocked,
-            // and gen is dereferenced without the null check used above.
+            // flag back to 0. Reordering or dropping the final step leaves the flag at 1.
             gen.Data["D1_MODBUS_READ_OR_WRITE"].Value = 1;
             gen.UploadData(LCommType.WRITECONFIG, modbusRead);
 
@@ -402,6 +401,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         private void CmdReset_GEN_LSB_HOUR_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact gen = this.DataContext as LDeviceGensysCompact;
+            if (gen == null || gen.bloc_device) return;
             if (gen != null && !gen.bloc_device)
             {
                 gen.DownloadData(LCommType.SCADA_ONE, ResetMaintenanceMeterVar);
@@ -430,6 +430,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         private void CmdReset_BUS_LSB_KVARH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact gen = this.DataContext as LDeviceGensysCompact;
+            if (gen == null || gen.bloc_device) return;
             if (gen != null && !gen.bloc_device)
             {
                 gen.DownloadData(LCommType.SCADA_ONE, ResetMaintenanceMeterVar);
@@ -458,6 +459,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         private void CmdReset_BUS_LSB_KWH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact gen = this.DataContext as LDeviceGensysCompact;
+            if (gen == null || gen.bloc_device) return;
             if (gen != null && !gen.bloc_device)
             {
                 gen.DownloadData(LCommType.SCADA_ONE, ResetMaintenanceMeterVar);
@@ -486,6 +488,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         private void CmdReset_GEN_LSB_KVARH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact gen = this.DataContext as LDeviceGensysCompact;
+            if (gen == null || gen.bloc_device) return;
             if (gen != null && !gen.bloc_device)
             {
                 gen.DownloadData(LCommType.SCADA_ONE, ResetMaintenanceMeterVar);
@@ -514,6 +517,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         private void CmdReset_GEN_LSB_KWH_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact gen = this.DataContext as LDeviceGensysCompact;
+            if (gen == null || gen.bloc_device) return;
             if (gen != null && !gen.bloc_device)
             {
                 gen.DownloadData(LCommType.SCADA_ONE, ResetMaintenanceMeterVar);
@@ -542,6 +546,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         private void CmdReset_D1_GEN_LSB_H_DISASTER_MODE_Click(object sender, EventArgs e)
         {
             LDeviceGensysCompact gen = this.DataContext as LDeviceGensysCompact;
+            if (gen == null || gen.bloc_device) return;
             if (gen != null && !gen.bloc_device)
             {
                 // The disaster-mode counter uses the second reset register. The read, the modify
