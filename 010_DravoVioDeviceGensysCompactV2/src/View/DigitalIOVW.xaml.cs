@@ -36,9 +36,11 @@ namespace DravoVio.Device.GensysCompactV2.View
             Grid gridINPUT = new Grid();
             Grid gridOUPUT = new Grid();
 
-            // The view is expected to have a LDeviceGensysCompact as its DataContext; the calls
-            // below use dev before the null check further down.
+            // The view is expected to have a LDeviceGensysCompact as its DataContext; without one
+            // there is nothing to load.
             dev = this.DataContext as LDeviceGensysCompact;
+            if (dev == null)
+                return;
 
             int IN_1 = 0;
             int IN_2 = 0;
