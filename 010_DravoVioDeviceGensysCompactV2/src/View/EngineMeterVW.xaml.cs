@@ -24,6 +24,7 @@ namespace DravoVio.Device.GensysCompactV2.View
         {
             
             dev = this.DataContext as LDeviceGensysCompact;
+            if (dev == null) return;
 
             int oilselect = 0;
             int watertempselect = 0;
@@ -150,8 +151,8 @@ namespace DravoVio.Device.GensysCompactV2.View
 
             // Pause before reading dev.Data below.
             System.Threading.Thread.Sleep(50);
-            // dev is used here before the null check further down, so a DataContext that is not an
-            // LDeviceGensysCompact fails at this point.
+            // dev is not null here, since the handler returns early when the DataContext is not an
+            // LDeviceGensysCompact.
             if (dev.IsPrime)
             {
                 // Row 5 is collapsed to zero height unless a prime device is in load/unload mode
