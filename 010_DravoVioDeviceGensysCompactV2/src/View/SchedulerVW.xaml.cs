@@ -29,9 +29,9 @@ namespace DravoVio.Device.GensysCompactV2.View
         /// </summary>
         private int lastDisplayedRow = 2;
         /// <summary>
-        /// Each of these holds the trigger type last applied to its row. They start at -1, which no
-        /// trigger type matches, so the first selection after construction is always handled as a
-        /// change: it clears the date and period fields and resets PARAM1 and PARAM2.
+        /// Each of these holds the trigger type last applied to its row. They start at -1, and the
+        /// first selection after construction only records the stored type, so the stored PARAM1
+        /// and PARAM2 are kept.
         /// </summary>
         private int TriggerType1_oldValue = -1;
         private int TriggerType2_oldValue = -1;
@@ -215,7 +215,7 @@ namespace DravoVio.Device.GensysCompactV2.View
                 // This reads the duration text as hours in the high 16 bits and minutes in the low
                 // bits. The result is only compared with zero, so it is zero only when both parts
                 // are zero; "0:05" counts as a set duration.
-                duration = (((Convert.ToUInt32(split[0])) << 16) + Convert.ToUInt16(split[1]));
+                duration = (((Convert.ToUInt32(split[0])) << 16) + (split.Length > 1 ? Convert.ToUInt16(split[1]) : (ushort)0));
 
                 // Scanning stops at the first event that has function Disabled, PARAM2 of 0 or a
                 // zero duration. Rows after it keep whatever visibility they already had.
@@ -764,6 +764,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT1_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT1_PARAM1"].Value);
             int D1_SCHEDUL_EVENT1_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT1_PARAM2"].Value);
 
+            if (TriggerType1_oldValue == -1) TriggerType1_oldValue = TriggerType_newValue;
             if (TriggerType1_oldValue != TriggerType_newValue)
             {
                 // A new trigger type invalidates PARAM1. A date and a period-plus-day share this
@@ -838,6 +839,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT2_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT2_PARAM1"].Value);
             int D1_SCHEDUL_EVENT2_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT2_PARAM2"].Value);
             
+            if (TriggerType2_oldValue == -1) TriggerType2_oldValue = TriggerType_newValue;
             if (TriggerType2_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT2_PARAM1 = 0;
@@ -894,6 +896,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT3_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT3_PARAM1"].Value);
             int D1_SCHEDUL_EVENT3_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT3_PARAM2"].Value);
 
+            if (TriggerType3_oldValue == -1) TriggerType3_oldValue = TriggerType_newValue;
             if (TriggerType3_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT3_PARAM1 = 0;
@@ -950,6 +953,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT4_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT4_PARAM1"].Value);
             int D1_SCHEDUL_EVENT4_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT4_PARAM2"].Value);
 
+            if (TriggerType4_oldValue == -1) TriggerType4_oldValue = TriggerType_newValue;
             if (TriggerType4_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT4_PARAM1 = 0;
@@ -1006,6 +1010,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT5_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT5_PARAM1"].Value);
             int D1_SCHEDUL_EVENT5_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT5_PARAM2"].Value);
 
+            if (TriggerType5_oldValue == -1) TriggerType5_oldValue = TriggerType_newValue;
             if (TriggerType5_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT5_PARAM1 = 0;
@@ -1062,6 +1067,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT6_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT6_PARAM1"].Value);
             int D1_SCHEDUL_EVENT6_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT6_PARAM2"].Value);
 
+            if (TriggerType6_oldValue == -1) TriggerType6_oldValue = TriggerType_newValue;
             if (TriggerType6_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT6_PARAM1 = 0;
@@ -1118,6 +1124,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT7_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT7_PARAM1"].Value);
             int D1_SCHEDUL_EVENT7_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT7_PARAM2"].Value);
 
+            if (TriggerType7_oldValue == -1) TriggerType7_oldValue = TriggerType_newValue;
             if (TriggerType7_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT7_PARAM1 = 0;
@@ -1174,6 +1181,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT8_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT8_PARAM1"].Value);
             int D1_SCHEDUL_EVENT8_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT8_PARAM2"].Value);
 
+            if (TriggerType8_oldValue == -1) TriggerType8_oldValue = TriggerType_newValue;
             if (TriggerType8_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT8_PARAM1 = 0;
@@ -1230,6 +1238,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT9_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT9_PARAM1"].Value);
             int D1_SCHEDUL_EVENT9_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT9_PARAM2"].Value);
 
+            if (TriggerType9_oldValue == -1) TriggerType9_oldValue = TriggerType_newValue;
             if (TriggerType9_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT9_PARAM1 = 0;
@@ -1286,6 +1295,7 @@ namespace DravoVio.Device.GensysCompactV2.View
             int D1_SCHEDUL_EVENT10_PARAM1 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT10_PARAM1"].Value);
             int D1_SCHEDUL_EVENT10_PARAM2 = Convert.ToInt16(device.Data["D1_SCHEDUL_EVENT10_PARAM2"].Value);
 
+            if (TriggerType10_oldValue == -1) TriggerType10_oldValue = TriggerType_newValue;
             if (TriggerType10_oldValue != TriggerType_newValue)
             {
                 D1_SCHEDUL_EVENT10_PARAM1 = 0;
