@@ -87,6 +87,17 @@ namespace DravoVio.Device.GensysCompactV2.View
                 Binding btip = new Binding("Data[" + p.Name + "].Num");
                 Binding bdecplace = new Binding("Data[" + p.Name + "].Accuracy.Place");
 
+                for (int i = varGrid.Children.Count - 1; i >= 0; i--)
+                {
+                    LNumericUpDown old = varGrid.Children[i] as LNumericUpDown;
+                    if (old != null && old.Name == "Nud_ValueParam")
+                    {
+                        old.ValueChanged -= new RoutedPropertyChangedEventHandler<double>(NUD_ValueChanged);
+                        BindingOperations.ClearAllBindings(old);
+                        varGrid.Children.RemoveAt(i);
+                    }
+                }
+
                 LNumericUpDown nud = new LNumericUpDown();
                 nud.SetBinding(LNumericUpDown.ValueProperty, bvalue);
                 nud.SetBinding(LNumericUpDown.MinimumProperty, bmin);
