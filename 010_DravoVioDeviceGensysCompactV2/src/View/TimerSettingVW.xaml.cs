@@ -217,14 +217,17 @@ namespace DravoVio.Device.GensysCompactV2.View
 
                 // Collapsed controls leave an Auto row empty. Here the heights of start grid rows
                 // 2 and 3 (preheat and warm-up) and stop grid row 1 are forced to 0. The other
-                // branch never restores these heights, so if the mode changes while the view is
-                // open, those rows stay at zero height.
+                // branch sets these heights back to Auto.
                 this.StartSequenceTimers_Grid.RowDefinitions[2].Height = new GridLength(0);
                 this.StartSequenceTimers_Grid.RowDefinitions[3].Height = new GridLength(0);
                 this.StopSequenceTimers_Grid.RowDefinitions[1].Height = new GridLength(0);
             }
             else
             {
+                this.StartSequenceTimers_Grid.RowDefinitions[2].Height = GridLength.Auto;
+                this.StartSequenceTimers_Grid.RowDefinitions[3].Height = GridLength.Auto;
+                this.StopSequenceTimers_Grid.RowDefinitions[1].Height = GridLength.Auto;
+
                 LBL_TPS_MIN_PREDEM.Visibility = Visibility.Visible;
                 LUPDOWN_TPS_MIN_PREDEM.Visibility = Visibility.Visible;
                 UDSP_TPS_MIN_PREDEM.Visibility = Visibility.Visible;
