@@ -536,7 +536,7 @@ namespace DravoVio.Device.MasterCompact
                 {
                     v = _vars[Name] as LVarParameter;
 
-                    if (!_mods.ContainsKey(Name) || !Name.StartsWith("T", StringComparison.Ordinal) || !Name.StartsWith("O", StringComparison.Ordinal))
+                    if (!_mods.ContainsKey(Name) || (!Name.StartsWith("T", StringComparison.Ordinal) && !Name.StartsWith("O", StringComparison.Ordinal)))
                     {
                         string accuracyatt = node.GetAttribute("Accuracy");
                         if (accuracyatt.Length > 0 && Constant != null)
