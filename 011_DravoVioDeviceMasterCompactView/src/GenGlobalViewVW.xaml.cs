@@ -31,6 +31,10 @@ namespace DravoVio.Device.MasterCompact.View
         void GenGlobalViewVW_Loaded(object sender, RoutedEventArgs e)
         {
             dev = DataContext as LDeviceGensysCompact;
+            if (dev == null)
+            {
+                return;
+            }
             int iDisplayMode = 2;
             List<LVariableIF> lVarToFind = new List<LVariableIF>();
             // Reads the three values live from the device; only the first result, the schema, is
