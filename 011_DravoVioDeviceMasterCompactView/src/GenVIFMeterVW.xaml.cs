@@ -150,6 +150,10 @@ namespace DravoVio.Device.MasterCompact.View
             // Loaded can fire again when the view is re-added to the visual tree, so this handler
             // reruns the schema download and builds a fresh timer.
             dev = this.DataContext as LDeviceGensysCompact;
+            if (dev == null)
+            {
+                return;
+            }
             // The wiring scheme is read from the device before choosing which phases to show, so
             // the layout matches the current setting and not a cached one.
             dev.DownloadDataCurrentValues("D1_VOLTAGE_SCHEMA");
