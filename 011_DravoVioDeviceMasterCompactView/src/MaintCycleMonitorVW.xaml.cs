@@ -25,24 +25,23 @@ namespace DravoVio.Device.MasterCompact.View
 
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // values[3] is read further down, so with exactly three values the cast fails and is
-            // swallowed, and the later concatenation throws.
+            // values[3] holds the unit and may be absent, in which case no unit is appended.
             if (values == null || values.Length < 3)
                 return Binding.DoNothing;
             try
             {
-                // ToInt16 throws for values outside -32768..32767; that exception is swallowed and
-                // the fields keep their previous values.
-                MeterValue = System.Convert.ToInt16(values[0]);
-                CycleValue = System.Convert.ToInt16(values[1]);
-                // The fields belong to the converter instance, so after a failed conversion the
-                // result is built from the last successful call.
+                // A value that cannot be converted produces no result.
+                MeterValue = System.Convert.ToInt32(values[0]);
+                CycleValue = System.Convert.ToInt32(values[1]);
+                // The fields belong to the converter instance; a failed conversion returns
+                // UnsetValue instead of reusing them.
                 ConnState = System.Convert.ToBoolean(values[2]);
 
-                Unit = (string)values[3];
+                Unit = values.Length > 3 ? System.Convert.ToString(values[3]) : "";
             }
             catch (Exception)
             {
+                return DependencyProperty.UnsetValue;
             }
 
 
@@ -56,7 +55,7 @@ namespace DravoVio.Device.MasterCompact.View
 
                 // Meter value followed directly by the unit with no space, for example 120 and "h"
                 // give "120h".
-                return System.Convert.ToString(MeterValue) +values[3];
+                return System.Convert.ToString(MeterValue) + Unit;
 
             }
             else
@@ -66,7 +65,7 @@ namespace DravoVio.Device.MasterCompact.View
                 if(CycleValue == 0)
                     return "Off";
                 // - выдаёт корректную суммарную информацию
-                return System.Convert.ToString(CycleValue) + values[3];
+                return System.Convert.ToString(CycleValue) + Unit;
 
 
             }
