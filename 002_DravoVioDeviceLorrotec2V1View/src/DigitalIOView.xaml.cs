@@ -58,7 +58,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             List<LVariableIF> V_CAN = new List<LVariableIF>();
             // The order of these names matters: index 0 is the configuration type, 1 to 4 are the
             // module input counts and 5 to 8 the module output counts, as read below.
-            V_CAN = dev.DownloadDataValues(new List<string>() { "D1_CANOPEN_CONFIG_TYPE", "D1_MOD01_NB_DIGITAL_INPUT", "D1_MOD02_NB_DIGITAL_INPUT", "D1_MOD03_NB_DIGITAL_INPUT", "D1_MOD04_NB_DIGITAL_INPUT", "D1_MOD01_NB_DIGITAL_OUTPUT", "D1_MOD02_NB_DIGITAL_OUTPUT", "D1_MOD03_NB_DIGITAL_OUTPUT", "D1_MOD04_NB_DIGITAL_OUTPUT" });
+            V_CAN = dev == null ? null : dev.DownloadDataValues(new List<string>() { "D1_CANOPEN_CONFIG_TYPE", "D1_MOD01_NB_DIGITAL_INPUT", "D1_MOD02_NB_DIGITAL_INPUT", "D1_MOD03_NB_DIGITAL_INPUT", "D1_MOD04_NB_DIGITAL_INPUT", "D1_MOD01_NB_DIGITAL_OUTPUT", "D1_MOD02_NB_DIGITAL_OUTPUT", "D1_MOD03_NB_DIGITAL_OUTPUT", "D1_MOD04_NB_DIGITAL_OUTPUT" });
             if (V_CAN == null || V_CAN.Count == 0)
             {
                 config_can = 3;
@@ -182,8 +182,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
                     break;
             }
 
-            // The polling timer starts only with a device; dev is dereferenced above, so a null
-            // DataContext fails before reaching here.
+            // The polling timer starts only with a device.
             if (dev != null)
             {
                 InitScadaTimer();
