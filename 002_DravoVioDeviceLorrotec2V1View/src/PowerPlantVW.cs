@@ -52,8 +52,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 			CreateGridAndHeader(DynGrid);
 			int NbOfGE = 32;
 			List<LVariableIF> vars = new List<LVariableIF>();
-			// dev is dereferenced here before the null check below, so a view without an
-			// LDeviceLorrotec2 context throws on load.
+			if (dev == null) return;
 			vars = dev.DownloadDataValues(new List<string> { "D1_NB_GROUP" });
 			if (vars == null || vars.Count == 0)
 			{
