@@ -640,11 +640,13 @@ namespace DravoVio.Comm
 
                 if (HstEntry != null)
                 {
-                    // When a name resolves to several addresses, the last one in the list is kept.
+                    // When a name resolves to several addresses, the last IPv4 one is kept, since
+                    // the sockets are InterNetwork only.
                     foreach (IPAddress IpTemp in HstEntry.AddressList)
                     {
 
-                        IpAdd = IpTemp.ToString();
+                        if (IpTemp.AddressFamily == AddressFamily.InterNetwork)
+                            IpAdd = IpTemp.ToString();
                     }
                 }
             }
