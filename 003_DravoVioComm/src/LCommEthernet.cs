@@ -435,6 +435,7 @@ namespace DravoVio.Comm
 
             int readSize = 0;
             int n = 0;
+            Decoder decoder = Encoding.UTF8.GetDecoder();
             do
             {
                 if ((resStream != null) && (resStream.CanRead))
@@ -461,9 +462,11 @@ namespace DravoVio.Comm
                         // discards the response.
                         this.RecvProgress = (byte)((readSize * 100) / contentSize);
                     }
-                    // Bytes are decoded chunk by chunk, so a multi-byte UTF-8 character split
-                    // across two chunks is not decoded as one character.
-                    Http.HttpRespond += Encoding.UTF8.GetString(buff, 0, n);
+                    // One decoder reads all chunks, so a multi-byte UTF-8 character split across
+                    // two chunks is decoded as one character.
+                    char[] chars = new char[decoder.GetCharCount(buff, 0, n)];
+                    decoder.GetChars(buff, 0, n, chars, 0);
+                    Http.HttpRespond += new string(chars);
                 }
                 // An abort requested from another thread through SetTransactionAbort is checked
                 // after every 1024-byte chunk.
