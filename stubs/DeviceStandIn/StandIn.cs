@@ -163,8 +163,8 @@ namespace DeviceStandIn
                 return new HttpReply(400, "Bad Request", null);
             }
 
-            // Parts: "--B", header lines (CRLF or LF), an empty line, the data, then "\r\n--B..."
-            // or the end of the body: the closing boundary may be missing.
+            // Parts: "--B", header lines (CRLF or LF), an empty line, the data, then "\r\n--B...";
+            // as for a server's parser, a body without the closing "\r\n--B--" is refused.
             string delimiter = "--" + boundary.Groups[1].Value;
             HttpReply reply = new HttpReply(400, "Bad Request", null);
             int at = text.IndexOf(delimiter, StringComparison.Ordinal);
@@ -177,13 +177,16 @@ namespace DeviceStandIn
                 }
                 int start = blank.Index + blank.Length;
                 int next = text.IndexOf("\r\n" + delimiter, start, StringComparison.Ordinal);
-                int stop = next >= 0 ? next : (text.EndsWith("\r\n") ? text.Length - 2 : text.Length);
+                if (next < 0)
+                {
+                    return new HttpReply(400, "Bad Request", null);
+                }
                 Match name = Regex.Match(text.Substring(at, start - at), "filename=\"([^\"]*)\"");
                 if (name.Success)
                 {
-                    reply = Device.Upload(path, name.Groups[1].Value, body.AsSpan(start, stop - start).ToArray());
+                    reply = Device.Upload(path, name.Groups[1].Value, body.AsSpan(start, next - start).ToArray());
                 }
-                at = next >= 0 ? next + 2 : -1;
+                at = next + 2;
             }
             return reply;
         }

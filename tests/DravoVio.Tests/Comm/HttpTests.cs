@@ -74,7 +74,7 @@ namespace DravoVio.Tests.Comm
         }
 
         [Fact]
-        public void LCommEthernet_UploadWithoutClosingBoundaryStoresFile()
+        public void LCommEthernet_UploadStoresFile()
         {
             LCommEthernet ether = Http("/s300.htm");
             ether.Http.HttpPathFile = TempFile("LastUpload.txt", "V01000\t5\r\n");
