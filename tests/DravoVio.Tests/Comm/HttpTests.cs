@@ -98,6 +98,21 @@ namespace DravoVio.Tests.Comm
             Assert.Equal(new string('x', 3000), result);
         }
 
+        // "\u00b0" is two bytes in UTF-8, here split across the first two 1024-byte reads.
+        [Fact]
+        public void LCommWeb_GetKeepsUtf8Text()
+        {
+            string text = new string('x', 1023) + "\u00b0C";
+            Device.Files["A51_File.txt"] = Encoding.UTF8.GetBytes(text);
+            LCommWeb web = new LCommWeb();
+            string result = null;
+            web.Completed += content => result = content;
+
+            web.Get("http://" + Host + ":" + StandIn.ServeHttp() + "/A51_File.txt");
+
+            Assert.Equal(text, result);
+        }
+
         [Fact]
         public void LCommWeb_GetMissingFileFails()
         {
