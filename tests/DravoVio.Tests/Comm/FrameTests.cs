@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using DravoVio.Comm;
 using Xunit;
@@ -63,6 +65,26 @@ namespace DravoVio.Tests.Comm
             Assert.True(WaitFor(() => ether.GetConnState() == LCommEthernet.ConnState.Received));
             Assert.Equal(size, ether.RecvLen);
             Assert.Equal(data, ether.RecvBuf);
+        }
+
+        [Fact]
+        public void LCommEthernet_CloseConnectClosesTcpLink()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            LCommEthernet ether = new LCommEthernet { NetwordType = 2 };
+            ether.Info.RemoteName = Host;
+            ether.Info.RemotePort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Assert.True(ether.OpenConnect());
+            using (TcpClient peer = listener.AcceptTcpClient())
+            {
+                peer.ReceiveTimeout = 5000;
+
+                ether.CloseConnect();
+
+                Assert.Equal(0, peer.GetStream().Read(new byte[1], 0, 1));
+            }
+            listener.Stop();
         }
 
         [Fact]
