@@ -446,7 +446,7 @@ namespace DravoVio.Device.AMF
                     var = _vars[varname] as LVarParameter;
                      //We update all the variables that are not related to Input or Output variables Constants, those which contains test about writing strings 
                     
-                    if (!_mods.ContainsKey(varname) || (!varname.StartsWith("T", StringComparison.Ordinal) || !varname.StartsWith("O", StringComparison.Ordinal)))
+                    if (!_mods.ContainsKey(varname) || (!varname.StartsWith("T", StringComparison.Ordinal) && !varname.StartsWith("O", StringComparison.Ordinal)))
                         
                     {
                         string tmp;
