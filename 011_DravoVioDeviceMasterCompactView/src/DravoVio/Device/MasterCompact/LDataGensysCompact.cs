@@ -515,7 +515,7 @@ namespace DravoVio.Device.MasterCompact
                 Trace.WriteLine("error:" + e.Message);
             }
 
-            xmlStream.Close();
+            xmlStream?.Close();
             
             List<string> listNameFromFile = new List<string>();
 
