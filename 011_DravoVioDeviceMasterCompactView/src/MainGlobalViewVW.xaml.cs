@@ -39,6 +39,7 @@ namespace DravoVio.Device.MasterCompact.View
         private void MainGlobalViewVW_Loaded(object source, RoutedEventArgs e)
         {
             dev = this.DataContext as LDeviceGensysCompact;
+            if (dev == null) return;
             int voltSchema = 2;
             List<LVariableIF> ll = new List<LVariableIF>();
             ll = dev.DownloadDataValues(new List<string>() { "D1_VOLTAGE_SCHEMA" });
