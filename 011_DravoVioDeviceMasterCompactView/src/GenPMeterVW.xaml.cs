@@ -86,6 +86,7 @@ namespace DravoVio.Device.MasterCompact.View
         {
             //truyền dev
             dev = this.DataContext as LDeviceGensysCompact;
+            if (dev == null) return;
 
             //lấy system schema
             dev.DownloadDataCurrentValues("D1_VOLTAGE_SCHEMA");      
