@@ -27,6 +27,7 @@ namespace DravoVio.Device.MasterCompact.View
          private void MainVIFMeterVW_Loaded(object sender, RoutedEventArgs e)
         {
             dev = this.DataContext as LDeviceGensysCompact;
+            if (dev == null) return;
             // The voltage schema is downloaded first, so the switch below reads the current value
             // of local_D1_VOLTAGE_SCHEMA.
             dev.DownloadDataCurrentValues("D1_VOLTAGE_SCHEMA");
