@@ -28,6 +28,7 @@ namespace DravoVio.Device.AMF.View
 		{
 			// Pointer sur la structure data du device en cours
 			dev = this.DataContext as LDeviceGensysCompact;
+			if(dev == null) return;
 
 			// Affichage différents si AMF
 			if(dev.IsAMF)
