@@ -151,6 +151,13 @@ namespace DravoVio.Tests.AMF
             Assert.Equal(function.Label, _data["D1_INPUT3"].Label);
             Assert.Equal("Réseau kW", ((LVarParameter)_data["D1_BUS_KW"]).Display);
         }
+
+        // A version with no embedded definition file: the load error is traced, not thrown.
+        [Fact]
+        public void UpdateVersioning_VersionWithoutFile()
+        {
+            Assert.Null(Record.Exception(() => _data.UpdateVersioning("v9.99")));
+        }
     }
 }
 
