@@ -161,6 +161,10 @@ namespace DravoVio.Device.GensysCompactV2.View
                 {
                     EngineMeter_Grid.RowDefinitions[5].Height = new System.Windows.GridLength(0);
                 }
+                else
+                {
+                    EngineMeter_Grid.RowDefinitions[5].Height = System.Windows.GridLength.Auto;
+                }
             }
             else if (dev.IsMains)
             {
