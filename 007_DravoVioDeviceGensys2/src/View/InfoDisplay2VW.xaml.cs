@@ -45,11 +45,11 @@ namespace DravoVio.Device.Gensys2.View
             {
                 List<string> PageVarVals = new List<string>();
                 var PageVars = GetPageVars(ref PageVarVals);
-                // Bounded by the value count, because a slot whose value fails conversion adds no
-                // entry to PageVarVals.
+                // A slot whose value fails conversion holds null in PageVarVals and is not bound.
                 for (int i = 0; i < PageVarVals.Count; i++)
                 {
-                    SetVarBinding(PageVars[i], PageVarVals[i]);
+                    if (PageVarVals[i] != null)
+                        SetVarBinding(PageVars[i], PageVarVals[i]);
                 }
 
                 // A new timer is created on every Loaded; Unloaded only disables the current one.
@@ -163,11 +163,13 @@ namespace DravoVio.Device.Gensys2.View
 
                 try
                 {
-                    // Convert.ToUInt16 throws outside 0..65535; that slot is then skipped.
+                    // Convert.ToUInt16 throws outside 0..65535; that slot then holds null, so later
+                    // slots keep their index.
                     lValue.Add(string.Format("V{0:D4}", Convert.ToUInt16(dev.Data[sPageVar].Value)));
                 }
                 catch (Exception)
                 {
+                    lValue.Add(null);
                 }
             }
             return PageVars;
