@@ -39,10 +39,11 @@ namespace DravoVio.Device.Gensys2.View
             {
                 List<string> diplaYs = new List<string>();
                 List<string> varNames = GetPageVars(ref diplaYs);
-                // Bounded by the display list, because failed slots are missing from it.
+                // A failed slot holds null in the display list and is not bound.
                 for (int i = 0; i < diplaYs.Count; i++)
                 {
-                    SetVarBinding(varNames[i], diplaYs[i]);
+                    if (null != diplaYs[i])
+                        SetVarBinding(varNames[i], diplaYs[i]);
                 }               
                 InitScadaTimer();
             }           
@@ -134,8 +135,7 @@ namespace DravoVio.Device.Gensys2.View
         }
         /// <summary>
         /// Returns the ten slot names and fills lValue with the variable each slot points to. A
-        /// slot whose value fails to convert is dropped from lValue only, so lValue can be shorter
-        /// than the returned list.
+        /// slot whose value fails to convert holds null in lValue, so both lists keep one index.
         /// </summary>
         private List<string> GetPageVars(ref List<string> lValue)
         {
@@ -152,7 +152,7 @@ namespace DravoVio.Device.Gensys2.View
                 }
                 catch (Exception)
                 {
-                    continue;
+                    lValue.Add(null);
                 }           
             }
             return lVarName;
