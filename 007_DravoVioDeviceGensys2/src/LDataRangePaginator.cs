@@ -70,7 +70,7 @@ namespace DravoVio.Device.Gensys2
             FormattedText ft = GetFormattedText("A");
 
             //compute how many rows can a page hold
-            rowsPerPage = (int)((pageSize.Height - margin - margin * 3 / 2) / (1.1 * ft.Height));
+            rowsPerPage = (int)((pageSize.Height - margin * 3 / 2) / (1.1 * ft.Height));
             rowsPerPage--;
 
             // PageTo of zero is taken as "to page 30"; the page count is then PageTo - PageFrom +
