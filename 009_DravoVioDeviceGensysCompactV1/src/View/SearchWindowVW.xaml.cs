@@ -64,8 +64,17 @@ namespace DravoVio.Device.GensysCompactV1.View
             bind = new Binding(string.Format("Data[{0}].Label", varP.Name));
 
             txtLabel.SetBinding(TextBox.TextProperty, bind);
-            // A new up-down control is added on every successful search, and earlier ones stay in
-            // the grid, stacked in the same cell.
+            // The up-down control of the previous search is removed before a new one is added.
+            for (int i = varGrid.Children.Count - 1; i >= 0; i--)
+            {
+                LNumericUpDown old = varGrid.Children[i] as LNumericUpDown;
+                if (old != null && old.Name == "Nud_ValueParam")
+                {
+                    old.ValueChanged -= new RoutedPropertyChangedEventHandler<double>(NUD_ValueChanged);
+                    BindingOperations.ClearAllBindings(old);
+                    varGrid.Children.RemoveAt(i);
+                }
+            }
             DravoVio.Widget.LNumericUpDown varValue = new DravoVio.Widget.LNumericUpDown();
             var bindValue = new Binding()
             {
