@@ -88,9 +88,8 @@ namespace DravoVio.Device.Lorrotec2V1.View
 
 		#region Print
 		/// <summary>
-		/// The list is rebuilt on every get. "V02250" appears twice, so the device is asked for it
-		/// twice on each poll. The list must stay the concatenation of _page1 and _page2 so that
-		/// printing shows what is polled.
+		/// The list is rebuilt on every get. The list must stay the concatenation of _page1 and
+		/// _page2 so that printing shows what is polled.
 		/// </summary>
 		public static List<string> PageVars
 		{
@@ -109,7 +108,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 						"V2034",
 						"V2035",
 						"V2036",
-						"V02250",
+						"V2037",
 						"V2038",
 						"V2040"
 					};
@@ -134,7 +133,6 @@ namespace DravoVio.Device.Lorrotec2V1.View
 		{
 			get
 			{
-				// This page also contains "V02250" twice, so it prints as two identical rows.
 				return new List<string>
 					{
 						"V02253",
@@ -144,7 +142,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 						"V2034",
 						"V2035",
 						"V2036",
-						"V02250",
+						"V2037",
 						"V2038",
 						"V2040"
 					};
