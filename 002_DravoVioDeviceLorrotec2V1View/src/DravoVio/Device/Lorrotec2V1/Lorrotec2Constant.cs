@@ -615,22 +615,13 @@ namespace DravoVio.Device.Lorrotec2V1
         }
 
         /// <summary>
-        /// Offsets 3 and 5 pad the label with that many spaces when set, and every read strips that
-        /// many characters again, so reading it more than once cuts into the label text.
+        /// Offsets 3 and 5 pad the label with that many spaces when set.
         /// </summary>
         [XmlAttribute]
         public int TextOffset
         {
             get 
             {
-                if (_TextOffset == 3)
-                {
-                    this.Label = this.Label.Substring(3);
-                }
-                else if (_TextOffset == 5)
-                {
-                    this.Label = this.Label.Substring(5);
-                }
                 return _TextOffset; }
             set
             {
