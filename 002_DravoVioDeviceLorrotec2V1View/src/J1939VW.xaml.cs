@@ -373,18 +373,18 @@ namespace DravoVio.Device.Lorrotec2V1.View
                 dataAccuracy2 = p2.AccuracyValue;
 
                 // Both halves are scaled back to raw integer counts first, because uint.Parse
-                // needs a whole, non-negative number. A fractional or negative string throws, and
-                // the catch below then shows "...".
+                // needs a whole, non-negative number. A negative string throws, and the catch below
+                // then shows "...".
                 if (dataAccuracy2 != 0)
                 {
                     int db_accuracy2 = (int)(Math.Pow(10, dataAccuracy2));
-                    valMsb = System.Convert.ToDouble(valMsb * db_accuracy2);
+                    valMsb = Math.Round(valMsb * db_accuracy2);
                 }
 
                 if (dataAccuracy != 0)
                 {
                     int db_accuracy = (int)(Math.Pow(10, dataAccuracy));
-                    valLsb = System.Convert.ToDouble(valLsb * db_accuracy);
+                    valLsb = Math.Round(valLsb * db_accuracy);
                 }
 
                 // The value from values[0] (the LSB variable) goes in the upper 16 bits and
