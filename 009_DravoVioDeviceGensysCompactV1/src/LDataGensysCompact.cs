@@ -476,8 +476,7 @@ namespace DravoVio.Device.GensysCompactV1
            Assembly Executable = Assembly.GetExecutingAssembly();
            Stream XmlStream;
            // An empty argument reloads the current embedded definition. Any other value selects an
-           // embedded resource named after that version. An unknown version gives a null stream,
-           // and Close on it throws.
+           // embedded resource named after that version.
            if (PreviousVersionToUpdate == "")
            {
                XmlStream = Executable.GetManifestResourceStream(SOURCE);
@@ -497,7 +496,7 @@ namespace DravoVio.Device.GensysCompactV1
            {
                Trace.WriteLine("error:" + ex.Message);
            }
-           XmlStream.Close();
+           XmlStream?.Close();
 
            //We fill a list of all the Variables (Var element) of the previous versions xml
            List<string> ListPrevious = new List<string>();
@@ -521,10 +520,8 @@ namespace DravoVio.Device.GensysCompactV1
                    // label survive the version update. Only Accuracy, Unit and MinMax are taken
                    // from the older definition.
                    v = _vars[VarPreviousName] as LVarParameter;
-                   // Any name that does not start with "T", or does not start with "O", makes this
-                   // condition true, and no name starts with both letters. So the branch is always
-                   // taken, whatever _mods holds.
-                   if (!_mods.ContainsKey(VarPreviousName) || VarPreviousName.StartsWith("T", StringComparison.Ordinal) == false || VarPreviousName.StartsWith("O", StringComparison.Ordinal) == false)
+                   // A user-modifiable variable whose name starts with "T" or "O" is not updated.
+                   if (!_mods.ContainsKey(VarPreviousName) || VarPreviousName.StartsWith("T", StringComparison.Ordinal) == false && VarPreviousName.StartsWith("O", StringComparison.Ordinal) == false)
                    {
                        string acc = VarPrevious.GetAttribute("Accuracy");
                        if (acc.Length > 0)
