@@ -335,7 +335,7 @@ namespace DravoVio.Device.GensysCompactV2
             {
                 Trace.WriteLine("error:" + e.Message);
             }
-            strm.Close();
+            strm?.Close();
 
             List<String> variablesCurrentVersionName = new List<string>();
 
