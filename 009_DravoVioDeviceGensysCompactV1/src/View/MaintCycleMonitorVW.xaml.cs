@@ -125,8 +125,8 @@ namespace DravoVio.Device.GensysCompactV1.View
     public class LMeterConverter : System.Windows.Data.IMultiValueConverter
     {
         /// <summary>
-        /// These fields hold state between calls: if a conversion throws, the values from the
-        /// previous call are used.
+        /// These fields hold the values of the last call; a conversion that throws returns
+        /// UnsetValue instead of reusing them.
         /// </summary>
         string Unit = "";
         int MeterValue;
@@ -142,16 +142,14 @@ namespace DravoVio.Device.GensysCompactV1.View
 
             try
             {
-                MeterValue = System.Convert.ToInt16(values[0]);
-                CycleValue = System.Convert.ToInt16(values[1]);
+                MeterValue = System.Convert.ToInt32(values[0]);
+                CycleValue = System.Convert.ToInt32(values[1]);
                 ConnState = System.Convert.ToBoolean(values[2]);
-                // With only three values this throws on values[3] after the first three fields are
-                // set, and the catch swallows it; the unit is added below from values directly.
-                Unit = (string)values[3];
+                Unit = values.Length > 3 ? System.Convert.ToString(values[3]) : "";
             }
             catch (Exception)
             {
-
+                return DependencyProperty.UnsetValue;
             }
 
 
