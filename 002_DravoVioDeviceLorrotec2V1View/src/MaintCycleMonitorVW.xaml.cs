@@ -14,8 +14,8 @@ namespace DravoVio.Device.Lorrotec2V1.View
     #region LMeterConverter
     /// <summary>
     /// Combines four bound values into one label: meter value, cycle value, connection state and
-    /// unit text, in that order. Fields keep the last good values, so one converter instance shared
-    /// by several bindings carries state between calls.
+    /// unit text, in that order. A conversion that fails returns UnsetValue rather than the values
+    /// of a previous call.
     /// </summary>
     public class LMeterConverter : IMultiValueConverter
     {
@@ -32,20 +32,16 @@ namespace DravoVio.Device.Lorrotec2V1.View
 
             try
             {
-                // Values go through a 16-bit conversion, so a value outside -32768..32767 throws
-                // and the previous fields are kept.
-                MeterValue = System.Convert.ToInt16(values[0]);
-                CycleValue = System.Convert.ToInt16(values[1]);
+                MeterValue = System.Convert.ToInt32(values[0]);
+                CycleValue = System.Convert.ToInt32(values[1]);
                 ConnState = System.Convert.ToBoolean(values[2]);
-                // A non-string fourth value throws here, after the numeric fields have already
-                // been updated.
-                Unit = (string)values[3];
+                Unit = System.Convert.ToString(values[3]);
 
 
             }
             catch (System.Exception ex)
             {
-
+                return DependencyProperty.UnsetValue;
             }
 
 
