@@ -98,6 +98,7 @@ namespace DravoVio.Device.GensysCompactV1.View {
         private void MainVIFMeterVW_Loaded(object sender, RoutedEventArgs e) {
             // The timer callback reads this field, so it must be set before the timer starts.
             dev = DataContext as LDeviceGensysCompact;
+            if (dev == null) return;
             // Schema and nominal voltage are read from the device before local_D1_VOLTAGE_SCHEMA
             // is used below.
             dev.DownloadDataCurrentValues("D1_VOLTAGE_SCHEMA");
