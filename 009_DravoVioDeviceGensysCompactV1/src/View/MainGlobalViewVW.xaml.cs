@@ -36,6 +36,7 @@ namespace DravoVio.Device.GensysCompactV1.View
         private void MainGlobalViewVW_Loaded(object sender, RoutedEventArgs e)
         {
             dev = this.DataContext as LDeviceGensysCompact;
+            if (dev == null) return;
             // Starts at 2, the three-phase layout, but every path below overwrites it before the
             // switch reads it.
             int voltage_schema = 2;
