@@ -58,6 +58,7 @@ namespace DravoVio.Device.AMF
 
         private bool _ConnectionInProgress = false;
         private bool _blocDevice = false;
+        private readonly object _blocLock = new object();
         public bool bloc_device
         {
             get { return _blocDevice; }
@@ -1279,10 +1280,13 @@ namespace DravoVio.Device.AMF
 
             thScan = new Thread(() =>
             {
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                this._blocDevice = true;
+                    this._blocDevice = true;
+                }
 
                 if (type == LCommType.ALL)
                     this.TransferInProgress = true;
@@ -1493,10 +1497,13 @@ namespace DravoVio.Device.AMF
 
             Thread uploadThread = new Thread(() =>
             {
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                this._blocDevice = true;
+                    this._blocDevice = true;
+                }
                 this.TransferInProgress = true;
 
                 if (type == LCommType.WRITECONFIG)
