@@ -62,6 +62,7 @@ namespace DravoVio.Device.GensysCompactV2
 
         private bool _ConnectionInProgress = false;
         private bool _blocDevice = false;
+        private readonly object _blocLock = new object();
         public bool bloc_device
         {
             get { return _blocDevice; }
@@ -1348,10 +1349,13 @@ namespace DravoVio.Device.GensysCompactV2
 
             thScan = new Thread(() =>
             {
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                this._blocDevice = true;
+                    this._blocDevice = true;
+                }
 
                 if (type == LCommType.ALL)
                     this.TransferInProgress = true;
@@ -1660,10 +1664,13 @@ namespace DravoVio.Device.GensysCompactV2
 
             Thread uploadThread = new Thread(() =>
             {
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                this._blocDevice = true;
+                    this._blocDevice = true;
+                }
                 this.TransferInProgress = true;
 
                 if (type == LCommType.WRITECONFIG)
