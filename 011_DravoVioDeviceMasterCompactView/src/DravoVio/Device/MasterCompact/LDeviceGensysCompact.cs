@@ -61,6 +61,7 @@ namespace DravoVio.Device.MasterCompact
 
         private bool _ConnectionInProgress = false;
         private bool _blocDevice = false;
+        private readonly object _blocLock = new object();
         public bool bloc_device
         {
             get { return _blocDevice; }
@@ -1317,10 +1318,13 @@ namespace DravoVio.Device.MasterCompact
 
             thScan = new Thread(() =>
             {
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                this._blocDevice = true;
+                    this._blocDevice = true;
+                }
 
                 if (type == LCommType.ALL)
                     this.TransferInProgress = true;
@@ -1514,10 +1518,13 @@ namespace DravoVio.Device.MasterCompact
 
             Thread uploadThread = new Thread(() =>
             {
-                while (this._blocDevice)
-                    Thread.Sleep(10);
+                lock (this._blocLock)
+                {
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
 
-                this._blocDevice = true;
+                    this._blocDevice = true;
+                }
                 this.TransferInProgress = true;
 
                 if (type == LCommType.WRITECONFIG)
