@@ -141,6 +141,7 @@ namespace DravoVio.Device.Lorrotec2V1
 
         private bool _ConnectionInProgress = false;
         private bool _blocDevice = false;
+        private readonly object _blocLock = new object();
         public bool bloc_device
         {
             get { return _blocDevice; }
@@ -1200,10 +1201,13 @@ namespace DravoVio.Device.Lorrotec2V1
 
             thScan = new Thread(() =>
             {
-                // Wait scan to be free
-                while (this._blocDevice)
-                    Thread.Sleep(10);
-                this._blocDevice = true;
+                lock (this._blocLock)
+                {
+                    // Wait scan to be free
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
+                    this._blocDevice = true;
+                }
 
                 if (type == LCommType.ALL || type == LCommType.HTTP)
                     this.TransferInProgress = true;
@@ -1502,9 +1506,12 @@ namespace DravoVio.Device.Lorrotec2V1
 
             Thread uploadThread = new Thread(() =>
             {
-                while (this._blocDevice)
-                    Thread.Sleep(10);
-                this._blocDevice = true;
+                lock (this._blocLock)
+                {
+                    while (this._blocDevice)
+                        Thread.Sleep(10);
+                    this._blocDevice = true;
+                }
 
                 if (type == LCommType.FILE || type == LCommType.WRITECONFIG)
                     this.TransferInProgress = true;
