@@ -248,7 +248,7 @@ namespace DravoVio.Device.Lorrotec
             }
         }
         private string _fileSave = string.Empty;
-        private int _hwType = 2;
+        private int _hwType = LConstantLorrotec.HW_TYPE_LORROTEC;
         private string _gDefaultName = string.Empty;
         public readonly List<string> _confPageList = new List<string>();
         public readonly List<string> _printPageList = new List<string>();
@@ -495,7 +495,7 @@ namespace DravoVio.Device.Lorrotec
             }
             // V00109 holds the hardware type. It is read only after the password is accepted, and
             // the same object is updated in place.
-            LVarLorrotec v = Data["V00109"] as LVarLorrotec;
+            LVarLorrotec v = Data[LConstantLorrotec.VAR_HW_TYPE] as LVarLorrotec;
             List<LVarLorrotec> vars = new List<LVarLorrotec>() {v};
             ret = _protocol.GetParam(vars);
             if (ret != 0)
@@ -699,7 +699,7 @@ namespace DravoVio.Device.Lorrotec
                     {
                         if (_protocol.IsConnected())
                             _protocol.GetParam(vars);
-                        Thread.Sleep(1500); //thread sleep to decrease network load
+                        Thread.Sleep(LConstantLorrotec.SCADA_INTERVAL); //thread sleep to decrease network load
                     }
                 } catch {}
                 _isScadaRunning=false;
@@ -728,7 +728,7 @@ namespace DravoVio.Device.Lorrotec
                 return;
             }
             LFileLorrotec f = new LFileLorrotec(this);
-            f.Download(string.Format("http://{0}:{1}/{2}", _protocol.Hostname, _config.HTTPPort, "A51_File.txt"));
+            f.Download(string.Format("http://{0}:{1}/{2}", _protocol.Hostname, _config.HTTPPort, LConstantLorrotec.URL_DOWNLOAD_PARAM));
         }
 
         /// <summary>
@@ -746,7 +746,7 @@ namespace DravoVio.Device.Lorrotec
             if (ret != MessageBoxResult.OK)
                 return;
             LFileLorrotec f = new LFileLorrotec(this);
-            f.Upload(string.Format("http://{0}:{1}/{2}", _protocol.Hostname, _config.HTTPPort, "m360.htm"), filePath);
+            f.Upload(string.Format("http://{0}:{1}/{2}", _protocol.Hostname, _config.HTTPPort, LConstantLorrotec.URL_UPLOAD_PARAM), filePath);
         }
         /// <summary>
         /// Change hardware type by name
@@ -756,7 +756,7 @@ namespace DravoVio.Device.Lorrotec
         {
             // Unlike ChangeHwType, this does not reload the appearance.
             _hwType = LConstantLorrotec.GetProductHwType(hwTypeName);
-            _data["V00109"].Value = _hwType;
+            _data[LConstantLorrotec.VAR_HW_TYPE].Value = _hwType;
             ConfigurePageList(_hwType);
         }
         /// <summary>
@@ -766,7 +766,7 @@ namespace DravoVio.Device.Lorrotec
         public void ChangeHwType(int hwType)
         {
             _hwType = hwType;
-            _data["V00109"].Value = hwType;
+            _data[LConstantLorrotec.VAR_HW_TYPE].Value = hwType;
             ConfigurePageList(hwType);
             if (_appearance != null)
                 _appearance.Reload();
@@ -778,7 +778,7 @@ namespace DravoVio.Device.Lorrotec
             {
                 // Type 3 relabels V00004 and forces three setpoints. Unknown types leave both page
                 // lists unchanged. Page names must match view classes named "<name>VW".
-                case 3:
+                case LConstantLorrotec.HW_TYPE_LORROTEC_ILS:
                     LVarLorrotec v = Data["V00004"] as LVarLorrotec;
                     v.Label = "LS Gain";
                     v.Display =  v.Label;
@@ -792,7 +792,7 @@ namespace DravoVio.Device.Lorrotec
                     _printPageList.Add("ElectricalSettingsILS");
                     _printPageList.Add("ControlLoopsILS");
                     break;
-                case 1:
+                case LConstantLorrotec.HW_TYPE_LORROTEC_PLUS:
                     _confPageList.Clear();
                     _confPageList.Add("ElectricalSettings");
                     _confPageList.Add("ControlLoops");
@@ -802,7 +802,7 @@ namespace DravoVio.Device.Lorrotec
                     _printPageList.Add("ControlLoops");
                     _printPageList.Add("SerialComm");
                     break;
-                case 2:
+                case LConstantLorrotec.HW_TYPE_LORROTEC:
                     _confPageList.Clear();
                     _confPageList.Add("ElectricalSettings");
                     _confPageList.Add("ControlLoops");

@@ -85,7 +85,7 @@ namespace DravoVio.Device.Lorrotec
 				_http.Get(url);
 				_mode = MODE.UPLOAD;
 				Thread.Sleep(1000);
-				_http.Post(url, filePath, "e");
+				_http.Post(url, filePath, LConstantLorrotec.FIELD_UPLOAD_PARAM);
 			});
 			_thread.IsBackground = true;
 			_thread.Start();

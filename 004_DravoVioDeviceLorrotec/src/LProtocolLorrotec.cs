@@ -48,8 +48,8 @@ namespace DravoVio.Device.Lorrotec
 			_udp = new LCommSocket
 			{
 				Host = "LORROTEC",
-				Port = 7024,
-				Timeout = 5000
+				Port = LConstantLorrotec.UDP_PORT,
+				Timeout = LConstantLorrotec.UDP_TIMEOUT
 			};
 			_passLevel = 0;
 		}
@@ -88,7 +88,7 @@ namespace DravoVio.Device.Lorrotec
 
 		public int GetSoftVersion(out string result)
 		{
-			byte[] send = new byte[] { 0x0C, 0x0D, 0, 0 };
+			byte[] send = new byte[] { LConstantLorrotec.CMD_GET, LConstantLorrotec.TYPE_VER, 0, 0 };
 			FillCheckSum(send);
 
 			result = string.Empty;
@@ -112,7 +112,7 @@ namespace DravoVio.Device.Lorrotec
 
 		public int GetSerialNumber(out string result)
 		{
-			byte[] send = new byte[] { 0x0C, 0x0C, 0, 0 };
+			byte[] send = new byte[] { LConstantLorrotec.CMD_GET, LConstantLorrotec.TYPE_SERIAL, 0, 0 };
 			FillCheckSum(send);
 
 			result = string.Empty;
@@ -138,8 +138,8 @@ namespace DravoVio.Device.Lorrotec
 
 			// Command, length byte, password bytes and checksum, so "1234" makes a 9-byte frame.
 			byte[] send = new byte[5 + pass.Length];
-			send[0] = 0x0D;
-			send[1] = 0x0E;
+			send[0] = LConstantLorrotec.CMD_SET;
+			send[1] = LConstantLorrotec.TYPE_PASS;
 			send[2] = (byte)pass.Length;
 			Array.Copy(pass, 0, send, 3, pass.Length);
 			FillCheckSum(send);
@@ -163,8 +163,8 @@ namespace DravoVio.Device.Lorrotec
 		public int SendSaveFlash(out int result)
 		{
 			byte[] send = new byte[4];
-			send[0] = 0x0D;
-			send[1] = 0x0B;
+			send[0] = LConstantLorrotec.CMD_SET;
+			send[1] = LConstantLorrotec.TYPE_FLASH;
 			FillCheckSum(send);
 
 			byte[] data;
@@ -192,7 +192,7 @@ namespace DravoVio.Device.Lorrotec
 			{
 				// Split into batches of at most 50; 120 variables go as 50, 50 and 20. A failing
 				// batch stops the loop and leaves earlier batches applied.
-				var varLength = Math.Min(vars.Count - varOffset, 50);
+				var varLength = Math.Min(vars.Count - varOffset, LConstantLorrotec.MAX_FRAME_VARS);
 				var rtn = GetParam(vars, varOffset, varLength);
 				if (rtn != 0) return rtn;
 				varOffset += varLength;
@@ -205,7 +205,7 @@ namespace DravoVio.Device.Lorrotec
 			var varOffset = 0;
 			while (varOffset < vars.Count)
 			{
-				var varLength = Math.Min(vars.Count - varOffset, 50);
+				var varLength = Math.Min(vars.Count - varOffset, LConstantLorrotec.MAX_FRAME_VARS);
 				var rtn = SetParam(vars, varOffset, varLength);
 				if (rtn != 0) return rtn;
 				varOffset += varLength;
@@ -216,8 +216,8 @@ namespace DravoVio.Device.Lorrotec
 		public int GetModbus(LVarLorrotec var)
 		{
 			byte[] send = new byte[6];
-			send[0] = 0x0C;
-			send[1] = 0x10;
+			send[0] = LConstantLorrotec.CMD_GET;
+			send[1] = LConstantLorrotec.TYPE_MODBUS;
 			ushort index = LVarLorrotec.GetVarIndex(var.Name);
 			send[2] = (byte)((index >> 8) & 0xff);
 			send[3] = (byte)(index & 0xff);
@@ -238,8 +238,8 @@ namespace DravoVio.Device.Lorrotec
 		public int SetModbus(LVarLorrotec var)
 		{
 			byte[] send = new byte[7];
-			send[0] = 0x0D;
-			send[1] = 0x10;
+			send[0] = LConstantLorrotec.CMD_SET;
+			send[1] = LConstantLorrotec.TYPE_MODBUS;
 			ushort index = LVarLorrotec.GetVarIndex(var.Name);
 			send[2] = (byte)((index >> 8) & 0xff);
 			send[3] = (byte)(index & 0xff);
@@ -264,8 +264,8 @@ namespace DravoVio.Device.Lorrotec
 			// 3 header bytes, 2 index bytes per variable and 2 checksum bytes: 50 variables make
 			// 105 bytes.
 			byte[] send = new byte[3 + varLength * 2 + 2];
-			send[0] = 0x0C;
-			send[1] = 0x0A;
+			send[0] = LConstantLorrotec.CMD_GET;
+			send[1] = LConstantLorrotec.TYPE_VAR;
 			send[2] = (byte)varLength;
 
 			int i = 3;
@@ -294,8 +294,8 @@ namespace DravoVio.Device.Lorrotec
 			// Each entry is the index followed by the 16-bit value, both big-endian: 50 variables
 			// make 205 bytes.
 			byte[] send = new byte[3 + varLength * 4 + 2];
-			send[0] = 0x0D;
-			send[1] = 0x0A;
+			send[0] = LConstantLorrotec.CMD_SET;
+			send[1] = LConstantLorrotec.TYPE_VAR;
 			send[2] = (byte)varLength;
 
 			int i = 3;
