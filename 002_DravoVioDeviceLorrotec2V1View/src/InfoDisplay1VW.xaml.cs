@@ -130,7 +130,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             String inputText = tb.Text.Trim();
             if (inputText.Length == 0) return;
 
-            int var = (int)0;
+            int var = 0;
             try {
                 Trace.WriteLine("TextBox_LostFocus=" + inputText);
                 var = Convert.ToInt32(inputText);

@@ -27,8 +27,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         /// </summary>
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
-            object[] result = new object[2];
-            return result;
+            return new object[2];
         }
     }
 }

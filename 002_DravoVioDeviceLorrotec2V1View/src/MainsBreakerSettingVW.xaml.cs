@@ -130,7 +130,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             get
             {
                 // The same relative image path is returned on every call.
-                return (string)"../Image/Arrow.png";
+                return "../Image/Arrow.png";
             }
         }
 

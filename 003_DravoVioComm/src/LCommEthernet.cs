@@ -35,14 +35,14 @@ namespace DravoVio.Comm
             Free
         }
 
-        private static short ID_GEN = (short)0;
-        private static short UDP_FILE_FRM = (short)1008;
-        private static short TYPE_TXT = (short)12;
-        private static short TYPE_FIL = (short)15;
-        private static short NAME_ALARM = (short)90;
-        private static short NAME_FAULT = (short)91;
-        private static short NAME_LOG = (short)92;
-        private static short NAME_FILE_CONFIG = (short)80;
+        private static short ID_GEN = 0;
+        private static short UDP_FILE_FRM = 1008;
+        private static short TYPE_TXT = 12;
+        private static short TYPE_FIL = 15;
+        private static short NAME_ALARM = 90;
+        private static short NAME_FAULT = 91;
+        private static short NAME_LOG = 92;
+        private static short NAME_FILE_CONFIG = 80;
 
         public class SocketInfo
         {
@@ -105,7 +105,7 @@ namespace DravoVio.Comm
 
             _httpUploadFile = new HttpUploadFile();
             this.Info.State = ConnState.NotConnect;
-            NetwordType = (short)1;			// Default UDP protocol
+            NetwordType = 1;			// Default UDP protocol
             EtherConnectState = false;
         }
 
@@ -748,7 +748,7 @@ namespace DravoVio.Comm
                         return _httpUploadFile.SendProgress;
                     }
                 default:
-                    return (object)null;
+                    return null;
             }
         }
     }

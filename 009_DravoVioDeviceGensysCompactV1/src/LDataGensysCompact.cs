@@ -559,9 +559,9 @@ namespace DravoVio.Device.GensysCompactV1
                                    // example, with Place 2 the scale is 100, and a stored Min of
                                    // 1500 becomes 15.00. Accuracy must already be set before this
                                    // line, or v.Accuracy.Place dereferences null.
-                                   int scale = (int)Math.Pow((double)10, (double)v.Accuracy.Place);
-                                   v.Min = (double)v.MinMax.Min / (double)scale;
-                                   v.Max = (double)v.MinMax.Max / (double)scale;
+                                   int scale = (int)Math.Pow(10, v.Accuracy.Place);
+                                   v.Min = v.MinMax.Min / scale;
+                                   v.Max = v.MinMax.Max / scale;
                                }
                            }
                        }

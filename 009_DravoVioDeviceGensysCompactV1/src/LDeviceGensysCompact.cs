@@ -1167,11 +1167,10 @@ namespace DravoVio.Device.GensysCompactV1
             }
         }       
 
-        /// function to get variable by its name
+        /// function to get variable by its number
         public LVariableIF GetVarByNum(string num)
         {
-            LVariableIF v = _data.GetVarByNum(num);
-            return v;
+            return _data.GetVarByNum(num);
         }
 
 

@@ -414,7 +414,7 @@ namespace DravoVio.Device.GensysCompactV1
             // Type 3 selects an HTTP request on the Ethernet link. The URL must be set before
             // OpenConnect. Only the three known names are served; any other name returns null
             // before any traffic.
-            _ether.NetwordType = (short)3;
+            _ether.NetwordType = 3;
 
             if (name == "GensysFile")
             {
@@ -711,7 +711,7 @@ namespace DravoVio.Device.GensysCompactV1
 
         private string UploadPassword(LCommType type, object[] obj)
         {
-            _ether.NetwordType = (short)3; //HTTP POST REQUEST
+            _ether.NetwordType = 3; //HTTP POST REQUEST
             if (type == LCommType.PASSWORD)
                 _ether.Http.HttpRequest = "http://" + _ether.Info.RemoteName + ":" + _ether.Info.RemotePort + "/p001.htm";
             else
@@ -739,7 +739,7 @@ namespace DravoVio.Device.GensysCompactV1
             if (s == null)
                 return null;
 
-            _ether.NetwordType = (short)3; //HTTP POST REQUEST
+            _ether.NetwordType = 3; //HTTP POST REQUEST
             // LOGO keeps whatever HttpRequest is currently set. Only FILE sets the s300.htm
             // target.
             if (type == LCommType.FILE)

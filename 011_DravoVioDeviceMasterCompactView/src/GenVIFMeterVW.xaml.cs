@@ -287,13 +287,13 @@ namespace DravoVio.Device.MasterCompact.View
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // 2000 ms gives one SCADA refresh every two seconds. AutoReset is left at its default,
             // so ticks repeat without being re-enabled.
-            tmrScadaUnit.Interval = (double)2000;
+            tmrScadaUnit.Interval = 2000;
             tmrScadaUnit.Enabled = true;
         }
         private void OnTimedEvent(object source, ElapsedEventArgs e)
         {
             UpdateScadaData(dev);
-            tmrScadaUnit.Interval = (double)2000;
+            tmrScadaUnit.Interval = 2000;
         }
         private void UpdateScadaUnit(LDeviceGensysCompact dev)
         {

@@ -38,8 +38,7 @@ namespace DravoVio.Device.GensysCompactV1.View
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            object[] results = new object[2];
-            return results;
+            return new object[2];
         }
     }
 }

@@ -112,8 +112,8 @@ namespace DravoVio.Tests.GensysCompactV2
         {
             _data.EasyFlexLines[2].Operator = 51;
             _data.EasyFlexLines[2].Variable1 = -7;
-            ((LVarParameter)_data["D1_EASYFLEX03_RESULT"]).ChangeValue((object)2539);
-            ((LVarParameter)_data["D1_EASYFLEX03_VAR2"]).ChangeValue((object)0xFFFE);
+            ((LVarParameter)_data["D1_EASYFLEX03_RESULT"]).ChangeValue(2539);
+            ((LVarParameter)_data["D1_EASYFLEX03_VAR2"]).ChangeValue(0xFFFE);
 
             _data.ChangeDataListToRightProduct(LDeviceGensysCompact.PRODUCT_MAINS);
 

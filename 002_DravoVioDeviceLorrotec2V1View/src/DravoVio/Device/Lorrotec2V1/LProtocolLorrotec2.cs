@@ -232,7 +232,7 @@ namespace DravoVio.Device.Lorrotec2V1
         /// </summary>
         private object DownloadFile(LCommType type, String name)
         {
-            _ether.NetwordType = (short)3;
+            _ether.NetwordType = 3;
 
             if (name == "GensysFile")
             {
@@ -368,7 +368,7 @@ namespace DravoVio.Device.Lorrotec2V1
         /// </summary>
         private string UploadPassword(string data)
         {
-            _ether.NetwordType = (short)3; //HTTP POST REQUEST
+            _ether.NetwordType = 3; //HTTP POST REQUEST
             _ether.Http.HttpRequest = "http://" + _ether.Info.RemoteName + ":" + _ether.Info.RemotePort + "/p001.htm";
             _ether.Http.HttpPathFile = null;
             _ether.Http.DataToPost = data;
@@ -387,7 +387,7 @@ namespace DravoVio.Device.Lorrotec2V1
             if (s == null)
                 return null;
 
-            _ether.NetwordType = (short)3; //HTTP POST REQUEST
+            _ether.NetwordType = 3; //HTTP POST REQUEST
             _ether.Http.HttpRequest = "http://" + _ether.Info.RemoteName + ":" + _ether.Info.RemotePort + "/s300.htm";
             _ether.Http.HttpPathFile = s;
 

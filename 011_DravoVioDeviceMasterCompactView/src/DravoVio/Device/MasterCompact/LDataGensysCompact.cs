@@ -568,8 +568,8 @@ namespace DravoVio.Device.MasterCompact
                                 // to 15000, exp is 100 and the displayed range becomes 0.00 to
                                 // 150.00.
                                 int exp = (int)Math.Pow(10, v.Accuracy.Place);
-                                v.Min = (double)v.MinMax.Min / exp;
-                                v.Max = (double)v.MinMax.Max / exp;
+                                v.Min = v.MinMax.Min / exp;
+                                v.Max = v.MinMax.Max / exp;
                             }
                                 
                         }
