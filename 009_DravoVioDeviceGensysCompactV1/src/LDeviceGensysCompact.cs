@@ -1867,7 +1867,7 @@ namespace DravoVio.Device.GensysCompactV1
         // Conncet to device using host and port config
         internal void ConnectDevice(string host, string pwd)
         {
-            //F03419 don't allow the same connection if the device is already connected to the software
+            //don't allow the same connection if the device is already connected to the software
             if (LProtocolGensysCompact.isCurrentHostConnected(host))
             {
                 this.SetStatusErr(Lang["This device is already connected to the software"].Value);
@@ -2368,9 +2368,6 @@ namespace DravoVio.Device.GensysCompactV1
         // HTTPDataType = "AllConfig" ou "GensysFile" afin de savoir quelle action doit éffectuer le DownloadDataConfigAllManagement
         public void DownloadHTTPData(string HTTPDataType)
         {
-            //F03716 webleitsw-54: Bug upload config, non synchronisation des variables sur certains écrans.
-
-
             //Trying to send Password before download 
             if (!(this.SendPasswordBeforeTransfer()))
             {
@@ -3493,8 +3490,6 @@ namespace DravoVio.Device.GensysCompactV1
         // Upload all config
         public void UploadHTTPData(LCommType type, string PathFinal)
         {
-            //F03716 webleitsw-54: Bug upload config, non synchronisation des variables sur certains écrans.
-            
             if (String.IsNullOrEmpty(PathFinal.Trim()))
             {
                 //cancel save as dialog
@@ -4079,7 +4074,6 @@ namespace DravoVio.Device.GensysCompactV1
             {
                 if (zf != null) 
                 {
-                    //F04225
                     zf.IsStreamOwner = true; // Makes close also shut the underlying stream
                     zf.Close(); // Ensure we release resources  s'assurer que l'on fait la liberation des ressources correctement
                 }
