@@ -54,7 +54,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // Refresh period in milliseconds: 2000 gives one download every two seconds.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -412,7 +412,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // Poll every two seconds; if a download takes longer, Elapsed can fire again while the
             // previous one is still running.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -63,7 +63,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // Hook up the Elapsed event for the timer.
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // Two-second polling, the same as the digital IO screen.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -61,7 +61,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // The poll runs every 2000 ms. Elapsed can fire again before a slow download finishes,
             // because the timer does not wait for the handler to return.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -63,7 +63,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedEvent);
             // Poll every 2000 ms, that is 2 seconds.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

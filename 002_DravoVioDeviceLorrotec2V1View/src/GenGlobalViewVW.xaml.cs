@@ -114,7 +114,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         {
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedEvent);
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 
@@ -127,7 +127,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             UpdateScadaData(dev);
             // Setting Interval again restarts the countdown, so the next tick is 2 seconds after
             // this download, not after the previous tick.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
         }
 
         private void UpdateScadaUnit(LDeviceLorrotec2 dev)

@@ -309,7 +309,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit.Elapsed += OnTimedEvent;
 
             // The data refreshes every 2000 ms.
-            tmrScadaUnit.Interval = 2000; // 2 sec 
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL; // 2 sec 
             tmrScadaUnit.Enabled = true;
         }
         /// <summary>

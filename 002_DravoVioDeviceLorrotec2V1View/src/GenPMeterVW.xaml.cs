@@ -45,7 +45,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         {
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += OnTimedEvent;
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
 
         }
@@ -54,7 +54,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             UpdateScadaData(dev);
             // Assigning Interval again restarts the countdown. The next poll is therefore 2 s
             // after this one finishes its request.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
 
         }
 

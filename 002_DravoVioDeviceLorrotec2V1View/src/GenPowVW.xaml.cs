@@ -337,7 +337,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedEvent);
             // Polls the controller every 2000 ms.
-            tmrScadaUnit.Interval = 2000;// Period 2s
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;// Period 2s
             tmrScadaUnit.Enabled = true;
         }
 

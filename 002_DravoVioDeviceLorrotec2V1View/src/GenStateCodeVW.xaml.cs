@@ -299,7 +299,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // The interval is in milliseconds, so the view is polled every two seconds.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -217,7 +217,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // WPF controls directly.
             tmrScadaUnit.Elapsed += OnTimedEvent;
             // The values refresh every 2000 ms, which is 2 s.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
         private void OnTimedEvent(Object source, ElapsedEventArgs e)

@@ -92,7 +92,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // the view leaves earlier timers disabled but still subscribed.
             this.tmrScadaUnit = new System.Timers.Timer();
             this.tmrScadaUnit.Elapsed += OnTimedEvent;
-            this.tmrScadaUnit.Interval = 2000d;
+            this.tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             this.tmrScadaUnit.Enabled = true;
         }
 
@@ -101,7 +101,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // Runs on a thread-pool thread, not the UI thread, since System.Timers.Timer raises
             // Elapsed there; dev is read from the field set on Loaded.
             UpdateScadaData(dev);
-            this.tmrScadaUnit.Interval = 2000d;
+            this.tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
         }
 
         void UpdateScadaData(LDeviceLorrotec2 dev)

@@ -87,7 +87,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // about every 2 seconds.
             this.tmrScadaUnit = new Timer();
             this.tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-            this.tmrScadaUnit.Interval = 2000;
+            this.tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             this.tmrScadaUnit.Enabled = true;
         }
 
@@ -103,7 +103,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // Setting Interval on an enabled System.Timers.Timer restarts its countdown, so the
             // next tick comes about 2 s after this download ends rather than 2 s after the last
             // tick.
-            this.tmrScadaUnit.Interval = 2000;
+            this.tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
         }
 
         private void UpdateScadaData(LDeviceLorrotec2 dev)

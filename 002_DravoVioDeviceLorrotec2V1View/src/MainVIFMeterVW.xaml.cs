@@ -190,7 +190,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         {
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 
@@ -202,7 +202,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             this.UpdateScadaData(dev);
             // Setting Interval on a running System.Timers.Timer restarts the countdown, so the
             // next poll is 2000 ms after this one finishes.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             // System.Timers.Timer raises Elapsed on a thread-pool thread, not the UI thread.
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -55,7 +55,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
         {
             tmrScadaBusUnit = new Timer();
             tmrScadaBusUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-            tmrScadaBusUnit.Interval = 2000;
+            tmrScadaBusUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaBusUnit.Enabled = true;
         }
 

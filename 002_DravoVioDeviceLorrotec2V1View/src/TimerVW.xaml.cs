@@ -41,7 +41,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 		{
 			tmrScadaUnit = new System.Timers.Timer();
 			tmrScadaUnit.Elapsed += OnTimedEvent;
-			tmrScadaUnit.Interval = 2000;
+			tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
 			tmrScadaUnit.Enabled = true;
 		}
 		void OnTimedEvent(Object source, ElapsedEventArgs e)

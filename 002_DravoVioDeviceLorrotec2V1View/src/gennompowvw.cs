@@ -213,7 +213,7 @@ namespace DravoVio.Device.Lorrotec2V1.View {
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += OnTimedEvent;
             // The interval is in milliseconds, so polling happens every 2 seconds.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

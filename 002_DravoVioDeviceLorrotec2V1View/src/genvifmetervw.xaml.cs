@@ -247,7 +247,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             tmrScadaUnit.Elapsed += OnTimedEvent;
             // The interval is in milliseconds: 2000 gives one poll every two seconds, and the
             // timer repeats because AutoReset defaults to true.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
         /// <summary>
@@ -259,7 +259,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
             UpdateScadaData(dev);
             // Assigning Interval while the timer is enabled restarts the countdown, so the next
             // poll comes two seconds after this download returns rather than on a fixed schedule.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
         }
         private void UpdateScadaData(LDeviceLorrotec2 dev)
         {

@@ -118,7 +118,7 @@ namespace DravoVio.Device.Lorrotec2V1.View
 	        //Hook up the Elapsed event for the timer. 
 	        tmrScadaUnit.Elapsed += OnTimedEvent;
 	        //Set the Interval to 2 seconds.
-	        tmrScadaUnit.Interval = 2000;
+	        tmrScadaUnit.Interval = LConstantLorrotec2.SCADA_INTERVAL;
 	        tmrScadaUnit.Enabled = true;
 		}
 

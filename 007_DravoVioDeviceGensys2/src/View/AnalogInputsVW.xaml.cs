@@ -62,7 +62,7 @@ namespace DravoVio.Device.Gensys2.View
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // Polls every 2000 ms. Elapsed runs on a thread-pool thread, not the UI thread.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -224,7 +224,7 @@ namespace DravoVio.Device.Gensys2.View
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // Interval is in milliseconds, so the controller is polled every two seconds.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -99,7 +99,7 @@ namespace DravoVio.Device.Gensys2.View
 			// Each load creates a new timer and attaches a handler; Unloaded only disables the old
 			// one.
 			tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-			tmrScadaUnit.Interval = 2000; // 2 seconds
+			tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL; // 2 seconds
 			tmrScadaUnit.Enabled = true;
 		}
 

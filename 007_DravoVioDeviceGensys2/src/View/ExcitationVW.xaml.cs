@@ -43,7 +43,7 @@ namespace DravoVio.Device.Gensys2.View
         {
             tmrScadaUnit = new System.Timers.Timer( );
             tmrScadaUnit.Elapsed += OnTimedEvent;
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

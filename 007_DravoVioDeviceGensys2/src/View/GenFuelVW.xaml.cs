@@ -46,7 +46,7 @@ namespace DravoVio.Device.Gensys2.View
             tmrScadaUnit = new System.Timers.Timer();
             tmrScadaUnit.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedEvent);
 
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
 
             tmrScadaUnit.Enabled = true;
 

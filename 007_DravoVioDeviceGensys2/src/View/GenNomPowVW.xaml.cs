@@ -62,7 +62,7 @@ namespace DravoVio.Device.Gensys2.View
             // can poll twice every 2 s.
             this.tmrScadaUnit = new Timer { };
             this.tmrScadaUnit.Elapsed += this.OnTimedEvent;
-            this.tmrScadaUnit.Interval = 2000;
+            this.tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             this.tmrScadaUnit.Enabled = true;
         }
 

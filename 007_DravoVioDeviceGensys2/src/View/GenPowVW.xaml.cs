@@ -61,7 +61,7 @@ namespace DravoVio.Device.Gensys2.View
             // A fresh timer is made on each load, and any earlier timer is not stopped here.
             this.tmrScadaUnit = new Timer { };
             this.tmrScadaUnit.Elapsed += this.OnTimedEvent;
-            this.tmrScadaUnit.Interval = 2000;
+            this.tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             this.tmrScadaUnit.Enabled = true;
         }
 

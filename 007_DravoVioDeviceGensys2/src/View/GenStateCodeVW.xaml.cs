@@ -58,7 +58,7 @@ namespace DravoVio.Device.Gensys2.View
         {
             this.tmrScadaUnit = new Timer { };
             this.tmrScadaUnit.Elapsed += this.OnTimedEvent;
-            this.tmrScadaUnit.Interval = 2000;
+            this.tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             this.tmrScadaUnit.Enabled = true;
         }
 

@@ -89,7 +89,7 @@ namespace DravoVio.Device.Gensys2.View
         {
             tmrScadaUnit = new System.Timers.Timer( );
             tmrScadaUnit.Elapsed += OnTimedEvent;
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 
@@ -108,7 +108,7 @@ namespace DravoVio.Device.Gensys2.View
             else
             {
                 UpdateScadaData( dev );
-                tmrScadaUnit.Interval = 2000;
+                tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             }
             nScadaUnit++;
             if ( nScadaUnit >= 10000 )

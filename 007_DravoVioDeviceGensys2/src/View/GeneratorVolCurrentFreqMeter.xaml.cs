@@ -58,7 +58,7 @@ namespace DravoVio.Device.Gensys2.View
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
 
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
 
             tmrScadaUnit.Enabled = true;
         }
@@ -83,7 +83,7 @@ namespace DravoVio.Device.Gensys2.View
             { 
                 UpdateScadaData(dev);
 
-                tmrScadaUnit.Interval = 2000;
+                tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             }
 
             nScadaUnit++;

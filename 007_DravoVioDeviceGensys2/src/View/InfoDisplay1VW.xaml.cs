@@ -62,7 +62,7 @@ namespace DravoVio.Device.Gensys2.View
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             // Set the Interval to 2 seconds (2000 milliseconds).
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

@@ -66,7 +66,7 @@ namespace DravoVio.Device.Gensys2.View
         {
             this.tmrScadaUnit = new Timer();
             this.tmrScadaUnit.Elapsed += new ElapsedEventHandler(this.OnTimedEvent);
-            this.tmrScadaUnit.Interval = 2000; // => per 2 seconds
+            this.tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL; // => per 2 seconds
             this.tmrScadaUnit.Enabled = true;
         }
 

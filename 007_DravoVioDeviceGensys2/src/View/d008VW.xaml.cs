@@ -95,7 +95,7 @@ namespace DravoVio.Device.Gensys2.View {
             // touch WPF controls directly.
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 
@@ -108,7 +108,7 @@ namespace DravoVio.Device.Gensys2.View {
             }
             else {
                 UpdateScadaData(dev);
-                tmrScadaUnit.Interval = 2000;
+                tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             }
             nScadaUnit++;
             // Wrapping at 10000, a multiple of 20, keeps the modulo pattern unbroken and the

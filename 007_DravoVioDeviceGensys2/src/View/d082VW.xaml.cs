@@ -51,7 +51,7 @@ namespace DravoVio.Device.Gensys2.View
         {
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 

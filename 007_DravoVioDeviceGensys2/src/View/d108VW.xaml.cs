@@ -91,7 +91,7 @@ namespace DravoVio.Device.Gensys2.View {
         private void InitScadaUnitTimer() {
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += new ElapsedEventHandler(OnTimedEvent);
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 
@@ -106,7 +106,7 @@ namespace DravoVio.Device.Gensys2.View {
             }
             else {
                 UpdateScadaData(dev);
-                tmrScadaUnit.Interval = 2000;
+                tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             }
             nScadaUnit++;
             // 10000 divides by 20, so the wrap keeps the unit refresh on schedule.

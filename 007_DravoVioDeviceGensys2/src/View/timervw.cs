@@ -94,7 +94,7 @@ namespace DravoVio.Device.Gensys2.View
             tmrScadaUnit = new Timer();
             tmrScadaUnit.Elapsed += OnTimedEvent;
             // Polls every two seconds on a thread-pool thread.
-            tmrScadaUnit.Interval = 2000;
+            tmrScadaUnit.Interval = LConstantGensys2.SCADA_INTERVAL;
             tmrScadaUnit.Enabled = true;
         }
 
