@@ -101,7 +101,7 @@ namespace DravoVio.Device.GensysCompactV1
         ///////////////////////////////////////////////////////////
         // Attributs
         /////////////////////////////////////////////////////////// 
-        private const double aTimerInterval = 2000;
+        private const double timerGroupeMarcheInterval = 2000;
         private const double LoggerTimerInterval = 100;
         private const double WriteModbusRightsInterval = 100;
         private const double StatusTimerInterval = 15000;
@@ -168,7 +168,7 @@ namespace DravoVio.Device.GensysCompactV1
         // Communiaction mode
         private bool _TransferInProgress;
 
-        System.Timers.Timer aTimer;
+        System.Timers.Timer timerGroupeMarche;
         System.Timers.Timer LoggerTimer;
         System.IO.FileStream LoggerFileStream;
 
@@ -1771,20 +1771,20 @@ namespace DravoVio.Device.GensysCompactV1
 
         private void InitTimerGroupeMarche()
         {
-            aTimer = new System.Timers.Timer(aTimerInterval);
-            aTimer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
+            timerGroupeMarche = new System.Timers.Timer(timerGroupeMarcheInterval);
+            timerGroupeMarche.Elapsed += new ElapsedEventHandler(OnTimedEvent);
         }
 
         private void MarcheTimerGroupeMarche()
         {
-            if (aTimer != null)
-                aTimer.Enabled = true;
+            if (timerGroupeMarche != null)
+                timerGroupeMarche.Enabled = true;
         }
 
         public void ArretTimerGroupeMarche()
         {
-            if (aTimer != null)
-                aTimer.Enabled = false;
+            if (timerGroupeMarche != null)
+                timerGroupeMarche.Enabled = false;
         }
 
         // Handle timer event

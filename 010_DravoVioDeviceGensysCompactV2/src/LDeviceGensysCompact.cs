@@ -57,7 +57,7 @@ namespace DravoVio.Device.GensysCompactV2
         ///////////////////////////////////////////////////////////
         // Attributs
         ///////////////////////////////////////////////////////////
-        private const double aTimerInterval = 2000;
+        private const double timerGroupeMarcheInterval = 2000;
         private const double StatusTimerInterval = 15000;
 
         private bool _ConnectionInProgress = false;
@@ -74,7 +74,7 @@ namespace DravoVio.Device.GensysCompactV2
 
         private bool _TransferInProgress;
 
-        System.Timers.Timer aTimer;
+        System.Timers.Timer timerGroupeMarche;
         System.Timers.Timer StatusTimer;
 
         private int WriteModbusRightsCounter = 0;
@@ -967,20 +967,20 @@ namespace DravoVio.Device.GensysCompactV2
         ///////////////////////////////////////////////////////////
         private void InitTimerGroupeMarche()
         {
-            aTimer = new System.Timers.Timer(aTimerInterval);
-            aTimer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
+            timerGroupeMarche = new System.Timers.Timer(timerGroupeMarcheInterval);
+            timerGroupeMarche.Elapsed += new ElapsedEventHandler(OnTimedEvent);
         }
 
         private void MarcheTimerGroupeMarche()
         {
-            if (aTimer != null)
-                aTimer.Enabled = true;
+            if (timerGroupeMarche != null)
+                timerGroupeMarche.Enabled = true;
         }
 
         public void ArretTimerGroupeMarche()
         {
-            if (aTimer != null)
-                aTimer.Enabled = false;
+            if (timerGroupeMarche != null)
+                timerGroupeMarche.Enabled = false;
         }
 
         // The 2-second poll: link watchdog, engine state, and the Modbus rights every 50 ticks

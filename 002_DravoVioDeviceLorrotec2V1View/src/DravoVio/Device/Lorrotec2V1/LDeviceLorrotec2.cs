@@ -75,7 +75,7 @@ namespace DravoVio.Device.Lorrotec2V1
         ///////////////////////////////////////////////////////////
         // Attributs
         ///////////////////////////////////////////////////////////
-        private const double aTimerInterval = 2000;
+        private const double timerGroupeMarcheInterval = 2000;
         private const double LoggerTimerInterval = 100;
 
         // Oscilloscope : variables des quatre courbes, tenues par le device pour OscilloVW
@@ -153,7 +153,7 @@ namespace DravoVio.Device.Lorrotec2V1
 
         private bool _TransferInProgress;
 
-        System.Timers.Timer aTimer;
+        System.Timers.Timer timerGroupeMarche;
         System.Timers.Timer LoggerTimer;
         FileStream LoggerFileStream;
 
@@ -905,20 +905,20 @@ namespace DravoVio.Device.Lorrotec2V1
 
         private void InitTimerGroupeMarche()
         {
-            aTimer = new System.Timers.Timer(aTimerInterval);
-            aTimer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
+            timerGroupeMarche = new System.Timers.Timer(timerGroupeMarcheInterval);
+            timerGroupeMarche.Elapsed += new ElapsedEventHandler(OnTimedEvent);
         }
 
         private void MarcheTimerGroupeMarche()
         {
-            if (aTimer != null)
-                aTimer.Enabled = true;
+            if (timerGroupeMarche != null)
+                timerGroupeMarche.Enabled = true;
         }
 
         public void ArretTimerGroupeMarche()
         {
-            if (aTimer != null)
-                aTimer.Enabled = false;
+            if (timerGroupeMarche != null)
+                timerGroupeMarche.Enabled = false;
         }
 
         // The 2-second timer is the link watchdog: a dropped connection tears everything down.
