@@ -656,10 +656,10 @@ namespace DravoVio.Device.Lorrotec2V1
             // and the catch then stops the search and returns null even if a later entry matches.
             foreach (var v in _vars)
             {
-                var invSchDbgVar = v.Value as LVarParameter;
+                var varParam = v.Value as LVarParameter;
                 try
                 {
-                    if (invSchDbgVar.Num == num)
+                    if (varParam.Num == num)
                     {
                         return v.Value;
                     }
