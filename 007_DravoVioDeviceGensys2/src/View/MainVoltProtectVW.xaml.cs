@@ -20,9 +20,9 @@ namespace DravoVio.Device.Gensys2.View
         /// </summary>
         private static List<string> _pageVars = new List<string>() 
         {
-            //-Over voltage
-            "V1064", "V1065", "V1066", 
             //-Under voltage
+            "V1064", "V1065", "V1066", 
+            //-Over voltage
             "V1067", "V1068", "V1069"
         };
         /// <summary>
