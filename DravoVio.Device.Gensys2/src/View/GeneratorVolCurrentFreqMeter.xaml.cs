@@ -200,7 +200,7 @@ namespace DravoVio.Device.Gensys2.View
             dt.Rows.Add(new object[] { d.Lang["Phase to phase voltage"].Value, "", "" });
 
             LVarParameter vr;
-            foreach (string n in _page2)
+            foreach (string n in _page1)
             {
                 vr = d.Data[n] as LVarParameter;
                 dt.Rows.Add(new object[] { vr.Name, vr.Label, vr.ValueFormatted, vr.Unit.Label });
@@ -208,7 +208,7 @@ namespace DravoVio.Device.Gensys2.View
 
             dt.Rows.Add(new object[] { d.Lang["Phase to neutral voltage"].Value, "", "" });
 
-            foreach (string n in _page1)
+            foreach (string n in _page2)
             {
                 vr = d.Data[n] as LVarParameter;
                 dt.Rows.Add(new object[] { vr.Name, vr.Label, vr.ValueFormatted, vr.Unit.Label });
