@@ -812,7 +812,7 @@ namespace DravoVio.Device.GensysCompactV1
                             //Check if we need to write a label
                             if (obj.Label == "Y")
                             {
-                                Status = WriteFileRecordModbus(LCommType.LABEL, System.Convert.ToUInt16(varSend.Num), varSend.Label);
+                                Status &= WriteFileRecordModbus(LCommType.LABEL, System.Convert.ToUInt16(varSend.Num), varSend.Label);
                             }
 
                             //Check if we need to write unit
@@ -823,7 +823,7 @@ namespace DravoVio.Device.GensysCompactV1
                                 //Write unit and accuracy on same file record register
                                 UInt16 Unit_Accu = System.Convert.ToUInt16(varSend.AccuracyValue * 16384 + varSend.UnitValue);
 
-                                Status = WriteFileRecordModbus(LCommType.UNIT, System.Convert.ToUInt16(varSend.Num), System.Convert.ToString(Unit_Accu));
+                                Status &= WriteFileRecordModbus(LCommType.UNIT, System.Convert.ToUInt16(varSend.Num), System.Convert.ToString(Unit_Accu));
                             }
                         }
                     }

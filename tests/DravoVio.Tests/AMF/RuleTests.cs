@@ -204,5 +204,21 @@ namespace DravoVio.Tests.AMF
             Assert.Equal(3, Device["D1_GEN_F_PCT"]);
             Assert.Equal(15, Device["D1_TMR_REMOTE_START"]);
         }
+
+        // A register the device refuses is a failed write, even when the label written with it
+        // is taken.
+        [Fact]
+        public void Write_RefusedRegisterWithItsLabel()
+        {
+            ushort num = Device.Nums["D1_INPUT2"];
+            Device.Places.Remove(num);
+            Data["D1_INPUT2"].Label = "Fuel pump";
+            Connect();
+
+            sbyte status = Write("D1_INPUT2");
+
+            Assert.Equal(1, status);
+            Assert.Equal("Fuel pump", Device.Labels[num]);
+        }
     }
 }
