@@ -873,8 +873,7 @@ namespace DravoVio.Device.AMF
             ushort u_leng = (ushort)Lenght;
             int val_num;
 
-            // Two bytes per register. Values are rebuilt high byte first. A register whose bytes
-            // are missing stays 0 in the result.
+            // Two bytes per register. Values are rebuilt high byte first.
             byte[] myData = new byte[u_leng * 2];
             Int32[] myLastData = new Int32[Lenght];
 

@@ -342,6 +342,7 @@ namespace DravoVio.Device.GensysCompactV1
                     if (listOfDataReceived[0] == -1)
                     {
                         System.Diagnostics.Trace.WriteLine("=> ERROR DownloadScada: Num=" + tempOptimized[0] + " - Length=" + tempOptimized[1]);
+                        indexOfVar += tempOptimized[1];
                     }
                     else
                     {
@@ -955,12 +956,18 @@ namespace DravoVio.Device.GensysCompactV1
             ushort u_leng = (ushort)Lenght;
             int val_num;
 
-            // Two bytes per register. Values are rebuilt high byte first. A register whose bytes
-            // are missing stays 0 in the result.
+            // Two bytes per register. Values are rebuilt high byte first.
             byte[] myData = new byte[u_leng * 2];
             Int32[] myLastData = new Int32[Lenght];
 
             _modbusTCP.ReadSync(StartAdr, u_leng, ref myData);
+
+            // A failed read is marked in the first value, so that the variables keep their values.
+            if (myData == null || myData.Length < 2 * Lenght)
+            {
+                myLastData[0] = -1;
+                return myLastData;
+            }
 
             for (int j = StartAdr; j < (StartAdr + Lenght); j++)
             {

@@ -36,6 +36,27 @@ namespace DravoVio.Tests.GensysCompactV1
             Assert.True(Protocol.ConnectedStatus);
         }
 
+        // A run of registers the device refuses leaves its variables as they were; the variable
+        // read after it gets its own register.
+        [Fact]
+        public void Read_ARefusedRunKeepsItsValues()
+        {
+            int free = Enumerable.Range(1, 12000).First(n => !Device.Places.ContainsKey((ushort)n) && Device.Places.ContainsKey((ushort)(n - 1)));
+            string last = Device.Nums.First(kv => kv.Value == free - 1).Key;
+            List<LVariableIF> vars = new List<LVariableIF>()
+            {
+                new LVarParameter() { Name = last, Num = (free - 1).ToString(), Value = 7 },
+                new LVarParameter() { Name = "UNKNOWN", Num = free.ToString(), Value = 8 },
+                new LVarParameter() { Name = "D1_NB_GROUP", Num = Device.Nums["D1_NB_GROUP"].ToString(), Value = 9 }
+            };
+            Device["D1_NB_GROUP"] = 5;
+            Connect();
+
+            List<LVariableIF> read = Protocol.DownloadFromDevice(LCommType.SCADA_ONE, vars) as List<LVariableIF>;
+
+            Assert.Equal(new object[] { 7, 8, 5 }, read.Select(v => v.Value));
+        }
+
         // A lost link is retried twice, then the connection is closed.
         [Fact]
         public void LostLink_RetriedThenClosed()
